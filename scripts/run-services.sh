@@ -1,9 +1,12 @@
 #!/bin/bash
 # Starts PostgreSQL (with a fresh welvebex database), the GIS stand-in and the site
-# (nginx on 127.0.0.1:8080 in front of fastcgi-mono-server4 on 127.0.0.1:9000), and waits until the site answers.
+# (nginx on 127.0.0.1:8080 in front of fastcgi-mono-server4 on 127.0.0.1:9000; SITE_PORT and FCGI_PORT change them), and waits until the site answers.
 set -e
 ROOT="$(cd "$(dirname "$0")/.." && pwd)"
 RUN="$ROOT/.run"
+SITE_PORT="${SITE_PORT:-8080}"
+FCGI_PORT="${FCGI_PORT:-9000}"
+DB_NAME=$(grep -o "Database=[^;]*" "$ROOT/src/Web.config" | head -1 | cut -d= -f2)
 mkdir -p "$RUN"
 export MONO_IOMAP=all
 
@@ -17,9 +20,9 @@ runuser -u postgres -- psql -qtAc "SELECT 1 FROM pg_roles WHERE rolname='welvebe
 
 # Stop an earlier run of the site
 [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
-pkill -f "fastcgi-mono-server4.*127.0.0.1:9000" 2>/dev/null || true
+pkill -f "fastcgi-mono-server4.*127.0.0.1:$FCGI_PORT" 2>/dev/null || true
 sleep 1
-runuser -u postgres -- psql -qc "DROP DATABASE IF EXISTS welvebex WITH (FORCE)" >/dev/null
+runuser -u postgres -- psql -qc "DROP DATABASE IF EXISTS $DB_NAME WITH (FORCE)" >/dev/null
 rm -rf "$ROOT/src/App_Data/Mail" "$ROOT/src/App_Data/Sms" "$ROOT/src/App_Data/Documents"
 mkdir -p "$ROOT/src/App_Data/Mail"
 
@@ -30,7 +33,7 @@ if [ -f "$ROOT/stubs/GisApi/bin/GisApi.exe" ]; then
 fi
 
 # The site
-nohup fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:9000 > "$RUN/fastcgi.log" 2>&1 &
+nohup fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:$FCGI_PORT > "$RUN/fastcgi.log" 2>&1 &
 cat > "$RUN/nginx.conf" <<CONF
 user root;
 worker_processes 1;
@@ -45,10 +48,10 @@ http {
     uwsgi_temp_path $RUN/uwsgi_temp;
     scgi_temp_path $RUN/scgi_temp;
     server {
-        listen 127.0.0.1:8080;
+        listen 127.0.0.1:$SITE_PORT;
         root $ROOT/src;
         location / {
-            fastcgi_pass 127.0.0.1:9000;
+            fastcgi_pass 127.0.0.1:$FCGI_PORT;
             include /etc/nginx/fastcgi_params;
             fastcgi_param PATH_INFO "";
             fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
@@ -59,8 +62,8 @@ http {
 CONF
 nginx -c "$RUN/nginx.conf"
 for i in $(seq 1 120); do
-    code=$(curl -s -o /dev/null -w "%{http_code}" http://127.0.0.1:8080/Account/Login || true)
-    [ "$code" = "200" ] && { echo "WELVEBEX is running on http://127.0.0.1:8080/"; exit 0; }
+    code=$(curl -s -o /dev/null -w "%{http_code}" http://127.0.0.1:$SITE_PORT/Account/Login || true)
+    [ "$code" = "200" ] && { echo "WELVEBEX is running on http://127.0.0.1:$SITE_PORT/"; exit 0; }
     sleep 2
 done
 echo "the site did not answer; see $RUN/fastcgi.log" >&2

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using Npgsql;
+using Xunit;
+
+namespace WELVEBEX.Tests
+{
+    public class SFTPDataSubmitterTests
+    {
+        private static KeyValuePair<string, string> F(string key, string value)
+        {
+            return new KeyValuePair<string, string>(key, value);
+        }
+
+        private static int AddSubmitter(Site site, string userName, params int[] types)
+        {
+            var fields = new List<KeyValuePair<string, string>> { F("SubmitterRIN", "RIN-" + userName), F("UserName", userName), F("Password", "Secret#1"), F("ConfirmPassword", "Secret#1") };
+            foreach (var type in types)
+                fields.Add(F("DataSubmissionTypeID", type.ToString()));
+            var response = site.PostForm("/SFTPDataSubmitter/Add", "/SFTPDataSubmitter/Add", fields);
+            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+            return Convert.ToInt32(Db.Scalar("SELECT \"DataSubmitterID\" FROM \"SFTP_DataSubmitter\" WHERE \"UserName\" = @u", new NpgsqlParameter("u", userName)));
+        }
+
+        private static string NewName()
+        {
+            return "sub" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        }
+
+        [Fact]
+        public void ListShowsSubmittersWithTheirTypes()
+        {
+            using (var site = Site.Staff())
+            {
+                var name = NewName();
+                var id = AddSubmitter(site, name, 1, 2);
+                var page = site.GetPage("/SFTPDataSubmitter/List");
+                Assert.Contains(name, page);
+                Assert.Contains("PAYE Schedule, Withholding Tax Schedule", page);
+                Assert.Contains("/SFTPDataSubmitter/Edit/" + id, page);
+                Assert.Contains("/SFTPDataSubmitter/Details/" + id, page);
+            }
+        }
+
+        [Fact]
+        public void AddSavesEncryptedPasswordAndOneMappingPerType()
+        {
+            using (var site = Site.Staff())
+            {
+                var name = NewName();
+                var id = AddSubmitter(site, name, 1, 3);
+                var stored = (string)Db.Scalar("SELECT \"Password\" FROM \"SFTP_DataSubmitter\" WHERE \"DataSubmitterID\" = @id", new NpgsqlParameter("id", id));
+                Assert.NotEqual("Secret#1", stored);
+                Assert.Equal(2, Db.Count("SELECT count(*) FROM \"SFTP_MAP_DataSubmitter_DataSubmissionType\" WHERE \"DataSubmitterID\" = @id", new NpgsqlParameter("id", id)));
+                Assert.Contains("Data Submitter Added Successfully", site.GetPage("/SFTPDataSubmitter/List"));
+                // the Edit page decrypts it again
+                Assert.Contains("value=\"Secret#1\"", site.GetPage("/SFTPDataSubmitter/Edit/" + id));
+            }
+        }
+
+        [Fact]
+        public void InvalidAddFormComesBackAndSavesNothing()
+        {
+            using (var site = Site.Staff())
+            {
+                var name = NewName();
+                var missing = site.PostForm("/SFTPDataSubmitter/Add", "/SFTPDataSubmitter/Add", new[] { F("SubmitterRIN", "RIN-" + name), F("UserName", name), F("ConfirmPassword", "x") });
+                Assert.Equal(HttpStatusCode.OK, missing.StatusCode);
+                Assert.Contains("Enter Password", Site.Text(missing));
+                var differ = site.PostForm("/SFTPDataSubmitter/Add", "/SFTPDataSubmitter/Add", new[] { F("SubmitterRIN", "RIN-" + name), F("UserName", name), F("Password", "one"), F("ConfirmPassword", "two") });
+                Assert.Equal(HttpStatusCode.OK, differ.StatusCode);
+                Assert.Contains("Password and Confirm Password do not match", Site.Text(differ));
+                Assert.Equal(0, Db.Count("SELECT count(*) FROM \"SFTP_DataSubmitter\" WHERE \"UserName\" = @u", new NpgsqlParameter("u", name)));
+            }
+        }
+
+        [Fact]
+        public void EditSavesChangesRemovesUnchosenTypesAndAddsNewOnes()
+        {
+            using (var site = Site.Staff())
+            {
+                var name = NewName();
+                var id = AddSubmitter(site, name, 1, 2);
+                var response = site.PostForm("/SFTPDataSubmitter/Edit/" + id, "/SFTPDataSubmitter/Edit", new[] {
+                    F("DataSubmitterID", id.ToString()), F("SubmitterRIN", "RIN-NEW"), F("UserName", name), F("Password", "Other#2"), F("ConfirmPassword", "Other#2"),
+                    F("DataSubmissionTypeID", "2"), F("DataSubmissionTypeID", "3"), F("Active", "false") });
+                Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+                Assert.Equal("RIN-NEW", Db.Scalar("SELECT \"RIN\" FROM \"SFTP_DataSubmitter\" WHERE \"DataSubmitterID\" = @id", new NpgsqlParameter("id", id)));
+                Assert.Equal(false, Db.Scalar("SELECT \"Active\" FROM \"SFTP_DataSubmitter\" WHERE \"DataSubmitterID\" = @id", new NpgsqlParameter("id", id)));
+                Assert.Equal("2,3", Db.Scalar("SELECT string_agg(\"DataSubmissionTypeID\"::text, ',' ORDER BY \"DataSubmissionTypeID\") FROM \"SFTP_MAP_DataSubmitter_DataSubmissionType\" WHERE \"DataSubmitterID\" = @id", new NpgsqlParameter("id", id)));
+            }
+        }
+
+        [Fact]
+        public void EditOrDetailsOfAnUnknownSubmitterGoBackToList()
+        {
+            using (var site = Site.Staff())
+            {
+                foreach (var url in new[] { "/SFTPDataSubmitter/Edit/999999", "/SFTPDataSubmitter/Details/999999", "/SFTPDataSubmitter/Edit" })
+                {
+                    var response = site.Get(url);
+                    Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+                    Assert.EndsWith("/SFTPDataSubmitter/List", response.Headers.Location.OriginalString);
+                }
+            }
+        }
+
+        [Fact]
+        public void DetailsShowsTheSubmitter()
+        {
+            using (var site = Site.Staff())
+            {
+                var name = NewName();
+                var id = AddSubmitter(site, name, 3);
+                var page = site.GetPage("/SFTPDataSubmitter/Details/" + id);
+                Assert.Contains("RIN-" + name, page);
+                Assert.Contains("Direct Assessment Returns", page);
+                Assert.Contains("Active", page);
+            }
+        }
+    }
+
+    public class AccountTests
+    {
+        [Fact]
+        public void UnknownRinOrUserNameComesBackWithAMessage()
+        {
+            using (var site = new Site())
+            {
+                var rin = site.PostForm("/Account/Login", "/Account/Login", new[] { new KeyValuePair<string, string>("RIN", "NOPE-1") });
+                Assert.Equal(HttpStatusCode.OK, rin.StatusCode);
+                Assert.Contains("No taxpayer found with RIN NOPE-1", Site.Text(rin));
+                var user = site.PostForm("/Account/Login", "/Account/Login", new[] { new KeyValuePair<string, string>("UserName", "nobody") });
+                Assert.Contains("No staff user found with user name nobody", Site.Text(user));
+            }
+        }
+
+        [Fact]
+        public void TaxpayersSignInToTheirPanel()
+        {
+            using (var site = new Site())
+            {
+                var company = site.PostForm("/Account/Login", "/Account/Login", new[] { new KeyValuePair<string, string>("RIN", "CMP0000001") });
+                Assert.EndsWith("/CorporatePanel/Dashboard", company.Headers.Location.OriginalString);
+                var individual = site.PostForm("/Account/Login", "/Account/Login", new[] { new KeyValuePair<string, string>("RIN", "IND0000001") });
+                Assert.EndsWith("/IndividualPanel/Dashboard", individual.Headers.Location.OriginalString);
+            }
+        }
+    }
+}
