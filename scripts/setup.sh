@@ -12,4 +12,5 @@ if [ -n "$need" ]; then
     apt-get install -y -qq $need >/dev/null
 fi
 (cd "$ROOT/src" && npm install --no-audit --no-fund --loglevel=error >/dev/null)
+dotnet build "$ROOT/stubs/GisApi/GisApi.csproj" -nologo -v q -clp:ErrorsOnly
 dotnet build "$ROOT/src/WELVEBEX.Web.csproj" -nologo -v q -clp:ErrorsOnly

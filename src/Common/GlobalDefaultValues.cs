@@ -1,4 +1,5 @@
 using System.Configuration;
+using System.Web.Hosting;
 
 namespace WELVEBEX.Common
 {
@@ -11,7 +12,11 @@ namespace WELVEBEX.Common
 
         public static string DocumentLocation
         {
-            get { return ConfigurationManager.AppSettings["DocumentLocation"]; }
+            get
+            {
+                string strLocation = ConfigurationManager.AppSettings["DocumentLocation"];
+                return strLocation != null && strLocation.StartsWith("~") ? HostingEnvironment.MapPath(strLocation) : strLocation;
+            }
         }
 
         public static string BILL_NOTIFICATION_EMAIL
