@@ -5,19 +5,14 @@ using System.Collections.Generic;
 using WELVEBEX.BLL;
 using WELVEBEX.BOL;
 using WELVEBEX.Common;
-using WELVEBEX.Repository;
 using Newtonsoft.Json;
-using Aspose.BarCode.Generation;
-using Aspose.BarCode;
 using System.Data.SqlClient;
 using System.Linq.Dynamic;
 using System.Web;
 using System.Web.UI;
 using System.Drawing.Imaging;
-using Select.HtmlToPdf;
 using System.Linq;
 using System.Data;
-using WELVEBEX.Web.Common;
 
 namespace WELVEBEX.Web.Controllers
 {

@@ -7,19 +7,11 @@ using System.Linq;
 using System.Linq.Dynamic;
 using System.Web;
 using System.Web.Mvc;
-using Select.HtmlToPdf;
 using WELVEBEX.Web.Filters;
-using WELVEBEX.Web.Helpers;
 using WELVEBEX.Common;
 using System.Transactions;
-using Microsoft.Reporting.WebForms;
 using Vereyon.Web;
 using FlashMessages = Vereyon.Web.FlashMessage;
-using static WELVEBEX.Common.WELVEBEXEnums;
-using static WELVEBEX.Web.Common.TreeviewHelper;
-using WELVEBEX.Helpers;
-using static WELVEBEX.Models.Enums;
-using WELVEBEX.Web.ViewModels;
 using Newtonsoft.Json;
 
 namespace WELVEBEX.Web.Controllers

@@ -8,20 +8,20 @@ using System.Web.Mvc;
 using System.Data;
 using System.Data.SqlClient;
 using WELVEBEX.Common;
-using WELVEBEX.Web.Repository;
 using System.Data.OleDb;
-using Aspose.BarCode.Generation;
 using System.Net.Mail;
-using WELVEBEX.Repository;
 using System.Transactions;
-using Microsoft.Reporting.WebForms;
-using Filters;
 
 namespace WELVEBEX.Web.Controllers
 {
     public partial class ProfileController : BaseController
     {
       
+        public ActionResult CTCB()
+        {
+            return View();
+        }
+
         public ActionResult CTCB_Asset(int? id, string name)
         {
             if (id > 0)
@@ -31,7 +31,7 @@ namespace WELVEBEX.Web.Controllers
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
-                ObjProfile.IntStatus = (int)BOL.EnumList.StatusCheck.Pagination;           
+                ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;           
 
                 usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
@@ -71,7 +71,7 @@ namespace WELVEBEX.Web.Controllers
 
                 BOL.Profile obj = new BOL.Profile();
                 obj.ProfileDescription = "Consumption Tax Collections - Bars";
-                obj.IntSearchType = (byte)BOL.EnumList.SearchType.LikeKeyword;
+                obj.IntSearchType = (byte)EnumList.SearchType.LikeKeyword;
 
                 var data = new BLProfile().BL_GetProfileData(obj);
 
@@ -256,7 +256,7 @@ namespace WELVEBEX.Web.Controllers
                 ObjProfile.ProfileID = (int)id;
                 // Pagination status is passed so the detail lookup uses the same mode as the list
                 // queries; the header data for the view comes from this call.
-                ObjProfile.IntStatus = (int)BOL.EnumList.StatusCheck.Pagination;
+                ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
                 usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
@@ -286,7 +286,7 @@ namespace WELVEBEX.Web.Controllers
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
-                ObjProfile.IntStatus = (int)BOL.EnumList.StatusCheck.Pagination;
+                ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
                 usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
@@ -325,7 +325,7 @@ namespace WELVEBEX.Web.Controllers
                 // stay in step with the stored profile descriptions; changing one word here
                 // empties the restaurants grid.
                 obj.ProfileDescription = "Consumption Tax Collections - Restaurants";
-                obj.IntSearchType = (byte)BOL.EnumList.SearchType.LikeKeyword;
+                obj.IntSearchType = (byte)EnumList.SearchType.LikeKeyword;
 
                 var data = new BLProfile().BL_GetProfileData(obj);
 
@@ -482,7 +482,7 @@ namespace WELVEBEX.Web.Controllers
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
-                ObjProfile.IntStatus = (int)BOL.EnumList.StatusCheck.Pagination;
+                ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
                 usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
@@ -512,7 +512,7 @@ namespace WELVEBEX.Web.Controllers
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
-                ObjProfile.IntStatus = (int)BOL.EnumList.StatusCheck.Pagination;
+                ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
                 usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
@@ -550,7 +550,7 @@ namespace WELVEBEX.Web.Controllers
                 // The description is matched as a keyword, so profiles whose description merely
                 // contains this text are included as well.
                 obj.ProfileDescription = "Consumption Tax Collections - Event Centres";
-                obj.IntSearchType = (byte)BOL.EnumList.SearchType.LikeKeyword;
+                obj.IntSearchType = (byte)EnumList.SearchType.LikeKeyword;
 
                 var data = new BLProfile().BL_GetProfileData(obj);
 

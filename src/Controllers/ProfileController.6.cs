@@ -2,7 +2,6 @@ using Elmah;
 using WELVEBEX.BLL;
 using WELVEBEX.BOL;
 using WELVEBEX.Common;
-using WELVEBEX.Repository;
 using WELVEBEX.Web.Filters;
 using System;
 using System.Collections.Generic;

@@ -553,6 +553,60 @@ namespace WELVEBEX.Web.Controllers
         }
 
         /// <summary>
+        /// Lists the land use charge profiles for the server-side table.
+        /// </summary>
+        public JsonResult GetLUCData()
+        {
+            var mDictJsonRes = new Dictionary<string, object>();
+
+            try
+            {
+                var mStrSearchFilter = Request.Form.GetValues("search[value]")[0];
+                var mStrDraw = Request.Form.GetValues("draw")[0];
+                var mStrSortColumnIndex = Request.Form.GetValues("order[0][column]")[0];
+                var mStrSortOrder = Request.Form.GetValues("order[0][dir]")[0];
+                var mIntStartPage = Common.TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                var mIntPageSize = Common.TrynParse.parseInt(Request.Form.GetValues("length")[0]);
+
+                var mLstProfileData = new BLProfile().BL_GetProfileData(new Profile
+                {
+                    ProfileDescription = "Land Use Charge",
+                    IntSearchType = 1
+                });
+
+                var totalRecords = mLstProfileData.Count;
+
+                //* Search Filter
+                if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
+                {
+                    mLstProfileData = mLstProfileData.Where(p => (p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                                                                  p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                                                                (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower())))).ToList();
+                }
+
+                //* Sorting
+                mLstProfileData = ProfileData_SortByColumnWithOrder(mStrSortColumnIndex, mStrSortOrder, mLstProfileData);
+
+                var recFilter = mLstProfileData.Count;
+
+                //Paging
+                mLstProfileData = mLstProfileData.Skip(mIntStartPage).Take(mIntPageSize).ToList();
+
+                mDictJsonRes.Add("draw", Common.TrynParse.parseInt(mStrDraw));
+                mDictJsonRes.Add("recordsTotal", totalRecords);
+                mDictJsonRes.Add("recordsFiltered", recFilter);
+                mDictJsonRes.Add("data", mLstProfileData);
+            }
+            catch (Exception ex)
+            {
+                Elmah.ErrorSignal.FromCurrentContext().Raise(ex);
+            }
+
+            var mJsonResult = Json(mDictJsonRes, JsonRequestBehavior.AllowGet);
+            return mJsonResult;
+        }
+
+        /// <summary>
         /// Shows a land use charge profile's taxpayers. Invalid or unknown ids return to the LUC
         /// list.
         /// </summary>

@@ -10,7 +10,6 @@ using System.Web;
 using System.Web.Mvc;
 using WELVEBEX.Common;
 using System.Runtime.CompilerServices;
-using WELVEBEX.Web.Models.PayLoads;
 
 namespace WELVEBEX.Web.Controllers
 {

@@ -1,7 +1,6 @@
 using WELVEBEX.BLL;
 using WELVEBEX.BOL;
 using WELVEBEX.Common;
-using WELVEBEX.Web.Classes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -215,12 +214,12 @@ namespace WELVEBEX.Web.Controllers
                 else
                 {
                     //Error - No Data Found
-                    return RedirectToAction("PAYECME");
+                    return RedirectToAction("PAYEPCME");
                 }
             }
             else
             {
-                return RedirectToAction("PAYECME");
+                return RedirectToAction("PAYEPCME");
             }
         }
 
