@@ -28,7 +28,7 @@ mkdir -p "$ROOT/src/App_Data/Mail"
 
 # GIS stand-in (once stubs/GisApi exists)
 if [ -f "$ROOT/stubs/GisApi/bin/GisApi.exe" ]; then
-    pkill -f "GisApi.exe" 2>/dev/null || true
+    pkill -f "$ROOT/stubs/GisApi/bin/GisApi.exe" 2>/dev/null || true
     nohup mono "$ROOT/stubs/GisApi/bin/GisApi.exe" > "$RUN/gisapi.log" 2>&1 &
 fi
 

@@ -13,6 +13,7 @@ using System.Transactions;
 using Vereyon.Web;
 using FlashMessages = Vereyon.Web.FlashMessage;
 using Newtonsoft.Json;
+using Microsoft.Reporting.WebForms;
 
 namespace WELVEBEX.Web.Controllers
 {

@@ -11,6 +11,7 @@ using WELVEBEX.Common;
 using System.Data.OleDb;
 using System.Net.Mail;
 using System.Transactions;
+using Microsoft.Reporting.WebForms;
 
 namespace WELVEBEX.Web.Controllers
 {
