@@ -144,4 +144,28 @@ namespace WELVEBEX.BOL
         public int? CreatedBy { get; set; }
         public DateTime? CreatedDate { get; set; }
     }
+
+    public class Building_BuildingUnit
+    {
+        [Key]
+        public int BuildingUnitID { get; set; }
+        public string UnitNumber { get; set; }
+        public int? UnitPurposeID { get; set; }
+        public int? UnitFunctionID { get; set; }
+        public int? UnitOccupancyID { get; set; }
+        public int? SizeID { get; set; }
+        public bool? Active { get; set; }
+        public int? CreatedBy { get; set; }
+        public DateTime? CreatedDate { get; set; }
+    }
+
+    public class MAP_Building_BuildingUnit
+    {
+        [Key]
+        public int BBUID { get; set; }
+        public int? BuildingID { get; set; }
+        public int? BuildingUnitID { get; set; }
+        public int? CreatedBy { get; set; }
+        public DateTime? CreatedDate { get; set; }
+    }
 }

@@ -1,0 +1,158 @@
+using System.Collections.Generic;
+using System.Linq;
+using WELVEBEX.BOL;
+using WELVEBEX.Common;
+using WELVEBEX.Models;
+
+namespace WELVEBEX.BLL
+{
+    public class BLAssessment
+    {
+        #region List/Details
+        public IList<usp_GetAssessmentList_Result> BL_GetAssessmentList(Assessment pObjAssessment)
+        {
+            using (var _db = new WELVEBEXEntities())
+            {
+                var lstAssessment = (from a in _db.Assessments
+                                     where pObjAssessment.IntStatus != 1 || a.Active == true
+                                     where pObjAssessment.AssessmentID == 0 || a.AssessmentID == pObjAssessment.AssessmentID
+                                     where pObjAssessment.TaxPayerID.GetValueOrDefault() == 0 || a.TaxPayerID == pObjAssessment.TaxPayerID
+                                     where pObjAssessment.TaxPayerTypeID.GetValueOrDefault() == 0 || a.TaxPayerTypeID == pObjAssessment.TaxPayerTypeID
+                                     from tpt in _db.TaxPayer_Types.Where(t => t.TaxPayerTypeID == a.TaxPayerTypeID).DefaultIfEmpty()
+                                     from ss in _db.Settlement_Status.Where(t => t.SettlementStatusID == a.SettlementStatusID).DefaultIfEmpty()
+                                     orderby a.AssessmentDate descending
+                                     select new usp_GetAssessmentList_Result()
+                                     {
+                                         AssessmentID = a.AssessmentID,
+                                         AssessmentRefNo = a.AssessmentRefNo,
+                                         TaxPayerID = a.TaxPayerID,
+                                         TaxPayerTypeID = a.TaxPayerTypeID,
+                                         TaxPayerTypeName = tpt.TaxPayerTypeName,
+                                         AssessmentDate = a.AssessmentDate,
+                                         AssessmentAmount = a.AssessmentAmount,
+                                         SettlementAmount = _db.Settlements.Where(s => s.AssessmentID == a.AssessmentID).Sum(s => s.SettlementAmount) ?? 0,
+                                         SettlementDueDate = a.SettlementDueDate,
+                                         SettlementStatusID = a.SettlementStatusID,
+                                         SettlementStatusName = ss.SettlementStatusName,
+                                         AssessmentNotes = a.AssessmentNotes,
+                                         Active = a.Active,
+                                         ActiveText = a.Active == true ? "Active" : "In Active"
+                                     }).ToList();
+                foreach (var mObjAssessment in lstAssessment)
+                {
+                    string[] mArrTaxPayer = BLTaxPayerAsset.GetTaxPayerInfo(_db, mObjAssessment.TaxPayerTypeID, mObjAssessment.TaxPayerID);
+                    mObjAssessment.TaxPayerRIN = mArrTaxPayer[0];
+                    mObjAssessment.TaxPayerName = mArrTaxPayer[1];
+                    mObjAssessment.TaxPayerMobile = mArrTaxPayer[2];
+                }
+                return lstAssessment;
+            }
+        }
+
+        public usp_GetAssessmentList_Result BL_GetAssessmentDetails(Assessment pObjAssessment)
+        {
+            if (pObjAssessment.AssessmentID <= 0)
+                return null;
+            return BL_GetAssessmentList(pObjAssessment).FirstOrDefault();
+        }
+
+        /// <summary>The taxpayer's assessments and service bills (pIntStatus 1 = active bills only).</summary>
+        public IList<usp_GetTaxPayerBill_Result> BL_GetTaxPayerBill(int pIntTaxPayerID, int pIntTaxPayerTypeID, int pIntStatus)
+        {
+            var lstBill = new List<usp_GetTaxPayerBill_Result>();
+            foreach (var mObjAssessment in BL_GetAssessmentList(new Assessment() { TaxPayerID = pIntTaxPayerID, TaxPayerTypeID = pIntTaxPayerTypeID, IntStatus = pIntStatus }))
+            {
+                lstBill.Add(new usp_GetTaxPayerBill_Result()
+                {
+                    BillID = mObjAssessment.AssessmentID,
+                    BillRefNo = mObjAssessment.AssessmentRefNo,
+                    BillTypeID = (int)EnumList.BillType.Assessment,
+                    BillTypeName = "Assessment Bill",
+                    BillDate = mObjAssessment.AssessmentDate,
+                    BillAmount = mObjAssessment.AssessmentAmount,
+                    SettlementAmount = mObjAssessment.SettlementAmount,
+                    SettlementDueDate = mObjAssessment.SettlementDueDate,
+                    SettlementStatusName = mObjAssessment.SettlementStatusName
+                });
+            }
+            foreach (var mObjServiceBill in new BLServiceBill().BL_GetServiceBillList(new ServiceBill() { TaxPayerID = pIntTaxPayerID, TaxPayerTypeID = pIntTaxPayerTypeID, IntStatus = pIntStatus }))
+            {
+                lstBill.Add(new usp_GetTaxPayerBill_Result()
+                {
+                    BillID = mObjServiceBill.ServiceBillID,
+                    BillRefNo = mObjServiceBill.ServiceBillRefNo,
+                    BillTypeID = (int)EnumList.BillType.Service,
+                    BillTypeName = "Service Bill",
+                    BillDate = mObjServiceBill.ServiceBillDate,
+                    BillAmount = mObjServiceBill.ServiceBillAmount,
+                    SettlementAmount = mObjServiceBill.SettlementAmount,
+                    SettlementDueDate = mObjServiceBill.SettlementDueDate,
+                    SettlementStatusName = mObjServiceBill.SettlementStatusName
+                });
+            }
+            return lstBill.OrderByDescending(t => t.BillDate).ToList();
+        }
+        #endregion
+
+        #region Rules, Items, Settlements
+        public IList<usp_GetAssessment_AssessmentRuleList_Result> BL_GetAssessmentRules(long pLngAssessmentID)
+        {
+            using (var _db = new WELVEBEXEntities())
+            {
+                var lstRule = (from m in _db.MAP_Assessment_AssessmentRule
+                               where m.AssessmentID == pLngAssessmentID
+                               from r in _db.Assessment_Rules.Where(t => t.AssessmentRuleID == m.AssessmentRuleID).DefaultIfEmpty()
+                               from at in _db.Asset_Types.Where(t => t.AssetTypeID == m.AssetTypeID).DefaultIfEmpty()
+                               orderby m.AARID
+                               select new usp_GetAssessment_AssessmentRuleList_Result()
+                               {
+                                   AARID = m.AARID,
+                                   AssessmentID = m.AssessmentID,
+                                   AssetTypeID = m.AssetTypeID,
+                                   AssetTypeName = at.AssetTypeName,
+                                   AssetID = m.AssetID,
+                                   AssessmentRuleID = m.AssessmentRuleID,
+                                   AssessmentRuleName = r.AssessmentRuleName,
+                                   AssessmentRuleAmount = m.AssessmentRuleAmount,
+                                   TaxYear = m.TaxYear
+                               }).ToList();
+                foreach (var mObjRule in lstRule)
+                    mObjRule.AssetRIN = BLTaxPayerAsset.GetAssetInfo(_db, mObjRule.AssetTypeID, mObjRule.AssetID)[0];
+                return lstRule;
+            }
+        }
+
+        public IList<usp_GetAssessmentRuleItemList_Result> BL_GetAssessmentRuleItem(long pLngAssessmentID)
+        {
+            return new List<usp_GetAssessmentRuleItemList_Result>();
+        }
+
+        public IList<usp_GetAssessmentRuleBasedSettlement_Result> BL_GetAssessmentRuleBasedSettlement(long pLngAssessmentID)
+        {
+            return new List<usp_GetAssessmentRuleBasedSettlement_Result>();
+        }
+
+        public IList<usp_GetAssessmentAdjustmentList_Result> BL_GetAssessmentAdjustment(long pLngAssessmentID)
+        {
+            return new List<usp_GetAssessmentAdjustmentList_Result>();
+        }
+
+        public IList<usp_GetAssessmentLateChargeList_Result> BL_GetAssessmentLateCharge(long pLngAssessmentID)
+        {
+            return new List<usp_GetAssessmentLateChargeList_Result>();
+        }
+
+        public IList<DropDownListResult> BL_GetSettlementMethodAssessmentRuleBased(long pLngAssessmentID)
+        {
+            using (var _db = new WELVEBEXEntities())
+            {
+                return _db.Settlement_Method.Where(t => t.Active == true).OrderBy(t => t.SettlementMethodName).Select(t => new DropDownListResult() { id = t.SettlementMethodID, text = t.SettlementMethodName }).ToList();
+            }
+        }
+        #endregion
+    }
+
+    public class BLAssessmentItem
+    {
+    }
+}

@@ -1,0 +1,339 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Web.Mvc;
+using WELVEBEX.BOL;
+using WELVEBEX.Common;
+
+namespace WELVEBEX.Web.Controllers
+{
+    /// <summary>The dropdown helpers of the taxpayer panels (CorporatePanel, IndividualPanel).</summary>
+    public partial class BaseController
+    {
+        /// <summary>The lookup's active rows (all rows when intStatus is not 1) plus the rows whose ids are in the include list.</summary>
+        private SelectList UI_LookupList(IEnumerable<DropDownListResult> pLstRows, IEnumerable<int> pLstActiveIds, int pIntStatus, string pStrIncludeIds, int pIntSelectedValue = 0)
+        {
+            int[] mArrIncludeIds = TrynParse.parseIntArray(pStrIncludeIds);
+            var lstActiveIds = pLstActiveIds.ToList();
+            var lstRows = pLstRows.Where(t => pIntStatus != (int)EnumList.Status.Active || lstActiveIds.Contains(t.id) || mArrIncludeIds.Contains(t.id)).OrderBy(t => t.text).ToList();
+            return new SelectList(lstRows, "id", "text", pIntSelectedValue > 0 ? (object)pIntSelectedValue : null);
+        }
+
+        public void UI_FillTaxOfficeDropDown(Tax_Offices pObjTaxOffice = null, bool pBlnAddAll = false)
+        {
+            pObjTaxOffice = pObjTaxOffice ?? new Tax_Offices() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Tax_Offices.AsQueryable()
+                .Select(t => new { id = t.TaxOfficeID, text = t.TaxOfficeName, t.Active }).ToList();
+            ViewBag.TaxOfficeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjTaxOffice.intStatus, pObjTaxOffice.IncludeTaxOfficeIds);
+        }
+
+        public void UI_FillTaxPayerTypeDropDown(TaxPayer_Types pObjTaxPayerType = null, int pIntSelectedValue = 0)
+        {
+            pObjTaxPayerType = pObjTaxPayerType ?? new TaxPayer_Types() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.TaxPayer_Types.AsQueryable()
+                .Select(t => new { id = t.TaxPayerTypeID, text = t.TaxPayerTypeName, t.Active }).ToList();
+            ViewBag.TaxPayerTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjTaxPayerType.intStatus, pObjTaxPayerType.IncludeTaxPayerTypeIds, pIntSelectedValue);
+        }
+
+        public void UI_FillEconomicActivitiesDropDown(Economic_Activities pObjEconomicActivities = null)
+        {
+            pObjEconomicActivities = pObjEconomicActivities ?? new Economic_Activities() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Economic_Activities.AsQueryable()
+                .Where(t => pObjEconomicActivities.TaxPayerTypeID.GetValueOrDefault() == 0 || t.TaxPayerTypeID == pObjEconomicActivities.TaxPayerTypeID)
+                .Select(t => new { id = t.EconomicActivitiesID, text = t.EconomicActivitiesName, t.Active }).ToList();
+            ViewBag.EconomicActivitiesList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjEconomicActivities.intStatus, pObjEconomicActivities.IncludeEconomicActivitiesIds);
+        }
+
+        public void UI_FillNotificationMethodDropDown(Notification_Method pObjNotificationMethod = null)
+        {
+            pObjNotificationMethod = pObjNotificationMethod ?? new Notification_Method() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Notification_Method.AsQueryable()
+                .Select(t => new { id = t.NotificationMethodID, text = t.NotificationMethodName, t.Active }).ToList();
+            ViewBag.NotificationMethodList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjNotificationMethod.intStatus, pObjNotificationMethod.IncludeNotificationMethodIds);
+        }
+
+        public void UI_FillTitleDropDown(Title pObjTitle = null)
+        {
+            pObjTitle = pObjTitle ?? new Title() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Title.AsQueryable()
+                .Where(t => pObjTitle.GenderID.GetValueOrDefault() == 0 || t.GenderID == pObjTitle.GenderID)
+                .Select(t => new { id = t.TitleID, text = t.TitleName, t.Active }).ToList();
+            ViewBag.TitleList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjTitle.intStatus, pObjTitle.IncludeTitleIds);
+        }
+
+        public void UI_FillAssetTypeDropDown(Asset_Types pObjAssetType = null, int pIntSelectedValue = 0)
+        {
+            pObjAssetType = pObjAssetType ?? new Asset_Types() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Asset_Types.AsQueryable()
+                .Select(t => new { id = t.AssetTypeID, text = t.AssetTypeName, t.Active }).ToList();
+            ViewBag.AssetTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjAssetType.intStatus, pObjAssetType.IncludeAssetTypeIds, pIntSelectedValue);
+        }
+
+        public void UI_FillBusinessTypeDropDown(Business_Types pObjBusinessType = null)
+        {
+            pObjBusinessType = pObjBusinessType ?? new Business_Types() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Business_Types.AsQueryable()
+                .Select(t => new { id = t.BusinessTypeID, text = t.BusinessTypeName, t.Active }).ToList();
+            ViewBag.BusinessTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessType.intStatus, pObjBusinessType.IncludeBusinessTypeIds);
+        }
+
+        public void UI_FillBusinessCategoryDropDown(Business_Category pObjBusinessCategory = null)
+        {
+            pObjBusinessCategory = pObjBusinessCategory ?? new Business_Category() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Business_Category.AsQueryable()
+                .Where(t => pObjBusinessCategory.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessCategory.BusinessTypeID)
+                .Select(t => new { id = t.BusinessCategoryID, text = t.BusinessCategoryName, t.Active }).ToList();
+            ViewBag.BusinessCategoryList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessCategory.intStatus, pObjBusinessCategory.IncludeBusinessCategoryIds);
+        }
+
+        public void UI_FillBusinessSectorDropDown(Business_Sector pObjBusinessSector = null)
+        {
+            pObjBusinessSector = pObjBusinessSector ?? new Business_Sector() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Business_Sector.AsQueryable()
+                .Where(t => pObjBusinessSector.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessSector.BusinessTypeID)
+                .Where(t => pObjBusinessSector.BusinessCategoryID.GetValueOrDefault() == 0 || t.BusinessCategoryID == pObjBusinessSector.BusinessCategoryID)
+                .Select(t => new { id = t.BusinessSectorID, text = t.BusinessSectorName, t.Active }).ToList();
+            ViewBag.BusinessSectorList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessSector.intStatus, pObjBusinessSector.IncludeBusinessSectorIds);
+        }
+
+        public void UI_FillBusinessSubSectorDropDown(Business_SubSector pObjBusinessSubSector = null)
+        {
+            pObjBusinessSubSector = pObjBusinessSubSector ?? new Business_SubSector() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Business_SubSector.AsQueryable()
+                .Where(t => pObjBusinessSubSector.BusinessSectorID.GetValueOrDefault() == 0 || t.BusinessSectorID == pObjBusinessSubSector.BusinessSectorID)
+                .Select(t => new { id = t.BusinessSubSectorID, text = t.BusinessSubSectorName, t.Active }).ToList();
+            ViewBag.BusinessSubSectorList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessSubSector.intStatus, pObjBusinessSubSector.IncludeBusinessSubSectorIds);
+        }
+
+        public void UI_FillBusinessStructureDropDown(Business_Structure pObjBusinessStructure = null)
+        {
+            pObjBusinessStructure = pObjBusinessStructure ?? new Business_Structure() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Business_Structure.AsQueryable()
+                .Where(t => pObjBusinessStructure.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessStructure.BusinessTypeID)
+                .Select(t => new { id = t.BusinessStructureID, text = t.BusinessStructureName, t.Active }).ToList();
+            ViewBag.BusinessStructureList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessStructure.intStatus, pObjBusinessStructure.IncludeBusinessStructureIds);
+        }
+
+        public void UI_FillBusinessOperationDropDown(Business_Operation pObjBusinessOperation = null)
+        {
+            pObjBusinessOperation = pObjBusinessOperation ?? new Business_Operation() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Business_Operation.AsQueryable()
+                .Where(t => pObjBusinessOperation.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessOperation.BusinessTypeID)
+                .Select(t => new { id = t.BusinessOperationID, text = t.BusinessOperationName, t.Active }).ToList();
+            ViewBag.BusinessOperationList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessOperation.intStatus, pObjBusinessOperation.IncludeBusinessOperationIds);
+        }
+
+        public void UI_FillLGADropDown(LGA pObjLGA = null)
+        {
+            pObjLGA = pObjLGA ?? new LGA() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.LGA.AsQueryable()
+                .Select(t => new { id = t.LGAID, text = t.LGAName, t.Active }).ToList();
+            ViewBag.LGAList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLGA.intStatus, pObjLGA.IncludeLGAIds);
+        }
+
+        public void UI_FillSizeDropDown(Size pObjSize = null)
+        {
+            pObjSize = pObjSize ?? new Size() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Size.AsQueryable()
+                .Select(t => new { id = t.SizeID, text = t.SizeName, t.Active }).ToList();
+            ViewBag.SizeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjSize.intStatus, pObjSize.IncludeSizeIds);
+        }
+
+        public void UI_FillTownDropDown(Town pObjTown = null)
+        {
+            pObjTown = pObjTown ?? new Town() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Town.AsQueryable()
+                .Select(t => new { id = t.TownID, text = t.TownName, t.Active }).ToList();
+            ViewBag.TownList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjTown.intStatus, pObjTown.IncludeTownIds);
+        }
+
+        public void UI_FillWardDropDown(Ward pObjWard = null)
+        {
+            pObjWard = pObjWard ?? new Ward() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Ward.AsQueryable()
+                .Where(t => pObjWard.LGAID.GetValueOrDefault() == 0 || t.LGAID == pObjWard.LGAID)
+                .Select(t => new { id = t.WardID, text = t.WardName, t.Active }).ToList();
+            ViewBag.WardList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjWard.intStatus, pObjWard.IncludeWardIds);
+        }
+
+        public void UI_FillLandPurposeDropDown(Land_Purpose pObjLandPurpose = null)
+        {
+            pObjLandPurpose = pObjLandPurpose ?? new Land_Purpose() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Land_Purpose.AsQueryable()
+                .Select(t => new { id = t.LandPurposeID, text = t.LandPurposeName, t.Active }).ToList();
+            ViewBag.LandPurposeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLandPurpose.intStatus, pObjLandPurpose.IncludeLandPurposeIds);
+        }
+
+        public void UI_FillLandFunctionDropDown(Land_Function pObjLandFunction = null)
+        {
+            pObjLandFunction = pObjLandFunction ?? new Land_Function() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Land_Function.AsQueryable()
+                .Where(t => pObjLandFunction.LandPurposeID.GetValueOrDefault() == 0 || t.LandPurposeID == pObjLandFunction.LandPurposeID)
+                .Select(t => new { id = t.LandFunctionID, text = t.LandFunctionName, t.Active }).ToList();
+            ViewBag.LandFunctionList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLandFunction.intStatus, pObjLandFunction.IncludeLandFunctionIds);
+        }
+
+        public void UI_FillLandDevelopmentDropDown(Land_Development pObjLandDevelopment = null)
+        {
+            pObjLandDevelopment = pObjLandDevelopment ?? new Land_Development() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Land_Development.AsQueryable()
+                .Select(t => new { id = t.LandDevelopmentID, text = t.LandDevelopmentName, t.Active }).ToList();
+            ViewBag.LandDevelopmentList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLandDevelopment.intStatus, pObjLandDevelopment.IncludeLandDevelopmentIds);
+        }
+
+        public void UI_FillLandOwnershipDropDown(Land_Ownership pObjLandOwnership = null)
+        {
+            pObjLandOwnership = pObjLandOwnership ?? new Land_Ownership() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Land_Ownership.AsQueryable()
+                .Select(t => new { id = t.LandOwnershipID, text = t.LandOwnershipName, t.Active }).ToList();
+            ViewBag.LandOwnershipList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLandOwnership.intStatus, pObjLandOwnership.IncludeLandOwnershipIds);
+        }
+
+        public void UI_FillLandStreetConditionDropDown(Land_StreetCondition pObjLandStreetCondition = null)
+        {
+            pObjLandStreetCondition = pObjLandStreetCondition ?? new Land_StreetCondition() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Land_StreetCondition.AsQueryable()
+                .Select(t => new { id = t.LandStreetConditionID, text = t.LandStreetConditionName, t.Active }).ToList();
+            ViewBag.LandStreetConditionList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLandStreetCondition.intStatus, pObjLandStreetCondition.IncludeLandStreetConditionIds);
+        }
+
+        public void UI_FillVehicleTypeDropDown(Vehicle_Types pObjVehicleType = null)
+        {
+            pObjVehicleType = pObjVehicleType ?? new Vehicle_Types() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Vehicle_Types.AsQueryable()
+                .Select(t => new { id = t.VehicleTypeID, text = t.VehicleTypeName, t.Active }).ToList();
+            ViewBag.VehicleTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjVehicleType.intStatus, pObjVehicleType.IncludeVehicleTypeIds);
+        }
+
+        public void UI_FillVehicleSubTypeDropDown(Vehicle_SubTypes pObjVehicleSubType = null)
+        {
+            pObjVehicleSubType = pObjVehicleSubType ?? new Vehicle_SubTypes() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Vehicle_SubTypes.AsQueryable()
+                .Where(t => pObjVehicleSubType.VehicleTypeID.GetValueOrDefault() == 0 || t.VehicleTypeID == pObjVehicleSubType.VehicleTypeID)
+                .Select(t => new { id = t.VehicleSubTypeID, text = t.VehicleSubTypeName, t.Active }).ToList();
+            ViewBag.VehicleSubTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjVehicleSubType.intStatus, pObjVehicleSubType.IncludeVehicleSubTypeIds);
+        }
+
+        public void UI_FillVehiclePurposeDropDown(Vehicle_Purpose pObjVehiclePurpose = null)
+        {
+            pObjVehiclePurpose = pObjVehiclePurpose ?? new Vehicle_Purpose() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Vehicle_Purpose.AsQueryable()
+                .Select(t => new { id = t.VehiclePurposeID, text = t.VehiclePurposeName, t.Active }).ToList();
+            ViewBag.VehiclePurposeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjVehiclePurpose.intStatus, pObjVehiclePurpose.IncludeVehiclePurposeIds);
+        }
+
+        public void UI_FillVehicleFunctionDropDown(Vehicle_Function pObjVehicleFunction = null)
+        {
+            pObjVehicleFunction = pObjVehicleFunction ?? new Vehicle_Function() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Vehicle_Function.AsQueryable()
+                .Where(t => pObjVehicleFunction.VehiclePurposeID.GetValueOrDefault() == 0 || t.VehiclePurposeID == pObjVehicleFunction.VehiclePurposeID)
+                .Select(t => new { id = t.VehicleFunctionID, text = t.VehicleFunctionName, t.Active }).ToList();
+            ViewBag.VehicleFunctionList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjVehicleFunction.intStatus, pObjVehicleFunction.IncludeVehicleFunctionIds);
+        }
+
+        public void UI_FillVehicleOwnershipDropDown(Vehicle_Ownership pObjVehicleOwnership = null)
+        {
+            pObjVehicleOwnership = pObjVehicleOwnership ?? new Vehicle_Ownership() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Vehicle_Ownership.AsQueryable()
+                .Select(t => new { id = t.VehicleOwnershipID, text = t.VehicleOwnershipName, t.Active }).ToList();
+            ViewBag.VehicleOwnershipList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjVehicleOwnership.intStatus, pObjVehicleOwnership.IncludeVehicleOwnershipIds);
+        }
+
+        public void UI_FillBuildingTypeDropDown(Building_Types pObjBuildingType = null)
+        {
+            pObjBuildingType = pObjBuildingType ?? new Building_Types() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Building_Types.AsQueryable()
+                .Select(t => new { id = t.BuildingTypeID, text = t.BuildingTypeName, t.Active }).ToList();
+            ViewBag.BuildingTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBuildingType.intStatus, pObjBuildingType.IncludeBuildingTypeIds);
+        }
+
+        public void UI_FillBuildingCompletionDropDown(Building_Completion pObjBuildingCompletion = null)
+        {
+            pObjBuildingCompletion = pObjBuildingCompletion ?? new Building_Completion() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Building_Completion.AsQueryable()
+                .Select(t => new { id = t.BuildingCompletionID, text = t.BuildingCompletionName, t.Active }).ToList();
+            ViewBag.BuildingCompletionList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBuildingCompletion.intStatus, pObjBuildingCompletion.IncludeBuildingCompletionIds);
+        }
+
+        public void UI_FillBuildingPurposeDropDown(Building_Purpose pObjBuildingPurpose = null)
+        {
+            pObjBuildingPurpose = pObjBuildingPurpose ?? new Building_Purpose() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Building_Purpose.AsQueryable()
+                .Select(t => new { id = t.BuildingPurposeID, text = t.BuildingPurposeName, t.Active }).ToList();
+            ViewBag.BuildingPurposeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBuildingPurpose.intStatus, pObjBuildingPurpose.IncludeBuildingPurposeIds);
+        }
+
+        public void UI_FillBuildingOwnershipDropDown(Building_Ownership pObjBuildingOwnership = null)
+        {
+            pObjBuildingOwnership = pObjBuildingOwnership ?? new Building_Ownership() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Building_Ownership.AsQueryable()
+                .Select(t => new { id = t.BuildingOwnershipID, text = t.BuildingOwnershipName, t.Active }).ToList();
+            ViewBag.BuildingOwnershipList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBuildingOwnership.intStatus, pObjBuildingOwnership.IncludeBuildingOwnershipIds);
+        }
+
+        public void UI_FillUnitPurposeDropDown(Unit_Purpose pObjUnitPurpose = null)
+        {
+            pObjUnitPurpose = pObjUnitPurpose ?? new Unit_Purpose() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Unit_Purpose.AsQueryable()
+                .Select(t => new { id = t.UnitPurposeID, text = t.UnitPurposeName, t.Active }).ToList();
+            ViewBag.UnitPurposeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjUnitPurpose.intStatus, null);
+        }
+
+        public void UI_FillUnitFunctionDropDown(Unit_Function pObjUnitFunction = null)
+        {
+            pObjUnitFunction = pObjUnitFunction ?? new Unit_Function() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Unit_Function.AsQueryable()
+                .Select(t => new { id = t.UnitFunctionID, text = t.UnitFunctionName, t.Active }).ToList();
+            ViewBag.UnitFunctionList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjUnitFunction.intStatus, null);
+        }
+
+        public void UI_FillUnitOccupancyDropDown(Unit_Occupancy pObjUnitOccupancy = null)
+        {
+            pObjUnitOccupancy = pObjUnitOccupancy ?? new Unit_Occupancy() { intStatus = (int)EnumList.Status.Active };
+            var lstRows = _db.Unit_Occupancy.AsQueryable()
+                .Select(t => new { id = t.UnitOccupancyID, text = t.UnitOccupancyName, t.Active }).ToList();
+            ViewBag.UnitOccupancyList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjUnitOccupancy.intStatus, null);
+        }
+        public void UI_FillTaxPayerRoleDropDown(TaxPayer_Roles pObjTaxPayerRole, int pIntSelectedValue = 0)
+        {
+            pObjTaxPayerRole = pObjTaxPayerRole ?? new TaxPayer_Roles();
+            var lstRows = _db.TaxPayer_Roles.Where(t => t.Active == true)
+                .Where(t => pObjTaxPayerRole.TaxPayerTypeID.GetValueOrDefault() == 0 || t.TaxPayerTypeID == pObjTaxPayerRole.TaxPayerTypeID)
+                .Where(t => pObjTaxPayerRole.AssetTypeID.GetValueOrDefault() == 0 || t.AssetTypeID == pObjTaxPayerRole.AssetTypeID)
+                .Select(t => new DropDownListResult() { id = t.TaxPayerRoleID, text = t.TaxPayerRoleName }).ToList();
+            ViewBag.TaxPayerRoleList = UI_LookupList(lstRows, lstRows.Select(t => t.id), (int)EnumList.Status.Active, null, pIntSelectedValue);
+        }
+
+        public void UI_FillGender()
+        {
+            var lstRows = _db.Gender.Where(t => t.Active == true).Select(t => new DropDownListResult() { id = t.GenderID, text = t.GenderName }).ToList();
+            ViewBag.GenderList = new SelectList(lstRows, "id", "text");
+        }
+
+        public void UI_FillMaritalStatus()
+        {
+            var lstRows = _db.MaritalStatus.Where(t => t.Active == true).Select(t => new DropDownListResult() { id = t.MaritalStatusID, text = t.MaritalStatusName }).ToList();
+            ViewBag.MaritalStatusList = new SelectList(lstRows, "id", "text");
+        }
+
+        public void UI_FillNationality()
+        {
+            var lstRows = _db.Nationality.Where(t => t.Active == true).OrderBy(t => t.NationalityName).Select(t => new DropDownListResult() { id = t.NationalityID, text = t.NationalityName }).ToList();
+            ViewBag.NationalityList = new SelectList(lstRows, "id", "text");
+        }
+
+        public void UI_FillYearDropDown()
+        {
+            int mIntYear = CommUtil.GetCurrentDateTime().Year;
+            var lstYear = Enumerable.Range(0, 10).Select(t => new DropDownListResult() { id = mIntYear - t, text = (mIntYear - t).ToString() }).ToList();
+            ViewBag.YearList = new SelectList(lstYear, "id", "text", mIntYear);
+        }
+
+        public void UI_FillMonthDropDown()
+        {
+            var lstMonth = Enumerable.Range(1, 12).Select(t => new DropDownListResult() { id = t, text = CultureInfo.InvariantCulture.DateTimeFormat.GetMonthName(t) }).ToList();
+            ViewBag.MonthList = new SelectList(lstMonth, "id", "text", CommUtil.GetCurrentDateTime().Month);
+        }
+    }
+}
