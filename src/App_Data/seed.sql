@@ -15,3 +15,131 @@ VALUES ('IND0000001', 'Amaka', 'Okafor', 'TIN-20001', '08030000002', 'amaka.okaf
 
 -- SFTP data submission types
 INSERT INTO "SFTP_DataSubmissionType" ("DataSubmissionTypeName", "Active") VALUES ('PAYE Schedule', true), ('Withholding Tax Schedule', true), ('Direct Assessment Returns', true), ('Retired Type', false);
+
+-- ============================================================================
+-- Taxpayer panels (CorporatePanel, IndividualPanel)
+-- ============================================================================
+
+-- Lookups of the profile forms
+INSERT INTO "Tax_Offices" ("TaxOfficeName", "Active") VALUES ('Ikeja Tax Office', true), ('Marina Tax Office', true), ('Closed Tax Office', false);
+INSERT INTO "Economic_Activities" ("EconomicActivitiesName", "TaxPayerTypeID", "Active") VALUES ('Trading', 2, true), ('Manufacturing', 2, true), ('Salary Earner', 1, true), ('Self Employed', 1, true);
+INSERT INTO "Notification_Method" ("NotificationMethodName", "Active") VALUES ('Email', true), ('SMS', true);
+INSERT INTO "Gender" ("GenderName", "Active") VALUES ('Male', true), ('Female', true);
+INSERT INTO "Title" ("TitleName", "GenderID", "Active") VALUES ('Mr', 1, true), ('Mrs', 2, true), ('Ms', 2, true);
+INSERT INTO "MaritalStatus" ("MaritalStatusName", "Active") VALUES ('Single', true), ('Married', true);
+INSERT INTO "Nationality" ("NationalityName", "Active") VALUES ('Nigerian', true), ('Ghanaian', true);
+
+-- Lookups of the assets
+INSERT INTO "LGA" ("LGAName", "Active") VALUES ('Ikeja', true), ('Lagos Island', true);
+INSERT INTO "Town" ("TownName", "Active") VALUES ('Allen', true), ('Marina', true);
+INSERT INTO "Ward" ("WardName", "LGAID", "Active") VALUES ('Ward A', 1, true), ('Ward B', 2, true);
+INSERT INTO "Size" ("SizeName", "Active") VALUES ('Small', true), ('Medium', true), ('Large', true);
+INSERT INTO "Business_Types" ("BusinessTypeName", "Active") VALUES ('Retail', true), ('Manufacturing', true);
+INSERT INTO "Business_Category" ("BusinessCategoryName", "BusinessTypeID", "Active") VALUES ('General Trade', 1, true), ('Factory', 2, true);
+INSERT INTO "Business_Sector" ("BusinessSectorName", "BusinessTypeID", "BusinessCategoryID", "Active") VALUES ('Consumer Goods', 1, 1, true), ('Food Processing', 2, 2, true);
+INSERT INTO "Business_SubSector" ("BusinessSubSectorName", "BusinessSectorID", "Active") VALUES ('Groceries', 1, true), ('Bakery', 2, true);
+INSERT INTO "Business_Structure" ("BusinessStructureName", "BusinessTypeID", "Active") VALUES ('Limited Liability', 1, true), ('Sole Proprietor', 1, true);
+INSERT INTO "Business_Operation" ("BusinessOperationName", "BusinessTypeID", "Active") VALUES ('Wholesale', 1, true), ('Production', 2, true);
+INSERT INTO "Land_Purpose" ("LandPurposeName", "Active") VALUES ('Residential', true), ('Commercial', true);
+INSERT INTO "Land_Function" ("LandFunctionName", "LandPurposeID", "Active") VALUES ('Dwelling', 1, true), ('Shop', 2, true);
+INSERT INTO "Land_Development" ("LandDevelopmentName", "Active") VALUES ('Developed', true), ('Undeveloped', true);
+INSERT INTO "Land_Ownership" ("LandOwnershipName", "Active") VALUES ('Freehold', true), ('Leasehold', true);
+INSERT INTO "Land_StreetCondition" ("LandStreetConditionName", "Active") VALUES ('Tarred', true), ('Untarred', true);
+INSERT INTO "Vehicle_Types" ("VehicleTypeName", "Active") VALUES ('Car', true), ('Truck', true);
+INSERT INTO "Vehicle_SubTypes" ("VehicleSubTypeName", "VehicleTypeID", "Active") VALUES ('Saloon', 1, true), ('Tipper', 2, true);
+INSERT INTO "Vehicle_Purpose" ("VehiclePurposeName", "Active") VALUES ('Private', true), ('Commercial', true);
+INSERT INTO "Vehicle_Function" ("VehicleFunctionName", "VehiclePurposeID", "Active") VALUES ('Personal Use', 1, true), ('Haulage', 2, true);
+INSERT INTO "Vehicle_Ownership" ("VehicleOwnershipName", "Active") VALUES ('Owned', true), ('Leased', true);
+INSERT INTO "Building_Types" ("BuildingTypeName", "Active") VALUES ('Bungalow', true), ('Duplex', true), ('Office Block', true);
+INSERT INTO "Building_Completion" ("BuildingCompletionName", "Active") VALUES ('Completed', true), ('Under Construction', true);
+INSERT INTO "Building_Purpose" ("BuildingPurposeName", "Active") VALUES ('Residential', true), ('Commercial', true);
+INSERT INTO "Building_Ownership" ("BuildingOwnershipName", "Active") VALUES ('Owner Occupied', true), ('Rented', true);
+INSERT INTO "Unit_Purpose" ("UnitPurposeName", "Active") VALUES ('Residential', true), ('Office', true);
+INSERT INTO "Unit_Function" ("UnitFunctionName", "Active") VALUES ('Flat', true), ('Shop', true);
+INSERT INTO "Unit_Occupancy" ("UnitOccupancyName", "Active") VALUES ('Occupied', true), ('Vacant', true);
+-- roles 1-4: company owner of building, vehicle, business, land; roles 5-8: the same for an individual
+INSERT INTO "TaxPayer_Roles" ("TaxPayerRoleName", "TaxPayerTypeID", "AssetTypeID", "Active") VALUES
+('Property Owner', 2, 1, true), ('Vehicle Owner', 2, 2, true), ('Business Owner', 2, 3, true), ('Land Owner', 2, 4, true),
+('Property Owner', 1, 1, true), ('Vehicle Owner', 1, 2, true), ('Business Owner', 1, 3, true), ('Land Owner', 1, 4, true);
+
+-- Lookups of the bills (ids as in EnumList: SettlementStatus 1-4, SettlementMethod.PoA = 7)
+INSERT INTO "Settlement_Status" ("SettlementStatusName", "Active") VALUES ('Pending', true), ('Part Paid', true), ('Paid', true), ('Unsettled', true);
+INSERT INTO "Settlement_Method" ("SettlementMethodName", "Active") VALUES ('Cash', true), ('Bank Transfer', true), ('Cheque', true), ('POS', true), ('Online Payment', true), ('Direct Debit', true), ('Payment On Account', true);
+INSERT INTO "Computation" ("ComputationName", "Active") VALUES ('Fixed Amount', true), ('Percentage', true);
+INSERT INTO "MDA_Services" ("MDAServiceCode", "MDAServiceName", "TaxYear", "Active") VALUES ('MDA001', 'Certificate of Occupancy Processing', 2024, true), ('MDA002', 'Signage Permit', 2024, true);
+INSERT INTO "MDA_Service_Items" ("MDAServiceID", "MDAServiceItemReferenceNo", "MDAServiceItemName", "ComputationID", "ServiceAmount", "Percentage", "Active") VALUES
+(1, 'ITM001', 'Processing Fee', 1, 25000, 0, true), (1, 'ITM002', 'Survey Fee', 1, 15000, 0, true), (2, 'ITM003', 'Signage Fee', 1, 10000, 0, true);
+INSERT INTO "Assessment_Rules" ("AssessmentRuleCode", "AssessmentRuleName", "TaxYear", "Active") VALUES ('LUC2024', 'Land Use Charge 2024', 2024, true), ('DA2024', 'Direct Assessment 2024', 2024, true);
+
+-- A second company (its own assets and bills show that lists are per taxpayer)
+INSERT INTO "Companies" ("CompanyRIN", "CompanyName", "TIN", "MobileNumber1", "EmailAddress1", "TaxOfficeID", "TaxPayerTypeID", "EconomicActivitiesID", "NotificationMethodID", "ContactAddress", "CACRegistrationNumber", "Active", "CreatedDate")
+VALUES ('CMP0000002', 'Delta Foods Ltd', 'TIN-10002', '08030000003', 'info@deltafoods.test', 2, 2, 2, 1, '7 Creek Road', 'RC100002', true, now());
+
+-- Assets: 1 = company 1, 2 = individual 1, 3 = company 2
+INSERT INTO "Buildings" ("BuildingRIN", "BuildingTagNumber", "BuildingName", "BuildingNumber", "StreetName", "OffStreetName", "TownID", "LGAID", "WardID", "AssetTypeID", "BuildingTypeID", "BuildingCompletionID", "BuildingPurposeID", "BuildingOwnershipID", "NoOfUnits", "Latitude", "Longitude", "Active") VALUES
+('BLD0000001', 'TAG-001', 'Harbour House', '12', 'Marina Road', 'Broad Street', 2, 2, 2, 1, 3, 1, 2, 1, 2, '6.4500', '3.3900', true),
+('BLD0000002', 'TAG-002', 'Okafor Residence', '4', 'Palm Close', NULL, 1, 1, 1, 1, 1, 1, 1, 1, 1, '6.6000', '3.3500', true),
+('BLD0000003', 'TAG-003', 'Delta Plaza', '7', 'Creek Road', NULL, 2, 2, 2, 1, 3, 1, 2, 2, 4, '6.4400', '3.4000', true);
+INSERT INTO "Businesses" ("BusinessRIN", "AssetTypeID", "BusinessTypeID", "BusinessName", "LGAID", "BusinessCategoryID", "BusinessSectorID", "BusinessSubSectorID", "BusinessStructureID", "BusinessOperationID", "SizeID", "ContactName", "BusinessAddress", "BusinessNumber", "Active") VALUES
+('BUS0000001', 3, 1, 'Harbour Trading Store', 2, 1, 1, 1, 1, 1, 2, 'Tunde Bello', '12 Marina Road', '01-2700001', true),
+('BUS0000002', 3, 1, 'Amaka Tailoring', 1, 1, 1, 1, 2, 1, 1, 'Amaka Okafor', '4 Palm Close', '01-2700002', true),
+('BUS0000003', 3, 2, 'Delta Bakery', 2, 2, 2, 2, 1, 2, 3, 'Musa Ali', '7 Creek Road', '01-2700003', true);
+INSERT INTO "Lands" ("LandRIN", "PlotNumber", "StreetName", "TownID", "LGAID", "WardID", "AssetTypeID", "LandSize_Length", "LandSize_Width", "C_OF_O_Ref", "LandPurposeID", "LandFunctionID", "LandOwnershipID", "LandDevelopmentID", "LandStreetConditionID", "Latitude", "Longitude", "ValueOfLand", "Neighborhood", "LandOccupier", "Active") VALUES
+('LND0000001', 'PLT-101', 'Marina Road', 2, 2, 2, 4, '60', '30', 'CFO-101', 2, 2, 1, 1, 1, '6.4510', '3.3910', 25000000, 'Marina', 'Harbour Trading Ltd', true),
+('LND0000002', 'PLT-202', 'Palm Close', 1, 1, 1, 4, '30', '18', 'CFO-202', 1, 1, 1, 1, 2, '6.6010', '3.3510', 9000000, 'Allen', 'Amaka Okafor', true),
+('LND0000003', 'PLT-303', 'Creek Road', 2, 2, 2, 4, '50', '40', 'CFO-303', 2, 2, 2, 1, 1, '6.4410', '3.4010', 30000000, 'Marina', 'Delta Foods Ltd', true);
+INSERT INTO "Vehicles" ("VehicleRIN", "VehicleRegNumber", "VIN", "AssetTypeID", "VehicleTypeID", "VehicleSubTypeID", "LGAID", "VehiclePurposeID", "VehicleFunctionID", "VehicleOwnershipID", "VehicleDescription", "Active") VALUES
+('VHC0000001', 'LAG-101-AA', 'VIN0000000000001', 2, 2, 2, 2, 2, 2, 1, 'Harbour delivery truck', true),
+('VHC0000002', 'LAG-202-BB', 'VIN0000000000002', 2, 1, 1, 1, 1, 1, 1, 'Okafor family saloon', true),
+('VHC0000003', 'LAG-303-CC', 'VIN0000000000003', 2, 2, 2, 2, 2, 2, 2, 'Delta bread van', true);
+
+-- Assets for the pick-list searches: 7 active matches of every search field and one inactive
+INSERT INTO "Buildings" ("BuildingRIN", "BuildingName", "StreetName", "AssetTypeID", "Active")
+SELECT 'BLDA0000' || n, 'Allen Tower ' || n, 'Allen Avenue', 1, n <= 7 FROM generate_series(1, 8) AS n;
+INSERT INTO "Businesses" ("BusinessRIN", "BusinessName", "BusinessAddress", "AssetTypeID", "Active")
+SELECT 'BUSA0000' || n, 'Allen Traders ' || n, 'Allen Avenue', 3, n <= 7 FROM generate_series(1, 8) AS n;
+INSERT INTO "Lands" ("LandRIN", "PlotNumber", "LandOccupier", "AssetTypeID", "Active")
+SELECT 'LNDA0000' || n, 'ALN-' || n, 'Allen Occupier', 4, n <= 7 FROM generate_series(1, 8) AS n;
+INSERT INTO "Vehicles" ("VehicleRIN", "VehicleRegNumber", "VehicleDescription", "AssetTypeID", "Active")
+SELECT 'VHCA0000' || n, 'ALN-' || n || '-VV', 'Allen Fleet Van', 2, n <= 7 FROM generate_series(1, 8) AS n;
+
+-- Asset owners (MAP_TaxPayer_Asset)
+INSERT INTO "MAP_TaxPayer_Asset" ("TaxPayerID", "TaxPayerTypeID", "AssetID", "AssetTypeID", "TaxPayerRoleID", "Active", "CreatedDate") VALUES
+(1, 2, 1, 1, 1, true, now()), (1, 2, 1, 2, 2, true, now()), (1, 2, 1, 3, 3, true, now()), (1, 2, 1, 4, 4, true, now()),
+(1, 1, 2, 1, 5, true, now()), (1, 1, 2, 2, 6, true, now()), (1, 1, 2, 3, 7, true, now()), (1, 1, 2, 4, 8, true, now()),
+(2, 2, 3, 1, 1, true, now()), (2, 2, 3, 2, 2, true, now()), (2, 2, 3, 3, 3, true, now()), (2, 2, 3, 4, 4, true, now());
+
+-- Units of Harbour House
+INSERT INTO "Building_BuildingUnit" ("UnitNumber", "UnitPurposeID", "UnitFunctionID", "UnitOccupancyID", "SizeID", "Active") VALUES
+('Unit 1A', 2, 2, 1, 2, true), ('Unit 1B', 2, 2, 2, 1, true);
+INSERT INTO "MAP_Building_BuildingUnit" ("BuildingID", "BuildingUnitID", "CreatedDate") VALUES (1, 1, now()), (1, 2, now());
+
+-- Bills: assessments dated in March 2024, service bills in May 2024 (1 = company 1, 2 = individual 1, 3 = company 2)
+INSERT INTO "Assessments" ("AssessmentRefNo", "TaxPayerID", "TaxPayerTypeID", "AssessmentDate", "AssessmentAmount", "AssessmentNotes", "SettlementDueDate", "SettlementStatusID", "Active", "CreatedDate") VALUES
+('AB00000001', 1, 2, '2024-03-15', 150000, 'Land use charge for PLT-101', '2024-06-30', 2, true, now()),
+('AB00000002', 1, 1, '2024-03-20', 80000, 'Land use charge for PLT-202', '2024-06-30', 1, true, now()),
+('AB00000003', 2, 2, '2024-03-18', 200000, 'Land use charge for PLT-303', '2024-06-30', 1, true, now());
+INSERT INTO "MAP_Assessment_AssessmentRule" ("AssessmentID", "AssetTypeID", "AssetID", "AssessmentRuleID", "AssessmentRuleAmount", "TaxYear", "CreatedDate") VALUES
+(1, 4, 1, 1, 150000, 2024, now()), (2, 4, 2, 1, 80000, 2024, now()), (3, 4, 3, 1, 200000, 2024, now());
+INSERT INTO "ServiceBills" ("ServiceBillRefNo", "TaxPayerID", "TaxPayerTypeID", "ServiceBillAmount", "ServiceBillDate", "Notes", "SettlementDueDate", "SettlementStatusID", "Active", "CreatedDate") VALUES
+('SB00000001', 1, 2, 40000, '2024-05-10', 'C of O processing for PLT-101', '2024-07-31', 1, true, now()),
+('SB00000002', 1, 1, 10000, '2024-05-12', 'Signage for Amaka Tailoring', '2024-07-31', 3, true, now()),
+('SB00000003', 2, 2, 10000, '2024-05-14', 'Signage for Delta Bakery', '2024-07-31', 1, true, now());
+INSERT INTO "MAP_ServiceBill_MDAService" ("ServiceBillID", "MDAServiceID", "ServiceAmount", "ServiceBillYear", "CreatedDate") VALUES
+(1, 1, 40000, 2024, now()), (2, 2, 10000, 2024, now()), (3, 2, 10000, 2024, now());
+INSERT INTO "MAP_ServiceBill_MDAServiceItem" ("SBSID", "MDAServiceItemID", "ServiceBaseAmount", "ServiceAmount", "Percentage", "PaymentStatusID", "CreatedDate") VALUES
+(1, 1, 25000, 25000, 0, 1, now()), (1, 2, 15000, 15000, 0, 1, now()), (2, 3, 10000, 10000, 0, 3, now()), (3, 3, 10000, 10000, 0, 1, now());
+
+-- Settlements, notifications, payments on account
+INSERT INTO "Settlements" ("SettlementRefNo", "AssessmentID", "ServiceBillID", "SettlementAmount", "SettlementMethodID", "SettlementDate", "SettlementNotes", "TransactionRefNo", "Active", "CreatedDate") VALUES
+('ST00000001', 1, NULL, 50000, 2, '2024-04-02', 'Part payment of AB00000001', 'TRX-0001', true, now()),
+('ST00000002', NULL, 2, 10000, 1, '2024-05-20', 'Payment of SB00000002', 'TRX-0002', true, now()),
+('ST00000003', 3, NULL, 20000, 2, '2024-04-05', 'Part payment of AB00000003', 'TRX-0003', true, now());
+INSERT INTO "Notifications" ("TaxPayerID", "TaxPayerTypeID", "NotificationMethodID", "NotificationDate", "NotificationContent", "Active") VALUES
+(1, 2, 1, '2024-03-15', 'Assessment bill AB00000001 has been generated', true),
+(1, 1, 2, '2024-05-12', 'Service bill SB00000002 has been generated', true),
+(2, 2, 1, '2024-03-18', 'Assessment bill AB00000003 has been generated', true);
+INSERT INTO "Payment_Account" ("TaxPayerID", "TaxPayerTypeID", "TransactionRefNo", "PaymentDate", "Amount", "SettlementMethodID", "Notes", "Active", "CreatedDate") VALUES
+(1, 2, 'POA-CMP1-001', '2024-02-01', 100000, 2, 'Deposit into wallet', true, now()),
+(1, 1, 'POA-IND1-001', '2024-02-03', 20000, 1, 'Deposit into wallet', true, now()),
+(2, 2, 'POA-CMP2-001', '2024-02-05', 75000, 2, 'Deposit into wallet', true, now());
