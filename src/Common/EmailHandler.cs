@@ -1,5 +1,9 @@
 using System.Collections;
+using System.Configuration;
+using System.IO;
+using System.Net.Configuration;
 using System.Net.Mail;
+using System.Web.Hosting;
 
 namespace WELVEBEX.Common
 {
@@ -37,6 +41,17 @@ namespace WELVEBEX.Common
                 }
                 using (SmtpClient mObjClient = new SmtpClient())
                 {
+                    // the pickup folder of Web.config (a folder under the site), which Mono's SmtpClient does not read itself
+                    var mObjSmtp = ConfigurationManager.GetSection("system.net/mailSettings/smtp") as SmtpSection;
+                    if (mObjSmtp != null && mObjSmtp.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+                    {
+                        string mStrFolder = mObjSmtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
+                        if (!Path.IsPathRooted(mStrFolder))
+                            mStrFolder = HostingEnvironment.MapPath("~/" + mStrFolder);
+                        Directory.CreateDirectory(mStrFolder);
+                        mObjClient.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
+                        mObjClient.PickupDirectoryLocation = mStrFolder;
+                    }
                     mObjClient.Send(mObjMessage);
                 }
             }
