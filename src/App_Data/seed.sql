@@ -203,3 +203,82 @@ SELECT p."ProfileID", a.id, a.aty FROM (VALUES
 JOIN "Profiles" p ON p."ProfileReferenceNo" = v.ref
 JOIN (SELECT "BuildingRIN" rin, "BuildingID" id, 1 aty FROM "Buildings" UNION ALL SELECT "VehicleRIN", "VehicleID", 2 FROM "Vehicles"
       UNION ALL SELECT "BusinessRIN", "BusinessID", 3 FROM "Businesses" UNION ALL SELECT "LandRIN", "LandID", 4 FROM "Lands") a ON a.rin = v.arin;
+
+-- ============================================================================
+-- Taxpayer panels, part 2: service bills, bill details and the bill PDF
+-- ============================================================================
+
+-- MDA services open to one taxpayer type (MDA001/MDA002 above are open to every type), with a fixed and a percentage item each
+INSERT INTO "MDA_Services" ("MDAServiceCode", "MDAServiceName", "TaxYear", "TaxPayerTypeID", "Active") VALUES
+('MDA003', 'Business Premises Registration', 2024, 2, true), ('MDA004', 'Artisan Permit', 2024, 1, true);
+-- a percentage item bills Percentage % of its ServiceAmount (the base): ITM005 = 5 % of 200000, ITM007 = 10 % of 50000
+INSERT INTO "MDA_Service_Items" ("MDAServiceID", "MDAServiceItemReferenceNo", "MDAServiceItemName", "ComputationID", "ServiceAmount", "Percentage", "Active")
+SELECT s."MDAServiceID", v.refno, v.name, c."ComputationID", v.amount, v.pct, true
+FROM (VALUES ('MDA003', 'ITM004', 'Registration Fee', 'Fixed Amount', 20000, 0), ('MDA003', 'ITM005', 'Premises Levy', 'Percentage', 200000, 5),
+             ('MDA004', 'ITM006', 'Permit Fee', 'Fixed Amount', 5000, 0), ('MDA004', 'ITM007', 'Development Levy', 'Percentage', 50000, 10)) AS v(code, refno, name, computation, amount, pct)
+JOIN "MDA_Services" s ON s."MDAServiceCode" = v.code
+JOIN "Computation" c ON c."ComputationName" = v.computation;
+
+-- Settlement methods each assessment rule and MDA service allows (a bill offers the methods all its rules/services allow)
+INSERT INTO "MAP_AssessmentRule_SettlementMethod" ("AssessmentRuleID", "SettlementMethodID")
+SELECT r."AssessmentRuleID", m."SettlementMethodID" FROM "Assessment_Rules" r CROSS JOIN "Settlement_Method" m
+WHERE r."AssessmentRuleCode" = 'LUC2024' AND m."SettlementMethodName" IN ('Bank Transfer', 'POS', 'Payment On Account');
+INSERT INTO "MAP_MDAService_SettlementMethod" ("MDAServiceID", "SettlementMethodID")
+SELECT s."MDAServiceID", m."SettlementMethodID" FROM "MDA_Services" s CROSS JOIN "Settlement_Method" m
+WHERE m."SettlementMethodName" IN ('Online Payment', 'Payment On Account') OR (s."MDAServiceCode" IN ('MDA001', 'MDA003') AND m."SettlementMethodName" = 'Bank Transfer');
+
+-- Items of the land use charge rule, and the items of AB00000001 (company 1) and AB00000002 (individual 1)
+INSERT INTO "Assessment_Items" ("AssessmentRuleID", "AssessmentItemReferenceNo", "AssessmentItemName", "ComputationID", "Active")
+SELECT r."AssessmentRuleID", v.refno, v.name, 1, true FROM (VALUES ('LUC-ITM1', 'Property Tax'), ('LUC-ITM2', 'Ground Rent')) AS v(refno, name)
+JOIN "Assessment_Rules" r ON r."AssessmentRuleCode" = 'LUC2024';
+INSERT INTO "MAP_Assessment_AssessmentItem" ("AARID", "AssessmentItemID", "TaxBaseAmount", "TaxAmount", "PaymentStatusID", "CreatedDate")
+SELECT r."AARID", ai."AssessmentItemID", v.amount, v.amount, v.status, now()
+FROM (VALUES ('AB00000001', 'LUC-ITM1', 100000, 2), ('AB00000001', 'LUC-ITM2', 50000, 1), ('AB00000002', 'LUC-ITM1', 60000, 1), ('AB00000002', 'LUC-ITM2', 20000, 1)) AS v(refno, item, amount, status)
+JOIN "Assessments" a ON a."AssessmentRefNo" = v.refno
+JOIN "MAP_Assessment_AssessmentRule" r ON r."AssessmentID" = a."AssessmentID"
+JOIN "Assessment_Items" ai ON ai."AssessmentItemReferenceNo" = v.item;
+
+-- An adjustment and a late charge on each (adjustment type 1 = debit, 2 = credit)
+INSERT INTO "MAP_Assessment_Adjustment" ("AAIID", "AdjustmentTypeID", "Amount", "AdjustmentDate", "CreatedDate")
+SELECT i."AAIID", v.type, v.amount, v.dt::timestamp, now()
+FROM (VALUES ('AB00000001', 'LUC-ITM1', 1, 5000, '2024-04-10'), ('AB00000002', 'LUC-ITM1', 2, 2000, '2024-04-12')) AS v(refno, item, type, amount, dt)
+JOIN "Assessments" a ON a."AssessmentRefNo" = v.refno
+JOIN "MAP_Assessment_AssessmentRule" r ON r."AssessmentID" = a."AssessmentID"
+JOIN "MAP_Assessment_AssessmentItem" i ON i."AARID" = r."AARID"
+JOIN "Assessment_Items" ai ON ai."AssessmentItemID" = i."AssessmentItemID" AND ai."AssessmentItemReferenceNo" = v.item;
+INSERT INTO "MAP_Assessment_LateCharge" ("AAIID", "PenaltyAmount", "InterestAmount", "ChargeDate", "CreatedDate")
+SELECT i."AAIID", v.penalty, v.interest, v.dt::timestamp, now()
+FROM (VALUES ('AB00000001', 'LUC-ITM2', 2500, 500, '2024-07-01'), ('AB00000002', 'LUC-ITM2', 1000, 200, '2024-07-01')) AS v(refno, item, penalty, interest, dt)
+JOIN "Assessments" a ON a."AssessmentRefNo" = v.refno
+JOIN "MAP_Assessment_AssessmentRule" r ON r."AssessmentID" = a."AssessmentID"
+JOIN "MAP_Assessment_AssessmentItem" i ON i."AARID" = r."AARID"
+JOIN "Assessment_Items" ai ON ai."AssessmentItemID" = i."AssessmentItemID" AND ai."AssessmentItemReferenceNo" = v.item;
+
+-- An adjustment and a late charge on SB00000001 (company 1), a late charge on SB00000002 (individual 1)
+INSERT INTO "MAP_ServiceBill_Adjustment" ("SBSIID", "AdjustmentTypeID", "Amount", "AdjustmentDate", "CreatedDate")
+SELECT si."SBSIID", 2, 1000, '2024-06-01', now() FROM "MAP_ServiceBill_MDAServiceItem" si
+JOIN "MAP_ServiceBill_MDAService" s ON s."SBSID" = si."SBSID" JOIN "ServiceBills" b ON b."ServiceBillID" = s."ServiceBillID"
+JOIN "MDA_Service_Items" mi ON mi."MDAServiceItemID" = si."MDAServiceItemID"
+WHERE b."ServiceBillRefNo" = 'SB00000001' AND mi."MDAServiceItemReferenceNo" = 'ITM001';
+INSERT INTO "MAP_ServiceBill_LateCharge" ("SBSIID", "PenaltyAmount", "InterestAmount", "ChargeDate", "CreatedDate")
+SELECT si."SBSIID", v.penalty, v.interest, '2024-08-01', now()
+FROM (VALUES ('SB00000001', 'ITM002', 750, 250), ('SB00000002', 'ITM003', 400, 100)) AS v(refno, item, penalty, interest)
+JOIN "ServiceBills" b ON b."ServiceBillRefNo" = v.refno
+JOIN "MAP_ServiceBill_MDAService" s ON s."ServiceBillID" = b."ServiceBillID"
+JOIN "MAP_ServiceBill_MDAServiceItem" si ON si."SBSID" = s."SBSID"
+JOIN "MDA_Service_Items" mi ON mi."MDAServiceItemID" = si."MDAServiceItemID" AND mi."MDAServiceItemReferenceNo" = v.item;
+
+-- The items the seed settlements paid: ST00000001 (50000 of AB00000001's property tax), ST00000002 (SB00000002's signage fee)
+INSERT INTO "MAP_Settlement_SettlementItem" ("SettlementID", "AAIID", "SettlementAmount", "TaxAmount", "CreatedDate")
+SELECT st."SettlementID", i."AAIID", 50000, i."TaxAmount", now() FROM "Settlements" st
+JOIN "Assessments" a ON a."AssessmentRefNo" = 'AB00000001'
+JOIN "MAP_Assessment_AssessmentRule" r ON r."AssessmentID" = a."AssessmentID"
+JOIN "MAP_Assessment_AssessmentItem" i ON i."AARID" = r."AARID"
+JOIN "Assessment_Items" ai ON ai."AssessmentItemID" = i."AssessmentItemID" AND ai."AssessmentItemReferenceNo" = 'LUC-ITM1'
+WHERE st."SettlementRefNo" = 'ST00000001';
+INSERT INTO "MAP_Settlement_SettlementItem" ("SettlementID", "SBSIID", "SettlementAmount", "TaxAmount", "CreatedDate")
+SELECT st."SettlementID", si."SBSIID", 10000, si."ServiceAmount", now() FROM "Settlements" st
+JOIN "ServiceBills" b ON b."ServiceBillRefNo" = 'SB00000002'
+JOIN "MAP_ServiceBill_MDAService" s ON s."ServiceBillID" = b."ServiceBillID"
+JOIN "MAP_ServiceBill_MDAServiceItem" si ON si."SBSID" = s."SBSID"
+WHERE st."SettlementRefNo" = 'ST00000002';

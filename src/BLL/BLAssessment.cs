@@ -116,37 +116,120 @@ namespace WELVEBEX.BLL
                                    AssessmentRuleAmount = m.AssessmentRuleAmount,
                                    TaxYear = m.TaxYear
                                }).ToList();
+                var lstItem = GetRuleItems(_db, pLngAssessmentID);
                 foreach (var mObjRule in lstRule)
+                {
                     mObjRule.AssetRIN = BLTaxPayerAsset.GetAssetInfo(_db, mObjRule.AssetTypeID, mObjRule.AssetID)[0];
+                    mObjRule.SettledAmount = lstItem.Where(t => t.AARID == mObjRule.AARID).Sum(t => t.SettlementAmount);
+                }
                 return lstRule;
             }
         }
 
         public IList<usp_GetAssessmentRuleItemList_Result> BL_GetAssessmentRuleItem(long pLngAssessmentID)
         {
-            return new List<usp_GetAssessmentRuleItemList_Result>();
+            using (var _db = new WELVEBEXEntities())
+            {
+                return GetRuleItems(_db, pLngAssessmentID);
+            }
+        }
+
+        /// <summary>The items of the assessment's rules: TotalAmount = TaxAmount + adjustments (debit +, credit -) + late charges, PendingAmount = TotalAmount - settled.</summary>
+        private static IList<usp_GetAssessmentRuleItemList_Result> GetRuleItems(WELVEBEXEntities _db, long pLngAssessmentID)
+        {
+            var lstItem = (from r in _db.MAP_Assessment_AssessmentRule
+                           where r.AssessmentID == pLngAssessmentID
+                           join i in _db.MAP_Assessment_AssessmentItem on (long?)r.AARID equals i.AARID
+                           from ai in _db.Assessment_Items.Where(t => t.AssessmentItemID == i.AssessmentItemID).DefaultIfEmpty()
+                           orderby i.AAIID
+                           select new usp_GetAssessmentRuleItemList_Result()
+                           {
+                               AAIID = i.AAIID,
+                               AARID = i.AARID,
+                               AssessmentItemName = ai.AssessmentItemName,
+                               TaxBaseAmount = i.TaxBaseAmount,
+                               TaxAmount = i.TaxAmount,
+                               PaymentStatusID = i.PaymentStatusID
+                           }).ToList();
+            var lstAAIID = lstItem.Select(t => (long?)t.AAIID).ToList();
+            var lstAdjustment = _db.MAP_Assessment_Adjustment.Where(t => lstAAIID.Contains(t.AAIID)).ToList();
+            var lstLateCharge = _db.MAP_Assessment_LateCharge.Where(t => lstAAIID.Contains(t.AAIID)).ToList();
+            var lstSettled = _db.MAP_Settlement_SettlementItem.Where(t => lstAAIID.Contains(t.AAIID)).ToList();
+            foreach (var mObjItem in lstItem)
+            {
+                mObjItem.AdjustmentAmount = lstAdjustment.Where(t => t.AAIID == mObjItem.AAIID).Sum(t => t.AdjustmentTypeID == (int)EnumList.AdjustmentType.Credit ? -t.Amount.GetValueOrDefault() : t.Amount.GetValueOrDefault());
+                mObjItem.LateChargeAmount = lstLateCharge.Where(t => t.AAIID == mObjItem.AAIID).Sum(t => t.PenaltyAmount.GetValueOrDefault() + t.InterestAmount.GetValueOrDefault());
+                mObjItem.TotalAmount = mObjItem.TaxAmount.GetValueOrDefault() + mObjItem.AdjustmentAmount + mObjItem.LateChargeAmount;
+                mObjItem.SettlementAmount = lstSettled.Where(t => t.AAIID == mObjItem.AAIID).Sum(t => t.SettlementAmount.GetValueOrDefault());
+                mObjItem.PendingAmount = mObjItem.TotalAmount - mObjItem.SettlementAmount;
+            }
+            return lstItem;
         }
 
         public IList<usp_GetAssessmentRuleBasedSettlement_Result> BL_GetAssessmentRuleBasedSettlement(long pLngAssessmentID)
         {
-            return new List<usp_GetAssessmentRuleBasedSettlement_Result>();
+            return BL_GetAssessmentRules(pLngAssessmentID).Select(t => new usp_GetAssessmentRuleBasedSettlement_Result()
+            {
+                AARID = t.AARID,
+                AssessmentRuleName = t.AssessmentRuleName,
+                AssessmentRuleAmount = t.AssessmentRuleAmount,
+                SettledAmount = t.SettledAmount
+            }).ToList();
         }
 
         public IList<usp_GetAssessmentAdjustmentList_Result> BL_GetAssessmentAdjustment(long pLngAssessmentID)
         {
-            return new List<usp_GetAssessmentAdjustmentList_Result>();
+            using (var _db = new WELVEBEXEntities())
+            {
+                return (from r in _db.MAP_Assessment_AssessmentRule
+                        where r.AssessmentID == pLngAssessmentID
+                        join i in _db.MAP_Assessment_AssessmentItem on (long?)r.AARID equals i.AARID
+                        join a in _db.MAP_Assessment_Adjustment on (long?)i.AAIID equals a.AAIID
+                        from ai in _db.Assessment_Items.Where(t => t.AssessmentItemID == i.AssessmentItemID).DefaultIfEmpty()
+                        orderby a.AdjustmentID
+                        select new usp_GetAssessmentAdjustmentList_Result()
+                        {
+                            AdjustmentID = a.AdjustmentID,
+                            AdjustmentLine = ai.AssessmentItemName,
+                            TypeName = a.AdjustmentTypeID == (int)EnumList.AdjustmentType.Credit ? "Credit" : "Debit",
+                            Amount = a.Amount,
+                            AdjustmentDate = a.AdjustmentDate
+                        }).ToList();
+            }
         }
 
         public IList<usp_GetAssessmentLateChargeList_Result> BL_GetAssessmentLateCharge(long pLngAssessmentID)
         {
-            return new List<usp_GetAssessmentLateChargeList_Result>();
+            using (var _db = new WELVEBEXEntities())
+            {
+                return (from r in _db.MAP_Assessment_AssessmentRule
+                        where r.AssessmentID == pLngAssessmentID
+                        join i in _db.MAP_Assessment_AssessmentItem on (long?)r.AARID equals i.AARID
+                        join l in _db.MAP_Assessment_LateCharge on (long?)i.AAIID equals l.AAIID
+                        from ai in _db.Assessment_Items.Where(t => t.AssessmentItemID == i.AssessmentItemID).DefaultIfEmpty()
+                        orderby l.LateChargeID
+                        select new usp_GetAssessmentLateChargeList_Result()
+                        {
+                            LateChargeID = l.LateChargeID,
+                            LateChargeLine = ai.AssessmentItemName,
+                            PenaltyAmount = l.PenaltyAmount,
+                            InterestAmount = l.InterestAmount,
+                            TotalAmount = (l.PenaltyAmount ?? 0) + (l.InterestAmount ?? 0),
+                            ChargeDate = l.ChargeDate
+                        }).ToList();
+            }
         }
 
+        /// <summary>The active settlement methods that every rule of the assessment allows.</summary>
         public IList<DropDownListResult> BL_GetSettlementMethodAssessmentRuleBased(long pLngAssessmentID)
         {
             using (var _db = new WELVEBEXEntities())
             {
-                return _db.Settlement_Method.Where(t => t.Active == true).OrderBy(t => t.SettlementMethodName).Select(t => new DropDownListResult() { id = t.SettlementMethodID, text = t.SettlementMethodName }).ToList();
+                var lstRuleID = _db.MAP_Assessment_AssessmentRule.Where(t => t.AssessmentID == pLngAssessmentID).Select(t => t.AssessmentRuleID).Distinct().ToList();
+                var lstMap = _db.MAP_AssessmentRule_SettlementMethod.Where(t => lstRuleID.Contains(t.AssessmentRuleID)).ToList();
+                return _db.Settlement_Method.Where(t => t.Active == true).OrderBy(t => t.SettlementMethodName).ToList()
+                    .Where(t => lstRuleID.All(r => lstMap.Any(m => m.AssessmentRuleID == r && m.SettlementMethodID == t.SettlementMethodID)))
+                    .Select(t => new DropDownListResult() { id = t.SettlementMethodID, text = t.SettlementMethodName }).ToList();
             }
         }
         #endregion

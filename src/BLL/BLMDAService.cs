@@ -36,10 +36,14 @@ namespace WELVEBEX.BLL
             return BL_GetMDAServiceList(pObjMDAService).FirstOrDefault();
         }
 
-        /// <summary>The MDA services a taxpayer may choose for a new service bill.</summary>
+        /// <summary>The MDA services a taxpayer may choose for a new service bill: the active ones open to the taxpayer's type that have active items.</summary>
         public IList<usp_GetMDAServiceList_Result> BL_GetMDAServiceForServiceBill(int pIntTaxPayerTypeID, int pIntTaxPayerID)
         {
-            return BL_GetMDAServiceList(new MDA_Services() { IntStatus = 1 });
+            using (var _db = new WELVEBEXEntities())
+            {
+                var lstServiceID = _db.MDA_Services.Where(t => t.TaxPayerTypeID == null || t.TaxPayerTypeID == pIntTaxPayerTypeID).Select(t => t.MDAServiceID).ToList();
+                return BL_GetMDAServiceList(new MDA_Services() { IntStatus = 1 }).Where(t => lstServiceID.Contains(t.MDAServiceID.GetValueOrDefault()) && !string.IsNullOrEmpty(t.MDAServiceItemIds)).ToList();
+            }
         }
 
         /// <summary>The MDA services on the taxpayer's service bills.</summary>

@@ -205,7 +205,7 @@ namespace WELVEBEX.BLL
         {
             using (var _db = new WELVEBEXEntities())
             {
-                return (from m in _db.MAP_ServiceBill_MDAService
+                var lstService = (from m in _db.MAP_ServiceBill_MDAService
                         where m.ServiceBillID == pLngServiceBillID
                         from s in _db.MDA_Services.Where(t => t.MDAServiceID == m.MDAServiceID).DefaultIfEmpty()
                         orderby m.SBSID
@@ -218,6 +218,10 @@ namespace WELVEBEX.BLL
                             ServiceAmount = m.ServiceAmount,
                             TaxYear = m.ServiceBillYear
                         }).ToList();
+                var lstItem = GetServiceBillItems(_db, pLngServiceBillID);
+                foreach (var mObjService in lstService)
+                    mObjService.SettledAmount = lstItem.Where(t => t.SBSID == mObjService.SBSID).Sum(t => t.SettlementAmount);
+                return lstService;
             }
         }
 
@@ -241,49 +245,111 @@ namespace WELVEBEX.BLL
         {
             using (var _db = new WELVEBEXEntities())
             {
-                return (from m in _db.MAP_ServiceBill_MDAService
-                        where m.ServiceBillID == pLngServiceBillID
-                        join i in _db.MAP_ServiceBill_MDAServiceItem on (long?)m.SBSID equals i.SBSID
-                        from si in _db.MDA_Service_Items.Where(t => t.MDAServiceItemID == i.MDAServiceItemID).DefaultIfEmpty()
-                        from c in _db.Computation.Where(t => t.ComputationID == si.ComputationID).DefaultIfEmpty()
-                        orderby i.SBSIID
-                        select new usp_GetServiceBillItemList_Result()
-                        {
-                            SBSIID = i.SBSIID,
-                            SBSID = i.SBSID,
-                            MDAServiceItemID = i.MDAServiceItemID,
-                            MDAServiceItemReferenceNo = si.MDAServiceItemReferenceNo,
-                            MDAServiceItemName = si.MDAServiceItemName,
-                            ComputationName = c.ComputationName,
-                            ServiceBaseAmount = i.ServiceBaseAmount,
-                            ServiceAmount = i.ServiceAmount,
-                            Percentage = i.Percentage,
-                            TotalAmount = i.ServiceAmount,
-                            PaymentStatusID = i.PaymentStatusID
-                        }).ToList();
+                return GetServiceBillItems(_db, pLngServiceBillID);
             }
+        }
+
+        /// <summary>The items of the bill's MDA services: TotalAmount = ServiceAmount + adjustments (debit +, credit -) + late charges, PendingAmount = TotalAmount - settled.</summary>
+        private static IList<usp_GetServiceBillItemList_Result> GetServiceBillItems(WELVEBEXEntities _db, long pLngServiceBillID)
+        {
+            var lstItem = (from m in _db.MAP_ServiceBill_MDAService
+                           where m.ServiceBillID == pLngServiceBillID
+                           join i in _db.MAP_ServiceBill_MDAServiceItem on (long?)m.SBSID equals i.SBSID
+                           from si in _db.MDA_Service_Items.Where(t => t.MDAServiceItemID == i.MDAServiceItemID).DefaultIfEmpty()
+                           from c in _db.Computation.Where(t => t.ComputationID == si.ComputationID).DefaultIfEmpty()
+                           orderby i.SBSIID
+                           select new usp_GetServiceBillItemList_Result()
+                           {
+                               SBSIID = i.SBSIID,
+                               SBSID = i.SBSID,
+                               MDAServiceItemID = i.MDAServiceItemID,
+                               MDAServiceItemReferenceNo = si.MDAServiceItemReferenceNo,
+                               MDAServiceItemName = si.MDAServiceItemName,
+                               ComputationName = c.ComputationName,
+                               ServiceBaseAmount = i.ServiceBaseAmount,
+                               ServiceAmount = i.ServiceAmount,
+                               Percentage = i.Percentage,
+                               PaymentStatusID = i.PaymentStatusID
+                           }).ToList();
+            var lstSBSIID = lstItem.Select(t => t.SBSIID).ToList();
+            var lstAdjustment = _db.MAP_ServiceBill_Adjustment.Where(t => lstSBSIID.Contains(t.SBSIID)).ToList();
+            var lstLateCharge = _db.MAP_ServiceBill_LateCharge.Where(t => lstSBSIID.Contains(t.SBSIID)).ToList();
+            var lstSettled = _db.MAP_Settlement_SettlementItem.Where(t => lstSBSIID.Contains(t.SBSIID)).ToList();
+            foreach (var mObjItem in lstItem)
+            {
+                mObjItem.AdjustmentAmount = lstAdjustment.Where(t => t.SBSIID == mObjItem.SBSIID).Sum(t => t.AdjustmentTypeID == (int)EnumList.AdjustmentType.Credit ? -t.Amount.GetValueOrDefault() : t.Amount.GetValueOrDefault());
+                mObjItem.LateChargeAmount = lstLateCharge.Where(t => t.SBSIID == mObjItem.SBSIID).Sum(t => t.PenaltyAmount.GetValueOrDefault() + t.InterestAmount.GetValueOrDefault());
+                mObjItem.TotalAmount = mObjItem.ServiceAmount.GetValueOrDefault() + mObjItem.AdjustmentAmount + mObjItem.LateChargeAmount;
+                mObjItem.SettlementAmount = lstSettled.Where(t => t.SBSIID == mObjItem.SBSIID).Sum(t => t.SettlementAmount.GetValueOrDefault());
+                mObjItem.PendingAmount = mObjItem.TotalAmount - mObjItem.SettlementAmount;
+            }
+            return lstItem;
         }
 
         public IList<usp_GetMDAServiceBasedSettlement_Result> BL_GetMDAServiceBasedSettlement(long pLngServiceBillID)
         {
-            return new List<usp_GetMDAServiceBasedSettlement_Result>();
+            return BL_GetMDAServiceList(pLngServiceBillID).Select(t => new usp_GetMDAServiceBasedSettlement_Result()
+            {
+                SBSID = t.SBSID,
+                MDAServiceName = t.MDAServiceName,
+                ServiceAmount = t.ServiceAmount,
+                SettledAmount = t.SettledAmount
+            }).ToList();
         }
 
         public IList<usp_GetServiceBillAdjustmentList_Result> BL_GetServiceBillAdjustment(long pLngServiceBillID)
         {
-            return new List<usp_GetServiceBillAdjustmentList_Result>();
+            using (var _db = new WELVEBEXEntities())
+            {
+                return (from m in _db.MAP_ServiceBill_MDAService
+                        where m.ServiceBillID == pLngServiceBillID
+                        join i in _db.MAP_ServiceBill_MDAServiceItem on (long?)m.SBSID equals i.SBSID
+                        join a in _db.MAP_ServiceBill_Adjustment on (long?)i.SBSIID equals a.SBSIID
+                        from si in _db.MDA_Service_Items.Where(t => t.MDAServiceItemID == i.MDAServiceItemID).DefaultIfEmpty()
+                        orderby a.AdjustmentID
+                        select new usp_GetServiceBillAdjustmentList_Result()
+                        {
+                            AdjustmentID = a.AdjustmentID,
+                            AdjustmentLine = si.MDAServiceItemName,
+                            TypeName = a.AdjustmentTypeID == (int)EnumList.AdjustmentType.Credit ? "Credit" : "Debit",
+                            Amount = a.Amount,
+                            AdjustmentDate = a.AdjustmentDate
+                        }).ToList();
+            }
         }
 
         public IList<usp_GetServiceBillLateChargeList_Result> BL_GetServiceBillLateCharge(long pLngServiceBillID)
         {
-            return new List<usp_GetServiceBillLateChargeList_Result>();
+            using (var _db = new WELVEBEXEntities())
+            {
+                return (from m in _db.MAP_ServiceBill_MDAService
+                        where m.ServiceBillID == pLngServiceBillID
+                        join i in _db.MAP_ServiceBill_MDAServiceItem on (long?)m.SBSID equals i.SBSID
+                        join l in _db.MAP_ServiceBill_LateCharge on (long?)i.SBSIID equals l.SBSIID
+                        from si in _db.MDA_Service_Items.Where(t => t.MDAServiceItemID == i.MDAServiceItemID).DefaultIfEmpty()
+                        orderby l.LateChargeID
+                        select new usp_GetServiceBillLateChargeList_Result()
+                        {
+                            LateChargeID = l.LateChargeID,
+                            LateChargeLine = si.MDAServiceItemName,
+                            PenaltyAmount = l.PenaltyAmount,
+                            InterestAmount = l.InterestAmount,
+                            TotalAmount = (l.PenaltyAmount ?? 0) + (l.InterestAmount ?? 0),
+                            ChargeDate = l.ChargeDate
+                        }).ToList();
+            }
         }
 
+        /// <summary>The active settlement methods that every MDA service of the bill allows.</summary>
         public IList<DropDownListResult> BL_GetSettlementMethodMDAServiceBased(long pLngServiceBillID)
         {
             using (var _db = new WELVEBEXEntities())
             {
-                return _db.Settlement_Method.Where(t => t.Active == true).OrderBy(t => t.SettlementMethodName).Select(t => new DropDownListResult() { id = t.SettlementMethodID, text = t.SettlementMethodName }).ToList();
+                var lstServiceID = _db.MAP_ServiceBill_MDAService.Where(t => t.ServiceBillID == pLngServiceBillID).Select(t => t.MDAServiceID).Distinct().ToList();
+                var lstMap = _db.MAP_MDAService_SettlementMethod.Where(t => lstServiceID.Contains(t.MDAServiceID)).ToList();
+                return _db.Settlement_Method.Where(t => t.Active == true).OrderBy(t => t.SettlementMethodName).ToList()
+                    .Where(t => lstServiceID.All(r => lstMap.Any(m => m.MDAServiceID == r && m.SettlementMethodID == t.SettlementMethodID)))
+                    .Select(t => new DropDownListResult() { id = t.SettlementMethodID, text = t.SettlementMethodName }).ToList();
             }
         }
         #endregion

@@ -50,6 +50,66 @@ namespace WELVEBEX.BOL
         public DateTime? CreatedDate { get; set; }
     }
 
+    public class Assessment_Items
+    {
+        [Key]
+        public int AssessmentItemID { get; set; }
+        public int? AssessmentRuleID { get; set; }
+        public string AssessmentItemReferenceNo { get; set; }
+        public string AssessmentItemName { get; set; }
+        public int? ComputationID { get; set; }
+        public bool? Active { get; set; }
+    }
+
+    public class MAP_Assessment_AssessmentItem
+    {
+        [Key]
+        public long AAIID { get; set; }
+        public long? AARID { get; set; }
+        public int? AssessmentItemID { get; set; }
+        public decimal? TaxBaseAmount { get; set; }
+        public decimal? TaxAmount { get; set; }
+        public int? PaymentStatusID { get; set; }
+        public int? CreatedBy { get; set; }
+        public DateTime? CreatedDate { get; set; }
+        public int? ModifiedBy { get; set; }
+        public DateTime? ModifiedDate { get; set; }
+    }
+
+    /// <summary>An adjustment of an assessment item (AdjustmentTypeID: EnumList.AdjustmentType).</summary>
+    public class MAP_Assessment_Adjustment
+    {
+        [Key]
+        public long AdjustmentID { get; set; }
+        public long? AAIID { get; set; }
+        public int? AdjustmentTypeID { get; set; }
+        public decimal? Amount { get; set; }
+        public DateTime? AdjustmentDate { get; set; }
+        public int? CreatedBy { get; set; }
+        public DateTime? CreatedDate { get; set; }
+    }
+
+    public class MAP_Assessment_LateCharge
+    {
+        [Key]
+        public long LateChargeID { get; set; }
+        public long? AAIID { get; set; }
+        public decimal? PenaltyAmount { get; set; }
+        public decimal? InterestAmount { get; set; }
+        public DateTime? ChargeDate { get; set; }
+        public int? CreatedBy { get; set; }
+        public DateTime? CreatedDate { get; set; }
+    }
+
+    /// <summary>The settlement methods a bill of the assessment rule may be settled with.</summary>
+    public class MAP_AssessmentRule_SettlementMethod
+    {
+        [Key]
+        public int ARSMID { get; set; }
+        public int? AssessmentRuleID { get; set; }
+        public int? SettlementMethodID { get; set; }
+    }
+
     public class ServiceBill
     {
         [Key]
@@ -79,6 +139,8 @@ namespace WELVEBEX.BOL
         public string MDAServiceCode { get; set; }
         public string MDAServiceName { get; set; }
         public int? TaxYear { get; set; }
+        /// <summary>The taxpayer type the service is open to (null = every taxpayer type).</summary>
+        public int? TaxPayerTypeID { get; set; }
         public bool? Active { get; set; }
         [NotMapped]
         public int IntStatus { get; set; }
@@ -129,6 +191,40 @@ namespace WELVEBEX.BOL
         public DateTime? CreatedDate { get; set; }
         public int? ModifiedBy { get; set; }
         public DateTime? ModifiedDate { get; set; }
+    }
+
+    /// <summary>An adjustment of a service bill item (AdjustmentTypeID: EnumList.AdjustmentType).</summary>
+    public class MAP_ServiceBill_Adjustment
+    {
+        [Key]
+        public long AdjustmentID { get; set; }
+        public long? SBSIID { get; set; }
+        public int? AdjustmentTypeID { get; set; }
+        public decimal? Amount { get; set; }
+        public DateTime? AdjustmentDate { get; set; }
+        public int? CreatedBy { get; set; }
+        public DateTime? CreatedDate { get; set; }
+    }
+
+    public class MAP_ServiceBill_LateCharge
+    {
+        [Key]
+        public long LateChargeID { get; set; }
+        public long? SBSIID { get; set; }
+        public decimal? PenaltyAmount { get; set; }
+        public decimal? InterestAmount { get; set; }
+        public DateTime? ChargeDate { get; set; }
+        public int? CreatedBy { get; set; }
+        public DateTime? CreatedDate { get; set; }
+    }
+
+    /// <summary>The settlement methods a bill of the MDA service may be settled with.</summary>
+    public class MAP_MDAService_SettlementMethod
+    {
+        [Key]
+        public int MSSMID { get; set; }
+        public int? MDAServiceID { get; set; }
+        public int? SettlementMethodID { get; set; }
     }
 
     public class Settlement

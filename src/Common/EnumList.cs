@@ -28,6 +28,8 @@ namespace WELVEBEX.Common
 
         public enum BillType { Assessment = 1, Service = 2 }
 
+        public enum AdjustmentType { Debit = 1, Credit = 2 }
+
         public enum PAOperationType { Settlement = 3 }
 
         public enum AuditOperationType { PoASettlement = 9 }

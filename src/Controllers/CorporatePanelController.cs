@@ -927,6 +927,7 @@ namespace WELVEBEX.Web.Controllers
                     mObjModel.TaxPayerName = mObjResult.CompanyName;
                     mObjModel.ContactNumber = mObjResult.MobileNumber1;
                     mObjModel.ContactAddress = mObjResult.ContactAddress;
+                    ViewBag.MDAServiceInformation = new BLMDAService().BL_GetMDAServiceForServiceBill((int)EnumList.TaxPayerType.Company, mObjModel.TaxPayerID);
 
                     return View(mObjModel);
                 }
@@ -948,7 +949,7 @@ namespace WELVEBEX.Web.Controllers
             }
             else
             {
-                return RedirectToAction("AddServiceBill", new { taxpayerid = pObjGenerateServiceBillModel.TaxPayerID, taxpayerrin = pObjGenerateServiceBillModel.TaxPayerRIN });
+                return RedirectToAction("AddServiceBill", new { taxpayerid = pObjGenerateServiceBillModel.TaxPayerID, taxpayerrin = pObjGenerateServiceBillModel.TaxPayerRIN, stsmid = EncryptDecrypt.Encrypt(string.Join(",", pObjGenerateServiceBillModel.MDAServiceIds ?? new int[0])) });
             }
         }
 
@@ -956,7 +957,7 @@ namespace WELVEBEX.Web.Controllers
 
         public ActionResult AddServiceBill()
         {
-            string mStrMDAServiceIDs = string.Empty;
+            string mStrMDAServiceIDs = Request.QueryString["stsmid"] ?? string.Empty;
             if (SessionManager.TaxPayerID > 0)
             {
                 Company mObjSearchModel = new Company();
@@ -1016,10 +1017,13 @@ namespace WELVEBEX.Web.Controllers
                                         mObjSBSI.MDAServiceItemName = mObjMDAServiceItemResult.MDAServiceItemName;
                                         mObjSBSI.MDAServiceItemReferenceNo = mObjMDAServiceItemResult.MDAServiceItemReferenceNo;
                                         mObjSBSI.Percentage = mObjMDAServiceItemResult.Percentage.GetValueOrDefault();
+                                        mObjSBSI.ServiceBaseAmount = mObjMDAServiceItemResult.ServiceAmount.GetValueOrDefault();
+                                        mObjSBSI.ServiceAmount = mObjSBSI.Percentage > 0 ? mObjSBSI.ServiceBaseAmount * mObjSBSI.Percentage / 100 : mObjSBSI.ServiceBaseAmount;
                                         mObjSBSI.intTrack = EnumList.Track.Add;
                                         mLstSBI.Add(mObjSBSI);
                                     }
                                 }
+                                mObjSBS.ServiceAmount = mLstSBI.Where(t => t.MDAService_RowID == mObjSBS.RowID).Sum(t => t.ServiceAmount);
                             }
                         }
                     }
@@ -1511,7 +1515,7 @@ namespace WELVEBEX.Web.Controllers
                 usp_GetCompanyList_Result mObjCompany = mObjBLCompany.BL_GetCompanyDetails(mObjSearchModel);
                 if (mObjCompany != null)
                 {
-                    if (billrefno.StartsWith("SB"))
+                    if (billrefno.StartsWith("AB"))
                     {
                         #region Assessment Bill
 
@@ -1546,7 +1550,7 @@ namespace WELVEBEX.Web.Controllers
 
                         #endregion
                     }
-                    else if (billrefno.StartsWith("AB"))
+                    else if (billrefno.StartsWith("SB"))
                     {
                         #region Service Bill
 
@@ -1615,7 +1619,7 @@ namespace WELVEBEX.Web.Controllers
                 usp_GetCompanyList_Result mObjCompany = mObjBLCompany.BL_GetCompanyDetails(mObjSearchModel);
                 if (mObjCompany != null)
                 {
-                    if (billrefno.StartsWith("SB"))
+                    if (billrefno.StartsWith("AB"))
                     {
                         #region Assessment Bill
 
@@ -1648,7 +1652,7 @@ namespace WELVEBEX.Web.Controllers
                             LocalReport rpt = new LocalReport();
                             rpt.EnableExternalImages = true;
                             rpt.EnableHyperlinks = true;
-                            rpt.ReportPath = Server.MapPath("~\\RDLC\\Bill.rdlc");
+                            rpt.ReportPath = Server.MapPath("~/RDLC/Bill.rdlc");
                             rpt.Refresh();
                             rpt.DataSources.Clear();
                             ReportParameter[] mObjReportParameter = new ReportParameter[16];
@@ -1709,7 +1713,7 @@ namespace WELVEBEX.Web.Controllers
 
                         #endregion
                     }
-                    else if (billrefno.StartsWith("AB"))
+                    else if (billrefno.StartsWith("SB"))
                     {
                         #region Service Bill
                         BLMDAService mObjBLMDAService = new BLMDAService();
@@ -1743,7 +1747,7 @@ namespace WELVEBEX.Web.Controllers
                             LocalReport rpt = new LocalReport();
                             rpt.EnableExternalImages = true;
                             rpt.EnableHyperlinks = true;
-                            rpt.ReportPath = Server.MapPath("~\\RDLC\\Bill.rdlc");
+                            rpt.ReportPath = Server.MapPath("~/RDLC/Bill.rdlc");
                             rpt.Refresh();
                             rpt.DataSources.Clear();
                             ReportParameter[] mObjReportParameter = new ReportParameter[16];

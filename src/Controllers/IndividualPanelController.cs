@@ -986,6 +986,7 @@ namespace WELVEBEX.Web.Controllers
                         ContactNumber = ObjIndividualResult.MobileNumber1,
                         ContactAddress = ObjIndividualResult.ContactAddress
                     };
+                    ViewBag.MDAServiceInformation = new BLMDAService().BL_GetMDAServiceForServiceBill((int)EnumList.TaxPayerType.Individual, GenerateServiceBillModel.TaxPayerID);
 
                     return View(GenerateServiceBillModel);
                 }
@@ -1012,7 +1013,7 @@ namespace WELVEBEX.Web.Controllers
             }
             else
             {
-                return RedirectToAction("AddServiceBill", new { tpid = pObjGenerateServiceBillModel.TaxPayerID, tprin = pObjGenerateServiceBillModel.TaxPayerRIN });
+                return RedirectToAction("AddServiceBill", new { tpid = pObjGenerateServiceBillModel.TaxPayerID, tprin = pObjGenerateServiceBillModel.TaxPayerRIN, stsmid = EncryptDecrypt.Encrypt(string.Join(",", pObjGenerateServiceBillModel.MDAServiceIds ?? new int[0])) });
             }
         }
 
@@ -1021,7 +1022,7 @@ namespace WELVEBEX.Web.Controllers
         /// </summary>
         public ActionResult AddServiceBill()
         {
-            string stsmid = string.Empty;
+            string stsmid = Request.QueryString["stsmid"] ?? string.Empty;
             if (SessionManager.TaxPayerID > 0)
             {
                 var mObjIndividual = new Individual() { IndividualID = SessionManager.TaxPayerID, intStatus = (int)EnumList.Status.Active };
@@ -1086,11 +1087,14 @@ namespace WELVEBEX.Web.Controllers
                                             MDAServiceItemReferenceNo = pObjMDAServiceItem.MDAServiceItemReferenceNo,
                                             MDAService_RowID = objMDAServiceModel.RowID,
                                             Percentage = pObjMDAServiceItem.Percentage.GetValueOrDefault(),
+                                            ServiceBaseAmount = pObjMDAServiceItem.ServiceAmount.GetValueOrDefault(),
+                                            ServiceAmount = pObjMDAServiceItem.Percentage > 0 ? pObjMDAServiceItem.ServiceAmount.GetValueOrDefault() * pObjMDAServiceItem.Percentage.GetValueOrDefault() / 100 : pObjMDAServiceItem.ServiceAmount.GetValueOrDefault(),
                                             intTrack = EnumList.Track.Add
                                         };
                                         lst_MDAServiceItem.Add(objMDAServiceItemModel);
                                     }
                                 }
+                                objMDAServiceModel.ServiceAmount = lst_MDAServiceItem.Where(t => t.MDAService_RowID == objMDAServiceModel.RowID).Sum(t => t.ServiceAmount);
                             }
                         }
                     }
@@ -1616,7 +1620,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (ind_ObjIndividual != null)
                 {
-                    if (billrefno.StartsWith("SB"))
+                    if (billrefno.StartsWith("AB"))
                     {
                         var sob_Assessment = new BLAssessment();
                         var sob_AssessmentItem = new BLAssessmentItem();
@@ -1650,7 +1654,7 @@ namespace WELVEBEX.Web.Controllers
                         else
                             return RedirectToAction("Dashboard", "IndividualPanel");
                     }
-                    else if (billrefno.StartsWith("AB"))
+                    else if (billrefno.StartsWith("SB"))
                     {
                         var sob_MDAService = new BLMDAService();
                         var sob_MDAServiceItem = new BLMDAServiceItem();
@@ -1710,7 +1714,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (ind_ObjIndividual != null)
                 {
-                    if (billrefno.StartsWith("SB"))
+                    if (billrefno.StartsWith("AB"))
                     {
                         var sob_Assessment = new BLAssessment();
 
@@ -1746,7 +1750,7 @@ namespace WELVEBEX.Web.Controllers
                             {
                                 EnableExternalImages = true,
                                 EnableHyperlinks = true,
-                                ReportPath = Server.MapPath("~\\RDLC\\Bill.rdlc")
+                                ReportPath = Server.MapPath("~/RDLC/Bill.rdlc")
                             };
                             localReport.Refresh();
                             localReport.DataSources.Clear();
@@ -1800,7 +1804,7 @@ namespace WELVEBEX.Web.Controllers
                         else
                             return RedirectToAction("Dashboard", "IndividualPanel");
                     }
-                    else if (billrefno.StartsWith("AB"))
+                    else if (billrefno.StartsWith("SB"))
                     {
                         var sob_MDAService = new BLMDAService();
                         var sob_MDAServiceItem = new BLMDAServiceItem();
@@ -1838,7 +1842,7 @@ namespace WELVEBEX.Web.Controllers
                             {
                                 EnableExternalImages = true,
                                 EnableHyperlinks = true,
-                                ReportPath = Server.MapPath("~\\RDLC\\Bill.rdlc")
+                                ReportPath = Server.MapPath("~/RDLC/Bill.rdlc")
                             };
                             localReport.Refresh();
                             localReport.DataSources.Clear();

@@ -292,6 +292,9 @@ namespace WELVEBEX.Web.Models
         public string TaxPayerName { get; set; }
         public string ContactNumber { get; set; }
         public string ContactAddress { get; set; }
+
+        /// <summary>The MDA services chosen for the new service bill.</summary>
+        public int[] MDAServiceIds { get; set; }
     }
 
     public class ServiceBillViewModel

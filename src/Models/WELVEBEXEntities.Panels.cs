@@ -49,11 +49,19 @@ namespace WELVEBEX.Models
         public DbSet<Assessment> Assessments { get; set; }
         public DbSet<Assessment_Rules> Assessment_Rules { get; set; }
         public DbSet<MAP_Assessment_AssessmentRule> MAP_Assessment_AssessmentRule { get; set; }
+        public DbSet<Assessment_Items> Assessment_Items { get; set; }
+        public DbSet<MAP_Assessment_AssessmentItem> MAP_Assessment_AssessmentItem { get; set; }
+        public DbSet<MAP_Assessment_Adjustment> MAP_Assessment_Adjustment { get; set; }
+        public DbSet<MAP_Assessment_LateCharge> MAP_Assessment_LateCharge { get; set; }
+        public DbSet<MAP_AssessmentRule_SettlementMethod> MAP_AssessmentRule_SettlementMethod { get; set; }
         public DbSet<ServiceBill> ServiceBills { get; set; }
         public DbSet<MDA_Services> MDA_Services { get; set; }
         public DbSet<MDA_Service_Items> MDA_Service_Items { get; set; }
         public DbSet<MAP_ServiceBill_MDAService> MAP_ServiceBill_MDAService { get; set; }
         public DbSet<MAP_ServiceBill_MDAServiceItem> MAP_ServiceBill_MDAServiceItem { get; set; }
+        public DbSet<MAP_ServiceBill_Adjustment> MAP_ServiceBill_Adjustment { get; set; }
+        public DbSet<MAP_ServiceBill_LateCharge> MAP_ServiceBill_LateCharge { get; set; }
+        public DbSet<MAP_MDAService_SettlementMethod> MAP_MDAService_SettlementMethod { get; set; }
         public DbSet<Settlement> Settlements { get; set; }
         public DbSet<MAP_Settlement_SettlementItem> MAP_Settlement_SettlementItem { get; set; }
         public DbSet<Notification> Notifications { get; set; }
