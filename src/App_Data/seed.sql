@@ -203,3 +203,40 @@ SELECT p."ProfileID", a.id, a.aty FROM (VALUES
 JOIN "Profiles" p ON p."ProfileReferenceNo" = v.ref
 JOIN (SELECT "BuildingRIN" rin, "BuildingID" id, 1 aty FROM "Buildings" UNION ALL SELECT "VehicleRIN", "VehicleID", 2 FROM "Vehicles"
       UNION ALL SELECT "BusinessRIN", "BusinessID", 3 FROM "Businesses" UNION ALL SELECT "LandRIN", "LandID", 4 FROM "Lands") a ON a.rin = v.arin;
+
+-- ===== Settlement from the payment account (OperationManager PoA screens) =====
+-- CMP0000201: a wallet of 500000 and unsettled bills (an assessment of 60000 with two items, a service bill of 26000 with a fixed and a 5 % item)
+-- CMP0000202: a wallet of 1000, less than either of its bills
+INSERT INTO "Companies" ("CompanyRIN", "CompanyName", "TIN", "MobileNumber1", "EmailAddress1", "TaxPayerTypeID", "ContactAddress", "Active", "CreatedDate")
+VALUES ('CMP0000201', 'Settle Works Ltd', 'TIN-10201', '08030000201', 'info@settleworks.test', 2, '21 Broad Street', true, now()),
+    ('CMP0000202', 'Thin Wallet Ltd', 'TIN-10202', '08030000202', 'info@thinwallet.test', 2, '22 Broad Street', true, now());
+INSERT INTO "MDA_Service_Items" ("MDAServiceID", "MDAServiceItemReferenceNo", "MDAServiceItemName", "ComputationID", "ServiceAmount", "Percentage", "Active") VALUES
+(1, 'ITM201', 'Stamp Duty', 2, 0, 5, true);
+INSERT INTO "Assessments" ("AssessmentRefNo", "TaxPayerID", "TaxPayerTypeID", "AssessmentDate", "AssessmentAmount", "AssessmentNotes", "SettlementDueDate", "SettlementStatusID", "Active", "CreatedDate")
+SELECT v.ref, c."CompanyID", 2, '2024-04-10', v.amount, v.notes, '2024-07-31', 1, true, now()
+FROM (VALUES ('AB00000201', 'CMP0000201', 60000, 'Direct assessment for Settle Works'), ('AB00000202', 'CMP0000202', 50000, 'Direct assessment for Thin Wallet')) v(ref, rin, amount, notes)
+JOIN "Companies" c ON c."CompanyRIN" = v.rin;
+INSERT INTO "MAP_Assessment_AssessmentRule" ("AssessmentID", "AssetTypeID", "AssetID", "AssessmentRuleID", "AssessmentRuleAmount", "TaxYear", "CreatedDate")
+SELECT a."AssessmentID", 3, 1, 2, a."AssessmentAmount", 2024, now() FROM "Assessments" a WHERE a."AssessmentRefNo" IN ('AB00000201', 'AB00000202');
+INSERT INTO "MAP_Assessment_AssessmentItem" ("AARID", "TaxBaseAmount", "TaxAmount", "PaymentStatusID", "CreatedDate")
+SELECT m."AARID", v.amount, v.amount, 1, now()
+FROM (VALUES ('AB00000201', 40000), ('AB00000201', 20000), ('AB00000202', 50000)) v(ref, amount)
+JOIN "Assessments" a ON a."AssessmentRefNo" = v.ref
+JOIN "MAP_Assessment_AssessmentRule" m ON m."AssessmentID" = a."AssessmentID";
+INSERT INTO "ServiceBills" ("ServiceBillRefNo", "TaxPayerID", "TaxPayerTypeID", "ServiceBillAmount", "ServiceBillDate", "Notes", "SettlementDueDate", "SettlementStatusID", "Active", "CreatedDate")
+SELECT v.ref, c."CompanyID", 2, v.amount, '2024-05-20', v.notes, '2024-08-31', 1, true, now()
+FROM (VALUES ('SB00000201', 'CMP0000201', 26000, 'C of O processing for Settle Works'), ('SB00000202', 'CMP0000202', 10000, 'Signage for Thin Wallet')) v(ref, rin, amount, notes)
+JOIN "Companies" c ON c."CompanyRIN" = v.rin;
+INSERT INTO "MAP_ServiceBill_MDAService" ("ServiceBillID", "MDAServiceID", "ServiceAmount", "ServiceBillYear", "CreatedDate")
+SELECT s."ServiceBillID", v.mda, s."ServiceBillAmount", 2024, now()
+FROM (VALUES ('SB00000201', 1), ('SB00000202', 2)) v(ref, mda) JOIN "ServiceBills" s ON s."ServiceBillRefNo" = v.ref;
+INSERT INTO "MAP_ServiceBill_MDAServiceItem" ("SBSID", "MDAServiceItemID", "ServiceBaseAmount", "ServiceAmount", "Percentage", "PaymentStatusID", "CreatedDate")
+SELECT m."SBSID", i."MDAServiceItemID", v.base, v.amount, i."Percentage", 1, now()
+FROM (VALUES ('SB00000201', 'ITM001', 25000, 25000), ('SB00000201', 'ITM201', 20000, 1000), ('SB00000202', 'ITM003', 10000, 10000)) v(ref, item, base, amount)
+JOIN "ServiceBills" s ON s."ServiceBillRefNo" = v.ref
+JOIN "MAP_ServiceBill_MDAService" m ON m."ServiceBillID" = s."ServiceBillID"
+JOIN "MDA_Service_Items" i ON i."MDAServiceItemReferenceNo" = v.item;
+INSERT INTO "Payment_Account" ("TaxPayerID", "TaxPayerTypeID", "TransactionRefNo", "PaymentDate", "Amount", "SettlementMethodID", "Notes", "Active", "CreatedDate")
+SELECT c."CompanyID", 2, v.ref, '2024-04-01', v.amount, 2, 'Deposit into wallet', true, now()
+FROM (VALUES ('CMP0000201', 'POA-CMP201-001', 500000), ('CMP0000202', 'POA-CMP202-001', 1000)) v(rin, ref, amount)
+JOIN "Companies" c ON c."CompanyRIN" = v.rin;

@@ -6,7 +6,7 @@ using WELVEBEX.Models;
 
 namespace WELVEBEX.BLL
 {
-    public class BLAssessment
+    public partial class BLAssessment
     {
         #region List/Details
         public IList<usp_GetAssessmentList_Result> BL_GetAssessmentList(Assessment pObjAssessment)

@@ -28,7 +28,7 @@ namespace WELVEBEX.BLL
         }
     }
 
-    public class BLPaymentAccount
+    public partial class BLPaymentAccount
     {
         public IList<usp_GetPaymentAccountList_Result> BL_GetPaymentAccountList(Payment_Account pObjPaymentAccount)
         {

@@ -8,7 +8,7 @@ using WELVEBEX.Models;
 
 namespace WELVEBEX.BLL
 {
-    public class BLServiceBill
+    public partial class BLServiceBill
     {
         #region List/Details
         public IList<usp_GetServiceBillList_Result> BL_GetServiceBillList(ServiceBill pObjServiceBill)

@@ -5,7 +5,7 @@ using WELVEBEX.Models;
 
 namespace WELVEBEX.BLL
 {
-    public class BLSettlement
+    public partial class BLSettlement
     {
         /// <summary>Settlements of an assessment (ServiceBillID -1), of a service bill (AssessmentID -1), or of a taxpayer's bills.</summary>
         public IList<usp_GetSettlementList_Result> BL_GetSettlementList(Settlement pObjSettlement)

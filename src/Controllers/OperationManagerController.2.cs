@@ -2,7 +2,6 @@ using WELVEBEX.BLL;
 using WELVEBEX.BOL;
 using WELVEBEX.Common;
 using WELVEBEX.Models;
-using WELVEBEX.Repository;
 using WELVEBEX.Web.Controllers;
 using WELVEBEX.Web.Filters;
 using Newtonsoft.Json;

@@ -12,7 +12,6 @@ using System.Transactions;
 
 using WELVEBEX.BLL;
 using WELVEBEX.Common;
-using WELVEBEX.Repository;
 
 namespace WELVEBEX.Web.Controllers
 {

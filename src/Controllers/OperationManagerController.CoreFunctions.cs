@@ -2,15 +2,11 @@ using WELVEBEX.BLL;
 using WELVEBEX.BOL;
 using WELVEBEX.Common;
 using WELVEBEX.Common.Enums;
-using WELVEBEX.Common.Extensions;
-using WELVEBEX.Common.Utilities;
 using WELVEBEX.Models;
-using WELVEBEX.Repository.DataRepository;
 using WELVEBEX.Web.Filters;
 using Elmah;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
-using Select.HtmlToPdf;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
@@ -22,11 +18,7 @@ using System.Transactions;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Security;
-using WELVEBEX.Common.BarcodeSettings;
-using Aspose.BarCode.BarCodeRecognition;
-using static WELVEBEX.Common.WELVEBEXConstantKeys;
 using static WELVEBEX.Common.Enums.BaseEnum;
-using WELVEBEX.Repository;
 
 namespace WELVEBEX.Web.Controllers
 {

@@ -9,7 +9,6 @@ using WELVEBEX.BOL;
 using WELVEBEX.Common;
 using WELVEBEX.Web.Filters;
 using WELVEBEX.Web.Models;
-using WELVEBEX.Web.ViewModel;
 
 namespace WELVEBEX.Web.Controllers
 {
@@ -95,7 +94,6 @@ namespace WELVEBEX.Web.Controllers
                                     HolderId = userid
                                 };
                                 AssessmentWalletItem.Add(assessmentData);
-                                SessionManager.UserName = ruleSum.ToString();
                                 ViewBag.PoABalance = walletBalance;
                                 
                                 IList<Assessment_AssessmentRule> lstRule = new List<Assessment_AssessmentRule>();
@@ -134,7 +132,6 @@ namespace WELVEBEX.Web.Controllers
                                 SessionManager.lstAssessmentItem = lstItem;
                                 SessionManager.lstAssessmentRuleSettlement = getAssessment_AssessmentRuleSettlements;
                                 ViewBag.AssessmentRuleList = SessionManager.lstAssessmentRule.Where(t => t.intTrack != EnumList.Track.Delete).ToList();
-                                SessionManager.UserID = (int)SessionManager.lstAssessmentItem.Sum(o => o.TaxBaseAmount);
                                 ViewBag.POS = SessionManager.LstPOS.ToList();
                                 ViewBag.AmountToPay = lstRule.Sum(t => t.ToSettleAmount);
                                 return Json(dictResult, JsonRequestBehavior.AllowGet);

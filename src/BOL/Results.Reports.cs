@@ -1,0 +1,51 @@
+using System;
+
+namespace WELVEBEX.BOL
+{
+    public class usp_GetPaymentByRevenueStream_Result
+    {
+        public string RevenueStreamName { get; set; }
+        public decimal? Amount { get; set; }
+        public int? TransactionCount { get; set; }
+    }
+
+    public class usp_GetBillByRevenueStreamDetail_Result
+    {
+        public string TaxPayerTypeName { get; set; }
+        public string TaxPayerRIN { get; set; }
+        public string TaxPayerName { get; set; }
+        public DateTime? BillDate { get; set; }
+        public string BillRef { get; set; }
+        public string BillStatusName { get; set; }
+        public decimal? Amount { get; set; }
+    }
+
+    public class usp_GetBillAgingByRevenueStream_Result
+    {
+        public string RevenueStreamName { get; set; }
+        public decimal? Amount { get; set; }
+        public int? TransactionCount { get; set; }
+    }
+
+    public class usp_GetBillAgingDetailByRevenueStream_Result
+    {
+        public string TaxPayerTypeName { get; set; }
+        public string TaxPayerName { get; set; }
+        public string TaxPayerRIN { get; set; }
+        public string BillRef { get; set; }
+        public DateTime? BillDate { get; set; }
+        public decimal? Amount { get; set; }
+        public string BillStatusName { get; set; }
+        public string ContactNumber { get; set; }
+        public string ContactAddress { get; set; }
+    }
+
+    public class usp_GetPOATaxPayerWithoutAsset_Result
+    {
+        public string TaxPayerTypeName { get; set; }
+        public string TaxPayerRIN { get; set; }
+        public string TaxPayerName { get; set; }
+        public string TaxPayerMobileNumber { get; set; }
+        public string TaxPayerAddress { get; set; }
+    }
+}
