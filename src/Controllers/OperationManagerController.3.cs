@@ -243,6 +243,7 @@ namespace WELVEBEX.Web.Controllers
 
                                     ComputationID = getServiceItem.ComputationID.GetValueOrDefault(),
                                     ComputationName = getServiceItem.ComputationName,
+                                    Percentage = getServiceItem.Percentage.GetValueOrDefault(),
 
                                     ServiceAmount = smi.ServiceAmount.GetValueOrDefault(),
                                     AdjustmentAmount = smi.AdjustmentAmount.GetValueOrDefault(),

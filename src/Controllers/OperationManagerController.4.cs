@@ -111,6 +111,7 @@ namespace WELVEBEX.Web.Controllers
                                 MDAServiceItemReferenceNo = _i.MDAServiceItemReferenceNo,
                                 ComputationID = _i.ComputationID.GetValueOrDefault(),
                                 ComputationName = _i.ComputationName,
+                                Percentage = _i.Percentage.GetValueOrDefault(),
                                 ServiceAmount = i.ServiceAmount.GetValueOrDefault(),
                                 AdjustmentAmount = i.AdjustmentAmount.GetValueOrDefault(),
                                 LateChargeAmount = i.LateChargeAmount.GetValueOrDefault(),
