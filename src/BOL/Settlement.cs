@@ -3,21 +3,6 @@ using System.ComponentModel.DataAnnotations;
 
 namespace WELVEBEX.BOL
 {
-    public class MAP_Assessment_AssessmentItem
-    {
-        [Key]
-        public long AAIID { get; set; }
-        public long? AARID { get; set; }
-        public int? AssessmentItemID { get; set; }
-        public decimal? TaxBaseAmount { get; set; }
-        public decimal? TaxAmount { get; set; }
-        public int? PaymentStatusID { get; set; }
-        public int? CreatedBy { get; set; }
-        public DateTime? CreatedDate { get; set; }
-        public int? ModifiedBy { get; set; }
-        public DateTime? ModifiedDate { get; set; }
-    }
-
     /// <summary>An operation on a taxpayer's payment account (e.g. a settlement of a bill from it).</summary>
     public class MAP_PaymentAccount_Operation
     {
