@@ -284,13 +284,11 @@ JOIN "MAP_ServiceBill_MDAServiceItem" si ON si."SBSID" = s."SBSID"
 WHERE st."SettlementRefNo" = 'ST00000002';
 
 -- ===== Settlement from the payment account (OperationManager PoA screens) =====
--- CMP0000201: a wallet of 500000 and unsettled bills (an assessment of 60000 with two items, a service bill of 26000 with a fixed and a 5 % item)
+-- CMP0000201: a wallet of 500000 and unsettled bills (an assessment of 60000 with two items, a service bill of 30000 with a fixed and a 5 % item)
 -- CMP0000202: a wallet of 1000, less than either of its bills
 INSERT INTO "Companies" ("CompanyRIN", "CompanyName", "TIN", "MobileNumber1", "EmailAddress1", "TaxPayerTypeID", "ContactAddress", "Active", "CreatedDate")
 VALUES ('CMP0000201', 'Settle Works Ltd', 'TIN-10201', '08030000201', 'info@settleworks.test', 2, '21 Broad Street', true, now()),
     ('CMP0000202', 'Thin Wallet Ltd', 'TIN-10202', '08030000202', 'info@thinwallet.test', 2, '22 Broad Street', true, now());
-INSERT INTO "MDA_Service_Items" ("MDAServiceID", "MDAServiceItemReferenceNo", "MDAServiceItemName", "ComputationID", "ServiceAmount", "Percentage", "Active") VALUES
-(1, 'ITM201', 'Stamp Duty', 2, 20000, 5, true);
 INSERT INTO "Assessment_Items" ("AssessmentRuleID", "AssessmentItemReferenceNo", "AssessmentItemName", "ComputationID", "Active")
 SELECT r."AssessmentRuleID", v.refno, v.name, 1, true FROM (VALUES ('DA-ITM1', 'Income Tax'), ('DA-ITM2', 'Development Levy')) AS v(refno, name)
 JOIN "Assessment_Rules" r ON r."AssessmentRuleCode" = 'DA2024';
@@ -308,14 +306,14 @@ JOIN "MAP_Assessment_AssessmentRule" m ON m."AssessmentID" = a."AssessmentID"
 JOIN "Assessment_Items" ai ON ai."AssessmentItemReferenceNo" = v.item;
 INSERT INTO "ServiceBills" ("ServiceBillRefNo", "TaxPayerID", "TaxPayerTypeID", "ServiceBillAmount", "ServiceBillDate", "Notes", "SettlementDueDate", "SettlementStatusID", "Active", "CreatedDate")
 SELECT v.ref, c."CompanyID", 2, v.amount, '2024-05-20', v.notes, '2024-08-31', 1, true, now()
-FROM (VALUES ('SB00000201', 'CMP0000201', 26000, 'C of O processing for Settle Works'), ('SB00000202', 'CMP0000202', 10000, 'Signage for Thin Wallet')) v(ref, rin, amount, notes)
+FROM (VALUES ('SB00000201', 'CMP0000201', 30000, 'Premises registration for Settle Works'), ('SB00000202', 'CMP0000202', 10000, 'Signage for Thin Wallet')) v(ref, rin, amount, notes)
 JOIN "Companies" c ON c."CompanyRIN" = v.rin;
 INSERT INTO "MAP_ServiceBill_MDAService" ("ServiceBillID", "MDAServiceID", "ServiceAmount", "ServiceBillYear", "CreatedDate")
-SELECT s."ServiceBillID", v.mda, s."ServiceBillAmount", 2024, now()
-FROM (VALUES ('SB00000201', 1), ('SB00000202', 2)) v(ref, mda) JOIN "ServiceBills" s ON s."ServiceBillRefNo" = v.ref;
+SELECT s."ServiceBillID", md."MDAServiceID", s."ServiceBillAmount", 2024, now()
+FROM (VALUES ('SB00000201', 'MDA003'), ('SB00000202', 'MDA002')) v(ref, code) JOIN "MDA_Services" md ON md."MDAServiceCode" = v.code JOIN "ServiceBills" s ON s."ServiceBillRefNo" = v.ref;
 INSERT INTO "MAP_ServiceBill_MDAServiceItem" ("SBSID", "MDAServiceItemID", "ServiceBaseAmount", "ServiceAmount", "Percentage", "PaymentStatusID", "CreatedDate")
 SELECT m."SBSID", i."MDAServiceItemID", v.base, v.amount, i."Percentage", 1, now()
-FROM (VALUES ('SB00000201', 'ITM001', 25000, 25000), ('SB00000201', 'ITM201', 20000, 1000), ('SB00000202', 'ITM003', 10000, 10000)) v(ref, item, base, amount)
+FROM (VALUES ('SB00000201', 'ITM004', 20000, 20000), ('SB00000201', 'ITM005', 200000, 10000), ('SB00000202', 'ITM003', 10000, 10000)) v(ref, item, base, amount)
 JOIN "ServiceBills" s ON s."ServiceBillRefNo" = v.ref
 JOIN "MAP_ServiceBill_MDAService" m ON m."ServiceBillID" = s."ServiceBillID"
 JOIN "MDA_Service_Items" i ON i."MDAServiceItemReferenceNo" = v.item;

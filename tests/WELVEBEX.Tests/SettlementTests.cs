@@ -41,13 +41,13 @@ namespace WELVEBEX.Tests
             return id;
         }
 
-        /// <summary>A service bill of the company with one MDA service (MDA001) and the items given as (item ref no, base amount, amount); returns its ServiceBillID.</summary>
+        /// <summary>A service bill of the company with one MDA service (the first item's) and the items given as (item ref no, base amount, amount); returns its ServiceBillID.</summary>
         private static long ServiceBill(int companyId, params Tuple<string, decimal, decimal>[] items)
         {
             long id = Convert.ToInt64(Db.Scalar("INSERT INTO \"ServiceBills\" (\"ServiceBillRefNo\", \"TaxPayerID\", \"TaxPayerTypeID\", \"ServiceBillAmount\", \"ServiceBillDate\", \"SettlementStatusID\", \"Active\", \"CreatedDate\") VALUES ('SBT', @id, 2, @amount, now(), 1, true, now()) RETURNING \"ServiceBillID\"",
                 P("id", companyId), P("amount", items.Sum(t => t.Item3))));
-            long sbsid = Convert.ToInt64(Db.Scalar("INSERT INTO \"MAP_ServiceBill_MDAService\" (\"ServiceBillID\", \"MDAServiceID\", \"ServiceAmount\", \"ServiceBillYear\") VALUES (@id, 1, @amount, 2024) RETURNING \"SBSID\"",
-                P("id", id), P("amount", items.Sum(t => t.Item3))));
+            long sbsid = Convert.ToInt64(Db.Scalar("INSERT INTO \"MAP_ServiceBill_MDAService\" (\"ServiceBillID\", \"MDAServiceID\", \"ServiceAmount\", \"ServiceBillYear\") SELECT @id, \"MDAServiceID\", @amount, 2024 FROM \"MDA_Service_Items\" WHERE \"MDAServiceItemReferenceNo\" = @ref RETURNING \"SBSID\"",
+                P("id", id), P("amount", items.Sum(t => t.Item3)), P("ref", items[0].Item1)));
             foreach (var item in items)
                 Db.Scalar("INSERT INTO \"MAP_ServiceBill_MDAServiceItem\" (\"SBSID\", \"MDAServiceItemID\", \"ServiceBaseAmount\", \"ServiceAmount\", \"Percentage\", \"PaymentStatusID\") SELECT @sbsid, \"MDAServiceItemID\", @base, @amount, \"Percentage\", 1 FROM \"MDA_Service_Items\" WHERE \"MDAServiceItemReferenceNo\" = @ref",
                     P("sbsid", sbsid), P("base", item.Item2), P("amount", item.Item3), P("ref", item.Item1));
@@ -157,22 +157,22 @@ namespace WELVEBEX.Tests
         [Fact]
         public void SettlingAServiceBillPaysItsItemsFromTheWallet()
         {
-            int company = Company(30000);
-            long id = ServiceBill(company, Item("ITM001", 25000, 25000), Item("ITM201", 20000, 1000));
+            int company = Company(40000);
+            long id = ServiceBill(company, Item("ITM004", 20000, 20000), Item("ITM005", 200000, 10000));
             using (var site = Site.Staff())
             {
                 var page = site.GetPage("/OperationManager/ServiceBillDetail/" + id);
-                foreach (var text in new[] { "Certificate of Occupancy Processing", "ITM001 - Processing Fee", "ITM201 - Stamp Duty", "26,000.00" })
+                foreach (var text in new[] { "Business Premises Registration", "ITM004 - Registration Fee", "ITM005 - Premises Levy", "30,000.00" })
                     Assert.Contains(text, page);
-                Assert.Equal("30,000.00", Balance(page));
+                Assert.Equal("40,000.00", Balance(page));
                 var result = Settle(site, "ServiceBillDetail", id);
                 Assert.Equal(HttpStatusCode.Redirect, result.Status);
                 Assert.EndsWith("/OperationManager/PoASettlement", result.Location);
-                Assert.Equal(26000m, Db.Scalar("SELECT \"SettlementAmount\" FROM \"Settlements\" WHERE \"ServiceBillID\" = @id AND \"SettlementMethodID\" = 7 AND \"TransactionRefNo\" LIKE 'WELVEBEX-%'", P("id", id)));
-                Assert.Equal(26000m, Db.Scalar("SELECT sum(si.\"SettlementAmount\") FROM \"MAP_Settlement_SettlementItem\" si JOIN \"Settlements\" s ON s.\"SettlementID\" = si.\"SettlementID\" WHERE s.\"ServiceBillID\" = @id", P("id", id)));
+                Assert.Equal(30000m, Db.Scalar("SELECT \"SettlementAmount\" FROM \"Settlements\" WHERE \"ServiceBillID\" = @id AND \"SettlementMethodID\" = 7 AND \"TransactionRefNo\" LIKE 'WELVEBEX-%'", P("id", id)));
+                Assert.Equal(30000m, Db.Scalar("SELECT sum(si.\"SettlementAmount\") FROM \"MAP_Settlement_SettlementItem\" si JOIN \"Settlements\" s ON s.\"SettlementID\" = si.\"SettlementID\" WHERE s.\"ServiceBillID\" = @id", P("id", id)));
                 Assert.Equal(0, Db.Count("SELECT count(*) FROM \"MAP_ServiceBill_MDAServiceItem\" i JOIN \"MAP_ServiceBill_MDAService\" s ON s.\"SBSID\" = i.\"SBSID\" WHERE s.\"ServiceBillID\" = @id AND i.\"PaymentStatusID\" <> 3", P("id", id)));
                 Assert.Equal(3, Db.Scalar("SELECT \"SettlementStatusID\" FROM \"ServiceBills\" WHERE \"ServiceBillID\" = @id", P("id", id)));
-                Assert.Equal(1, Db.Count("SELECT count(*) FROM \"MAP_PaymentAccount_Operation\" WHERE \"OperationTypeID\" = 3 AND \"To_BillTypeID\" = 2 AND \"To_BillID\" = @id AND \"Amount\" = 26000", P("id", (int)id)));
+                Assert.Equal(1, Db.Count("SELECT count(*) FROM \"MAP_PaymentAccount_Operation\" WHERE \"OperationTypeID\" = 3 AND \"To_BillTypeID\" = 2 AND \"To_BillID\" = @id AND \"Amount\" = 30000", P("id", (int)id)));
                 Assert.Equal(1, Db.Count("SELECT count(*) FROM \"Audit_Log\" a JOIN \"Settlements\" s ON a.\"Comment\" LIKE '%' || s.\"TransactionRefNo\" || '%' WHERE s.\"ServiceBillID\" = @id", P("id", id)));
             }
         }
@@ -196,14 +196,14 @@ namespace WELVEBEX.Tests
         [Fact]
         public void APercentageItemIsRecomputedFromItsBaseAmountOnEveryChange()
         {
-            long id = ServiceBill(Company(90000), Item("ITM201", 20000, 1000), Item("ITM001", 25000, 25000));
+            long id = ServiceBill(Company(90000), Item("ITM005", 200000, 10000), Item("ITM004", 20000, 20000));
             using (var site = Site.Staff())
             {
                 site.GetPage("/OperationManager/ServiceBillDetail/" + id);
-                var page = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString("1@@30000"));
-                Assert.Contains("<td>Certificate of Occupancy Processing</td><td>2024</td><td>26,500.00</td>", page);
-                page = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString("1@@40000"));
-                Assert.Contains("<td>Certificate of Occupancy Processing</td><td>2024</td><td>27,000.00</td>", page);
+                var page = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString("1@@300000"));
+                Assert.Contains("<td>Business Premises Registration</td><td>2024</td><td>35,000.00</td>", page);
+                page = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString("1@@400000"));
+                Assert.Contains("<td>Business Premises Registration</td><td>2024</td><td>40,000.00</td>", page);
             }
         }
 
