@@ -12,7 +12,6 @@ using System.Transactions;
 
 using WELVEBEX.BLL;
 using WELVEBEX.Common;
-using WELVEBEX.Repository;
 
 namespace WELVEBEX.Web.Controllers
 {
@@ -244,6 +243,7 @@ namespace WELVEBEX.Web.Controllers
 
                                     ComputationID = getServiceItem.ComputationID.GetValueOrDefault(),
                                     ComputationName = getServiceItem.ComputationName,
+                                    Percentage = getServiceItem.Percentage.GetValueOrDefault(),
 
                                     ServiceAmount = smi.ServiceAmount.GetValueOrDefault(),
                                     AdjustmentAmount = smi.AdjustmentAmount.GetValueOrDefault(),
