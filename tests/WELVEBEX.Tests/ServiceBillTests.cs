@@ -173,7 +173,7 @@ namespace WELVEBEX.Tests
         }
 
         [Theory]
-        [InlineData("CorporatePanel", "1", "Harbour Trading Ltd", "TypeName=Debit; Amount=5000", "LateChargeLine=Survey Fee")]
+        [InlineData("CorporatePanel", "1", "Harbour Trading", "TypeName=Debit; Amount=5000", "LateChargeLine=Survey Fee")]
         [InlineData("IndividualPanel", "2", "Amaka Okafor", "TypeName=Credit; Amount=2000", "LateChargeLine=Signage Fee")]
         public void GenerateBillReturnsThePdfSavesItAndMailsIt(string panel, string id, string name, string adjustment, string lateCharge)
         {
