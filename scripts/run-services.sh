@@ -12,7 +12,10 @@ export MONO_IOMAP=all
 
 # PostgreSQL
 PGVER=$(ls /etc/postgresql | sort -n | tail -1)
-sed -i "s/^#\?listen_addresses = .*/listen_addresses = '127.0.0.1'/" /etc/postgresql/$PGVER/main/postgresql.conf
+if ! grep -q "^listen_addresses = '127.0.0.1'" /etc/postgresql/$PGVER/main/postgresql.conf; then
+    sed -i "s/^#\?listen_addresses = .*/listen_addresses = '127.0.0.1'/" /etc/postgresql/$PGVER/main/postgresql.conf
+    pg_ctlcluster "$PGVER" main stop 2>/dev/null || true
+fi
 pg_ctlcluster "$PGVER" main start 2>/dev/null || true
 for i in $(seq 1 30); do runuser -u postgres -- psql -qtAc "select 1" >/dev/null 2>&1 && break; sleep 1; done
 runuser -u postgres -- psql -qtAc "SELECT 1 FROM pg_roles WHERE rolname='welvebex'" | grep -q 1 || \
