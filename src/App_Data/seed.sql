@@ -321,3 +321,48 @@ INSERT INTO "Payment_Account" ("TaxPayerID", "TaxPayerTypeID", "TransactionRefNo
 SELECT c."CompanyID", 2, v.ref, '2024-04-01', v.amount, 2, 'Deposit into wallet', true, now()
 FROM (VALUES ('CMP0000201', 'POA-CMP201-001', 500000), ('CMP0000202', 'POA-CMP202-001', 1000)) v(rin, ref, amount)
 JOIN "Companies" c ON c."CompanyRIN" = v.rin;
+
+-- ============================================================================
+-- Revenue reports (OperationManager): revenue streams, taxpayers with and without assets, bills of several ages
+-- ============================================================================
+INSERT INTO "Revenue_Stream" ("RevenueStreamName", "Active") VALUES ('Land Use Charge', true), ('Direct Assessment', true), ('MDA Service Fees', true), ('Waste Management', true);
+UPDATE "Assessment_Rules" SET "RevenueStreamID" = (SELECT "RevenueStreamID" FROM "Revenue_Stream" WHERE "RevenueStreamName" = 'Land Use Charge') WHERE "AssessmentRuleCode" = 'LUC2024';
+UPDATE "Assessment_Rules" SET "RevenueStreamID" = (SELECT "RevenueStreamID" FROM "Revenue_Stream" WHERE "RevenueStreamName" = 'Direct Assessment') WHERE "AssessmentRuleCode" = 'DA2024';
+UPDATE "MDA_Services" SET "RevenueStreamID" = (SELECT "RevenueStreamID" FROM "Revenue_Stream" WHERE "RevenueStreamName" = 'MDA Service Fees');
+-- Waste Management: a rule and an MDA service of its own, billed only below
+INSERT INTO "Assessment_Rules" ("AssessmentRuleCode", "AssessmentRuleName", "TaxYear", "RevenueStreamID", "Active")
+SELECT 'WMS', 'Waste Management Levy', extract(year FROM now())::int, "RevenueStreamID", true FROM "Revenue_Stream" WHERE "RevenueStreamName" = 'Waste Management';
+INSERT INTO "MDA_Services" ("MDAServiceCode", "MDAServiceName", "TaxYear", "RevenueStreamID", "Active")
+SELECT 'MDA-WMS', 'Waste Collection Permit', extract(year FROM now())::int, "RevenueStreamID", true FROM "Revenue_Stream" WHERE "RevenueStreamName" = 'Waste Management';
+-- CMP0000301 (tax office 1) and IND0000301 (tax office 2) hold no asset; CMP0000302 holds building BLD0000101
+INSERT INTO "Companies" ("CompanyRIN", "CompanyName", "TIN", "MobileNumber1", "EmailAddress1", "TaxOfficeID", "TaxPayerTypeID", "ContactAddress", "Active", "CreatedDate")
+VALUES ('CMP0000301', 'Refuse Free Ltd', 'TIN-10301', '08030000301', 'info@refusefree.test', 1, 2, '30 Dump Road', true, now()),
+       ('CMP0000302', 'Asset Holding Ltd', 'TIN-10302', '08030000302', 'info@assetholding.test', 1, 2, '31 Dump Road', true, now());
+INSERT INTO "Individuals" ("IndividualRIN", "FirstName", "LastName", "TIN", "MobileNumber1", "TaxOfficeID", "TaxPayerTypeID", "ContactAddress", "Active", "CreatedDate")
+VALUES ('IND0000301', 'Kemi', 'Bello', 'TIN-20301', '08030000303', 2, 1, '32 Dump Road', true, now());
+INSERT INTO "MAP_TaxPayer_Asset" ("TaxPayerID", "TaxPayerTypeID", "AssetID", "AssetTypeID", "Active", "CreatedDate")
+SELECT c."CompanyID", 2, b."BuildingID", 1, true, now() FROM "Companies" c, "Buildings" b WHERE c."CompanyRIN" = 'CMP0000302' AND b."BuildingRIN" = 'BLD0000101';
+-- Payments on account for Waste Management (46000 in all)
+INSERT INTO "Payment_Account" ("TaxPayerID", "TaxPayerTypeID", "TransactionRefNo", "PaymentDate", "Amount", "SettlementMethodID", "Notes", "RevenueStreamID", "Active", "CreatedDate")
+SELECT tp.id, tp.tpt, v.ref, now() - interval '10 days', v.amount, 2, 'Deposit into wallet', rs."RevenueStreamID", true, now()
+FROM (VALUES ('CMP0000301', 'POA-WMS-001', 30000), ('IND0000301', 'POA-WMS-002', 7000), ('CMP0000302', 'POA-WMS-003', 9000)) v(rin, ref, amount)
+JOIN (SELECT "CompanyRIN" rin, "CompanyID" id, 2 tpt FROM "Companies" UNION ALL SELECT "IndividualRIN", "IndividualID", 1 FROM "Individuals") tp ON tp.rin = v.rin
+JOIN "Revenue_Stream" rs ON rs."RevenueStreamName" = 'Waste Management';
+-- Waste Management bills: assessments of CMP0000301 aged 2, 4, 8 and 14 months and a paid one of 1 month; service bills of IND0000301 aged 2 and 8 months
+INSERT INTO "Assessments" ("AssessmentRefNo", "TaxPayerID", "TaxPayerTypeID", "AssessmentDate", "AssessmentAmount", "AssessmentNotes", "SettlementStatusID", "Active", "CreatedDate")
+SELECT v.ref, c."CompanyID", 2, now() - v.age::interval, v.amount, 'Waste management levy', v.status, true, now()
+FROM (VALUES ('AB00000301', '2 months', 10000, 1), ('AB00000302', '4 months', 20000, 1), ('AB00000303', '8 months', 40000, 2), ('AB00000304', '14 months', 80000, 1), ('AB00000305', '1 month', 5000, 3)) v(ref, age, amount, status)
+JOIN "Companies" c ON c."CompanyRIN" = 'CMP0000301';
+INSERT INTO "MAP_Assessment_AssessmentRule" ("AssessmentID", "AssetTypeID", "AssetID", "AssessmentRuleID", "AssessmentRuleAmount", "TaxYear", "CreatedDate")
+SELECT a."AssessmentID", NULL, NULL, r."AssessmentRuleID", a."AssessmentAmount", extract(year FROM a."AssessmentDate")::int, now()
+FROM "Assessments" a JOIN "Assessment_Rules" r ON r."AssessmentRuleCode" = 'WMS' WHERE a."AssessmentRefNo" LIKE 'AB000003%';
+INSERT INTO "ServiceBills" ("ServiceBillRefNo", "TaxPayerID", "TaxPayerTypeID", "ServiceBillAmount", "ServiceBillDate", "Notes", "SettlementStatusID", "Active", "CreatedDate")
+SELECT v.ref, i."IndividualID", 1, v.amount, now() - v.age::interval, 'Waste collection permit', 1, true, now()
+FROM (VALUES ('SB00000301', '2 months', 1000), ('SB00000302', '8 months', 3000)) v(ref, age, amount)
+JOIN "Individuals" i ON i."IndividualRIN" = 'IND0000301';
+INSERT INTO "MAP_ServiceBill_MDAService" ("ServiceBillID", "MDAServiceID", "ServiceAmount", "ServiceBillYear", "CreatedDate")
+SELECT b."ServiceBillID", s."MDAServiceID", b."ServiceBillAmount", extract(year FROM b."ServiceBillDate")::int, now()
+FROM "ServiceBills" b JOIN "MDA_Services" s ON s."MDAServiceCode" = 'MDA-WMS' WHERE b."ServiceBillRefNo" LIKE 'SB000003%';
+-- The settlement of the paid one (5000, no items: reported under its bill's revenue stream)
+INSERT INTO "Settlements" ("SettlementRefNo", "AssessmentID", "SettlementAmount", "SettlementMethodID", "SettlementDate", "SettlementNotes", "TransactionRefNo", "Active", "CreatedDate")
+SELECT 'ST00000301', "AssessmentID", 5000, 2, now() - interval '10 days', 'Payment of AB00000305', 'TRX-0301', true, now() FROM "Assessments" WHERE "AssessmentRefNo" = 'AB00000305';

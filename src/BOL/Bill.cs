@@ -33,6 +33,7 @@ namespace WELVEBEX.BOL
         public string AssessmentRuleCode { get; set; }
         public string AssessmentRuleName { get; set; }
         public int? TaxYear { get; set; }
+        public int? RevenueStreamID { get; set; }
         public bool? Active { get; set; }
     }
 
@@ -141,6 +142,7 @@ namespace WELVEBEX.BOL
         public int? TaxYear { get; set; }
         /// <summary>The taxpayer type the service is open to (null = every taxpayer type).</summary>
         public int? TaxPayerTypeID { get; set; }
+        public int? RevenueStreamID { get; set; }
         public bool? Active { get; set; }
         [NotMapped]
         public int IntStatus { get; set; }
@@ -286,6 +288,8 @@ namespace WELVEBEX.BOL
         public decimal? Amount { get; set; }
         public int? SettlementMethodID { get; set; }
         public string Notes { get; set; }
+        /// <summary>The revenue stream the money was paid for (the payment-by-revenue-stream report).</summary>
+        public int? RevenueStreamID { get; set; }
         public bool? Active { get; set; }
         public int? CreatedBy { get; set; }
         public DateTime? CreatedDate { get; set; }

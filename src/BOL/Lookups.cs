@@ -443,6 +443,15 @@ namespace WELVEBEX.BOL
         public int intStatus { get; set; }
     }
 
+    /// <summary>A revenue stream the bills' assessment rules and MDA services and the payments on account belong to (the revenue reports).</summary>
+    public class Revenue_Stream
+    {
+        [Key]
+        public int RevenueStreamID { get; set; }
+        public string RevenueStreamName { get; set; }
+        public bool? Active { get; set; }
+    }
+
     public class Computation
     {
         [Key]

@@ -22,6 +22,7 @@ namespace WELVEBEX.BOL
 
     public class usp_GetBillAgingByRevenueStream_Result
     {
+        public int? RevenueStreamID { get; set; }
         public string RevenueStreamName { get; set; }
         public decimal? Amount { get; set; }
         public int? TransactionCount { get; set; }

@@ -1,0 +1,10 @@
+using Microsoft.EntityFrameworkCore;
+using WELVEBEX.BOL;
+
+namespace WELVEBEX.Models
+{
+    public partial class WELVEBEXEntities
+    {
+        public DbSet<Revenue_Stream> Revenue_Stream { get; set; }
+    }
+}
