@@ -334,14 +334,16 @@ INSERT INTO "Assessment_Rules" ("AssessmentRuleCode", "AssessmentRuleName", "Tax
 SELECT 'WMS', 'Waste Management Levy', extract(year FROM now())::int, "RevenueStreamID", true FROM "Revenue_Stream" WHERE "RevenueStreamName" = 'Waste Management';
 INSERT INTO "MDA_Services" ("MDAServiceCode", "MDAServiceName", "TaxYear", "RevenueStreamID", "Active")
 SELECT 'MDA-WMS', 'Waste Collection Permit', extract(year FROM now())::int, "RevenueStreamID", true FROM "Revenue_Stream" WHERE "RevenueStreamName" = 'Waste Management';
--- CMP0000301 (tax office 1) and IND0000301 (tax office 2) hold no asset; CMP0000302 holds building BLD0000101
+-- CMP0000301 (tax office 1) and IND0000301 (tax office 2) hold no asset; CMP0000302 holds building BLD0000301
 INSERT INTO "Companies" ("CompanyRIN", "CompanyName", "TIN", "MobileNumber1", "EmailAddress1", "TaxOfficeID", "TaxPayerTypeID", "ContactAddress", "Active", "CreatedDate")
 VALUES ('CMP0000301', 'Refuse Free Ltd', 'TIN-10301', '08030000301', 'info@refusefree.test', 1, 2, '30 Dump Road', true, now()),
        ('CMP0000302', 'Asset Holding Ltd', 'TIN-10302', '08030000302', 'info@assetholding.test', 1, 2, '31 Dump Road', true, now());
 INSERT INTO "Individuals" ("IndividualRIN", "FirstName", "LastName", "TIN", "MobileNumber1", "TaxOfficeID", "TaxPayerTypeID", "ContactAddress", "Active", "CreatedDate")
 VALUES ('IND0000301', 'Kemi', 'Bello', 'TIN-20301', '08030000303', 2, 1, '32 Dump Road', true, now());
+INSERT INTO "Buildings" ("BuildingRIN", "BuildingName", "BuildingNumber", "StreetName", "AssetTypeID", "Active", "CreatedDate")
+VALUES ('BLD0000301', 'Asset Holding House', '31', 'Dump Road', 1, true, now());
 INSERT INTO "MAP_TaxPayer_Asset" ("TaxPayerID", "TaxPayerTypeID", "AssetID", "AssetTypeID", "Active", "CreatedDate")
-SELECT c."CompanyID", 2, b."BuildingID", 1, true, now() FROM "Companies" c, "Buildings" b WHERE c."CompanyRIN" = 'CMP0000302' AND b."BuildingRIN" = 'BLD0000101';
+SELECT c."CompanyID", 2, b."BuildingID", 1, true, now() FROM "Companies" c, "Buildings" b WHERE c."CompanyRIN" = 'CMP0000302' AND b."BuildingRIN" = 'BLD0000301';
 -- Payments on account for Waste Management (46000 in all)
 INSERT INTO "Payment_Account" ("TaxPayerID", "TaxPayerTypeID", "TransactionRefNo", "PaymentDate", "Amount", "SettlementMethodID", "Notes", "RevenueStreamID", "Active", "CreatedDate")
 SELECT tp.id, tp.tpt, v.ref, now() - interval '10 days', v.amount, 2, 'Deposit into wallet', rs."RevenueStreamID", true, now()
