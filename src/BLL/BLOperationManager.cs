@@ -159,6 +159,7 @@ namespace WELVEBEX.BLL
                             TaxPayerName = mArrTaxPayer[2],
                             ContactNumber = mArrTaxPayer[3],
                             ContactAddress = mArrTaxPayer[4],
+                            TaxPayerTIN = mArrTaxPayer[5],
                             BillRef = mObjLine.BillRef,
                             BillDate = mObjLine.BillDate,
                             Amount = g.Sum(t => t.Amount),
@@ -292,7 +293,7 @@ namespace WELVEBEX.BLL
                 && (pDtToDate == null || pDtDate.Value.Date <= pDtToDate.Value.Date);
         }
 
-        /// <summary>The companies and individuals, read once: type name, RIN, name, mobile number, address and tax office of a taxpayer.</summary>
+        /// <summary>The companies and individuals, read once: type name, RIN, name, mobile number, address, TIN and tax office of a taxpayer.</summary>
         private class TaxPayers
         {
             private readonly Dictionary<int, string> mDcType;
@@ -312,14 +313,14 @@ namespace WELVEBEX.BLL
                 if (pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Company && mDcCompany.ContainsKey(pIntTaxPayerID.GetValueOrDefault()))
                 {
                     var mObjCompany = mDcCompany[pIntTaxPayerID.Value];
-                    return new[] { strType, mObjCompany.CompanyRIN, mObjCompany.CompanyName, mObjCompany.MobileNumber1, mObjCompany.ContactAddress };
+                    return new[] { strType, mObjCompany.CompanyRIN, mObjCompany.CompanyName, mObjCompany.MobileNumber1, mObjCompany.ContactAddress, mObjCompany.TIN };
                 }
                 if (pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Individual && mDcIndividual.ContainsKey(pIntTaxPayerID.GetValueOrDefault()))
                 {
                     var mObjIndividual = mDcIndividual[pIntTaxPayerID.Value];
-                    return new[] { strType, mObjIndividual.IndividualRIN, mObjIndividual.FirstName + " " + mObjIndividual.LastName, mObjIndividual.MobileNumber1, mObjIndividual.ContactAddress };
+                    return new[] { strType, mObjIndividual.IndividualRIN, mObjIndividual.FirstName + " " + mObjIndividual.LastName, mObjIndividual.MobileNumber1, mObjIndividual.ContactAddress, mObjIndividual.TIN };
                 }
-                return new[] { strType, null, null, null, null };
+                return new[] { strType, null, null, null, null, null };
             }
 
             public int? TaxOfficeID(int? pIntTaxPayerTypeID, int? pIntTaxPayerID)

@@ -33,6 +33,7 @@ namespace WELVEBEX.BOL
         public string TaxPayerTypeName { get; set; }
         public string TaxPayerName { get; set; }
         public string TaxPayerRIN { get; set; }
+        public string TaxPayerTIN { get; set; }
         public string BillRef { get; set; }
         public DateTime? BillDate { get; set; }
         public decimal? Amount { get; set; }

@@ -158,7 +158,12 @@ namespace WELVEBEX.Tests
                 Assert.Equal(new object[] { "Company", "Refuse Free Ltd", "CMP0000301", 40000m, "Part Paid", "08030000301", "30 Dump Road" },
                     new[] { "TaxPayerTypeName", "TaxPayerName", "TaxPayerRIN", "Amount", "BillStatusName", "ContactNumber", "ContactAddress" }.Select(f => f == "Amount" ? (object)Dec(rows[0][f]) : rows[0][f]).ToArray());
                 Assert.Equal(new[] { "SB00000302" }, Values(Grid(site, "BillAgingDetailsByRevenueStreamLoadData?BillTypeID=0&StageID=3&RevenueStreamID=" + id, "", new[] { "BillRef" }, "bello"), "BillRef"));
-                Export(site, "/OperationManager/BillAgingDetailsByRevenueStreamExportToExcel?BillTypeID=0&StageID=3&RevenueStreamID=" + id);
+                var bytes = Export(site, "/OperationManager/BillAgingDetailsByRevenueStreamExportToExcel?BillTypeID=0&StageID=3&RevenueStreamID=" + id);
+                using (var package = new ExcelPackage(new MemoryStream(bytes)))
+                {
+                    var sheet = package.Workbook.Worksheets[1];
+                    Assert.Equal(new[] { "Company", "Refuse Free Ltd", "TIN-10301", "AB00000303" }, Enumerable.Range(1, 4).Select(c => Convert.ToString(sheet.Cells[2, c].Value)).ToArray());
+                }
             }
         }
 
