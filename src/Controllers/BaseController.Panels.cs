@@ -11,12 +11,17 @@ namespace WELVEBEX.Web.Controllers
     /// <summary>The dropdown helpers of the taxpayer panels (CorporatePanel, IndividualPanel).</summary>
     public partial class BaseController
     {
+        /// <summary>A lookup row with its Active flag.</summary>
+        private class LookupRow : DropDownListResult
+        {
+            public bool? Active { get; set; }
+        }
+
         /// <summary>The lookup's active rows (all rows when intStatus is not 1) plus the rows whose ids are in the include list.</summary>
-        private SelectList UI_LookupList(IEnumerable<DropDownListResult> pLstRows, IEnumerable<int> pLstActiveIds, int pIntStatus, string pStrIncludeIds, int pIntSelectedValue = 0)
+        private SelectList UI_LookupList(IEnumerable<LookupRow> pLstRows, int pIntStatus, string pStrIncludeIds, int pIntSelectedValue = 0)
         {
             int[] mArrIncludeIds = TrynParse.parseIntArray(pStrIncludeIds);
-            var lstActiveIds = pLstActiveIds.ToList();
-            var lstRows = pLstRows.Where(t => pIntStatus != (int)EnumList.Status.Active || lstActiveIds.Contains(t.id) || mArrIncludeIds.Contains(t.id)).OrderBy(t => t.text).ToList();
+            var lstRows = pLstRows.Where(t => pIntStatus != (int)EnumList.Status.Active || t.Active == true || mArrIncludeIds.Contains(t.id)).OrderBy(t => t.text).ToList();
             return new SelectList(lstRows, "id", "text", pIntSelectedValue > 0 ? (object)pIntSelectedValue : null);
         }
 
@@ -24,16 +29,16 @@ namespace WELVEBEX.Web.Controllers
         {
             pObjTaxOffice = pObjTaxOffice ?? new Tax_Offices() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Tax_Offices.AsQueryable()
-                .Select(t => new { id = t.TaxOfficeID, text = t.TaxOfficeName, t.Active }).ToList();
-            ViewBag.TaxOfficeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjTaxOffice.intStatus, pObjTaxOffice.IncludeTaxOfficeIds);
+                .Select(t => new LookupRow() { id = t.TaxOfficeID, text = t.TaxOfficeName, Active = t.Active }).ToList();
+            ViewBag.TaxOfficeList = UI_LookupList(lstRows, pObjTaxOffice.intStatus, pObjTaxOffice.IncludeTaxOfficeIds);
         }
 
         public void UI_FillTaxPayerTypeDropDown(TaxPayer_Types pObjTaxPayerType = null, int pIntSelectedValue = 0)
         {
             pObjTaxPayerType = pObjTaxPayerType ?? new TaxPayer_Types() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.TaxPayer_Types.AsQueryable()
-                .Select(t => new { id = t.TaxPayerTypeID, text = t.TaxPayerTypeName, t.Active }).ToList();
-            ViewBag.TaxPayerTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjTaxPayerType.intStatus, pObjTaxPayerType.IncludeTaxPayerTypeIds, pIntSelectedValue);
+                .Select(t => new LookupRow() { id = t.TaxPayerTypeID, text = t.TaxPayerTypeName, Active = t.Active }).ToList();
+            ViewBag.TaxPayerTypeList = UI_LookupList(lstRows, pObjTaxPayerType.intStatus, pObjTaxPayerType.IncludeTaxPayerTypeIds, pIntSelectedValue);
         }
 
         public void UI_FillEconomicActivitiesDropDown(Economic_Activities pObjEconomicActivities = null)
@@ -41,16 +46,16 @@ namespace WELVEBEX.Web.Controllers
             pObjEconomicActivities = pObjEconomicActivities ?? new Economic_Activities() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Economic_Activities.AsQueryable()
                 .Where(t => pObjEconomicActivities.TaxPayerTypeID.GetValueOrDefault() == 0 || t.TaxPayerTypeID == pObjEconomicActivities.TaxPayerTypeID)
-                .Select(t => new { id = t.EconomicActivitiesID, text = t.EconomicActivitiesName, t.Active }).ToList();
-            ViewBag.EconomicActivitiesList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjEconomicActivities.intStatus, pObjEconomicActivities.IncludeEconomicActivitiesIds);
+                .Select(t => new LookupRow() { id = t.EconomicActivitiesID, text = t.EconomicActivitiesName, Active = t.Active }).ToList();
+            ViewBag.EconomicActivitiesList = UI_LookupList(lstRows, pObjEconomicActivities.intStatus, pObjEconomicActivities.IncludeEconomicActivitiesIds);
         }
 
         public void UI_FillNotificationMethodDropDown(Notification_Method pObjNotificationMethod = null)
         {
             pObjNotificationMethod = pObjNotificationMethod ?? new Notification_Method() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Notification_Method.AsQueryable()
-                .Select(t => new { id = t.NotificationMethodID, text = t.NotificationMethodName, t.Active }).ToList();
-            ViewBag.NotificationMethodList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjNotificationMethod.intStatus, pObjNotificationMethod.IncludeNotificationMethodIds);
+                .Select(t => new LookupRow() { id = t.NotificationMethodID, text = t.NotificationMethodName, Active = t.Active }).ToList();
+            ViewBag.NotificationMethodList = UI_LookupList(lstRows, pObjNotificationMethod.intStatus, pObjNotificationMethod.IncludeNotificationMethodIds);
         }
 
         public void UI_FillTitleDropDown(Title pObjTitle = null)
@@ -58,24 +63,24 @@ namespace WELVEBEX.Web.Controllers
             pObjTitle = pObjTitle ?? new Title() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Title.AsQueryable()
                 .Where(t => pObjTitle.GenderID.GetValueOrDefault() == 0 || t.GenderID == pObjTitle.GenderID)
-                .Select(t => new { id = t.TitleID, text = t.TitleName, t.Active }).ToList();
-            ViewBag.TitleList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjTitle.intStatus, pObjTitle.IncludeTitleIds);
+                .Select(t => new LookupRow() { id = t.TitleID, text = t.TitleName, Active = t.Active }).ToList();
+            ViewBag.TitleList = UI_LookupList(lstRows, pObjTitle.intStatus, pObjTitle.IncludeTitleIds);
         }
 
         public void UI_FillAssetTypeDropDown(Asset_Types pObjAssetType = null, int pIntSelectedValue = 0)
         {
             pObjAssetType = pObjAssetType ?? new Asset_Types() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Asset_Types.AsQueryable()
-                .Select(t => new { id = t.AssetTypeID, text = t.AssetTypeName, t.Active }).ToList();
-            ViewBag.AssetTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjAssetType.intStatus, pObjAssetType.IncludeAssetTypeIds, pIntSelectedValue);
+                .Select(t => new LookupRow() { id = t.AssetTypeID, text = t.AssetTypeName, Active = t.Active }).ToList();
+            ViewBag.AssetTypeList = UI_LookupList(lstRows, pObjAssetType.intStatus, pObjAssetType.IncludeAssetTypeIds, pIntSelectedValue);
         }
 
         public void UI_FillBusinessTypeDropDown(Business_Types pObjBusinessType = null)
         {
             pObjBusinessType = pObjBusinessType ?? new Business_Types() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Business_Types.AsQueryable()
-                .Select(t => new { id = t.BusinessTypeID, text = t.BusinessTypeName, t.Active }).ToList();
-            ViewBag.BusinessTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessType.intStatus, pObjBusinessType.IncludeBusinessTypeIds);
+                .Select(t => new LookupRow() { id = t.BusinessTypeID, text = t.BusinessTypeName, Active = t.Active }).ToList();
+            ViewBag.BusinessTypeList = UI_LookupList(lstRows, pObjBusinessType.intStatus, pObjBusinessType.IncludeBusinessTypeIds);
         }
 
         public void UI_FillBusinessCategoryDropDown(Business_Category pObjBusinessCategory = null)
@@ -83,8 +88,8 @@ namespace WELVEBEX.Web.Controllers
             pObjBusinessCategory = pObjBusinessCategory ?? new Business_Category() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Business_Category.AsQueryable()
                 .Where(t => pObjBusinessCategory.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessCategory.BusinessTypeID)
-                .Select(t => new { id = t.BusinessCategoryID, text = t.BusinessCategoryName, t.Active }).ToList();
-            ViewBag.BusinessCategoryList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessCategory.intStatus, pObjBusinessCategory.IncludeBusinessCategoryIds);
+                .Select(t => new LookupRow() { id = t.BusinessCategoryID, text = t.BusinessCategoryName, Active = t.Active }).ToList();
+            ViewBag.BusinessCategoryList = UI_LookupList(lstRows, pObjBusinessCategory.intStatus, pObjBusinessCategory.IncludeBusinessCategoryIds);
         }
 
         public void UI_FillBusinessSectorDropDown(Business_Sector pObjBusinessSector = null)
@@ -93,8 +98,8 @@ namespace WELVEBEX.Web.Controllers
             var lstRows = _db.Business_Sector.AsQueryable()
                 .Where(t => pObjBusinessSector.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessSector.BusinessTypeID)
                 .Where(t => pObjBusinessSector.BusinessCategoryID.GetValueOrDefault() == 0 || t.BusinessCategoryID == pObjBusinessSector.BusinessCategoryID)
-                .Select(t => new { id = t.BusinessSectorID, text = t.BusinessSectorName, t.Active }).ToList();
-            ViewBag.BusinessSectorList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessSector.intStatus, pObjBusinessSector.IncludeBusinessSectorIds);
+                .Select(t => new LookupRow() { id = t.BusinessSectorID, text = t.BusinessSectorName, Active = t.Active }).ToList();
+            ViewBag.BusinessSectorList = UI_LookupList(lstRows, pObjBusinessSector.intStatus, pObjBusinessSector.IncludeBusinessSectorIds);
         }
 
         public void UI_FillBusinessSubSectorDropDown(Business_SubSector pObjBusinessSubSector = null)
@@ -102,8 +107,8 @@ namespace WELVEBEX.Web.Controllers
             pObjBusinessSubSector = pObjBusinessSubSector ?? new Business_SubSector() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Business_SubSector.AsQueryable()
                 .Where(t => pObjBusinessSubSector.BusinessSectorID.GetValueOrDefault() == 0 || t.BusinessSectorID == pObjBusinessSubSector.BusinessSectorID)
-                .Select(t => new { id = t.BusinessSubSectorID, text = t.BusinessSubSectorName, t.Active }).ToList();
-            ViewBag.BusinessSubSectorList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessSubSector.intStatus, pObjBusinessSubSector.IncludeBusinessSubSectorIds);
+                .Select(t => new LookupRow() { id = t.BusinessSubSectorID, text = t.BusinessSubSectorName, Active = t.Active }).ToList();
+            ViewBag.BusinessSubSectorList = UI_LookupList(lstRows, pObjBusinessSubSector.intStatus, pObjBusinessSubSector.IncludeBusinessSubSectorIds);
         }
 
         public void UI_FillBusinessStructureDropDown(Business_Structure pObjBusinessStructure = null)
@@ -111,8 +116,8 @@ namespace WELVEBEX.Web.Controllers
             pObjBusinessStructure = pObjBusinessStructure ?? new Business_Structure() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Business_Structure.AsQueryable()
                 .Where(t => pObjBusinessStructure.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessStructure.BusinessTypeID)
-                .Select(t => new { id = t.BusinessStructureID, text = t.BusinessStructureName, t.Active }).ToList();
-            ViewBag.BusinessStructureList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessStructure.intStatus, pObjBusinessStructure.IncludeBusinessStructureIds);
+                .Select(t => new LookupRow() { id = t.BusinessStructureID, text = t.BusinessStructureName, Active = t.Active }).ToList();
+            ViewBag.BusinessStructureList = UI_LookupList(lstRows, pObjBusinessStructure.intStatus, pObjBusinessStructure.IncludeBusinessStructureIds);
         }
 
         public void UI_FillBusinessOperationDropDown(Business_Operation pObjBusinessOperation = null)
@@ -120,32 +125,32 @@ namespace WELVEBEX.Web.Controllers
             pObjBusinessOperation = pObjBusinessOperation ?? new Business_Operation() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Business_Operation.AsQueryable()
                 .Where(t => pObjBusinessOperation.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessOperation.BusinessTypeID)
-                .Select(t => new { id = t.BusinessOperationID, text = t.BusinessOperationName, t.Active }).ToList();
-            ViewBag.BusinessOperationList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBusinessOperation.intStatus, pObjBusinessOperation.IncludeBusinessOperationIds);
+                .Select(t => new LookupRow() { id = t.BusinessOperationID, text = t.BusinessOperationName, Active = t.Active }).ToList();
+            ViewBag.BusinessOperationList = UI_LookupList(lstRows, pObjBusinessOperation.intStatus, pObjBusinessOperation.IncludeBusinessOperationIds);
         }
 
         public void UI_FillLGADropDown(LGA pObjLGA = null)
         {
             pObjLGA = pObjLGA ?? new LGA() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.LGA.AsQueryable()
-                .Select(t => new { id = t.LGAID, text = t.LGAName, t.Active }).ToList();
-            ViewBag.LGAList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLGA.intStatus, pObjLGA.IncludeLGAIds);
+                .Select(t => new LookupRow() { id = t.LGAID, text = t.LGAName, Active = t.Active }).ToList();
+            ViewBag.LGAList = UI_LookupList(lstRows, pObjLGA.intStatus, pObjLGA.IncludeLGAIds);
         }
 
         public void UI_FillSizeDropDown(Size pObjSize = null)
         {
             pObjSize = pObjSize ?? new Size() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Size.AsQueryable()
-                .Select(t => new { id = t.SizeID, text = t.SizeName, t.Active }).ToList();
-            ViewBag.SizeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjSize.intStatus, pObjSize.IncludeSizeIds);
+                .Select(t => new LookupRow() { id = t.SizeID, text = t.SizeName, Active = t.Active }).ToList();
+            ViewBag.SizeList = UI_LookupList(lstRows, pObjSize.intStatus, pObjSize.IncludeSizeIds);
         }
 
         public void UI_FillTownDropDown(Town pObjTown = null)
         {
             pObjTown = pObjTown ?? new Town() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Town.AsQueryable()
-                .Select(t => new { id = t.TownID, text = t.TownName, t.Active }).ToList();
-            ViewBag.TownList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjTown.intStatus, pObjTown.IncludeTownIds);
+                .Select(t => new LookupRow() { id = t.TownID, text = t.TownName, Active = t.Active }).ToList();
+            ViewBag.TownList = UI_LookupList(lstRows, pObjTown.intStatus, pObjTown.IncludeTownIds);
         }
 
         public void UI_FillWardDropDown(Ward pObjWard = null)
@@ -153,16 +158,16 @@ namespace WELVEBEX.Web.Controllers
             pObjWard = pObjWard ?? new Ward() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Ward.AsQueryable()
                 .Where(t => pObjWard.LGAID.GetValueOrDefault() == 0 || t.LGAID == pObjWard.LGAID)
-                .Select(t => new { id = t.WardID, text = t.WardName, t.Active }).ToList();
-            ViewBag.WardList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjWard.intStatus, pObjWard.IncludeWardIds);
+                .Select(t => new LookupRow() { id = t.WardID, text = t.WardName, Active = t.Active }).ToList();
+            ViewBag.WardList = UI_LookupList(lstRows, pObjWard.intStatus, pObjWard.IncludeWardIds);
         }
 
         public void UI_FillLandPurposeDropDown(Land_Purpose pObjLandPurpose = null)
         {
             pObjLandPurpose = pObjLandPurpose ?? new Land_Purpose() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Land_Purpose.AsQueryable()
-                .Select(t => new { id = t.LandPurposeID, text = t.LandPurposeName, t.Active }).ToList();
-            ViewBag.LandPurposeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLandPurpose.intStatus, pObjLandPurpose.IncludeLandPurposeIds);
+                .Select(t => new LookupRow() { id = t.LandPurposeID, text = t.LandPurposeName, Active = t.Active }).ToList();
+            ViewBag.LandPurposeList = UI_LookupList(lstRows, pObjLandPurpose.intStatus, pObjLandPurpose.IncludeLandPurposeIds);
         }
 
         public void UI_FillLandFunctionDropDown(Land_Function pObjLandFunction = null)
@@ -170,40 +175,40 @@ namespace WELVEBEX.Web.Controllers
             pObjLandFunction = pObjLandFunction ?? new Land_Function() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Land_Function.AsQueryable()
                 .Where(t => pObjLandFunction.LandPurposeID.GetValueOrDefault() == 0 || t.LandPurposeID == pObjLandFunction.LandPurposeID)
-                .Select(t => new { id = t.LandFunctionID, text = t.LandFunctionName, t.Active }).ToList();
-            ViewBag.LandFunctionList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLandFunction.intStatus, pObjLandFunction.IncludeLandFunctionIds);
+                .Select(t => new LookupRow() { id = t.LandFunctionID, text = t.LandFunctionName, Active = t.Active }).ToList();
+            ViewBag.LandFunctionList = UI_LookupList(lstRows, pObjLandFunction.intStatus, pObjLandFunction.IncludeLandFunctionIds);
         }
 
         public void UI_FillLandDevelopmentDropDown(Land_Development pObjLandDevelopment = null)
         {
             pObjLandDevelopment = pObjLandDevelopment ?? new Land_Development() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Land_Development.AsQueryable()
-                .Select(t => new { id = t.LandDevelopmentID, text = t.LandDevelopmentName, t.Active }).ToList();
-            ViewBag.LandDevelopmentList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLandDevelopment.intStatus, pObjLandDevelopment.IncludeLandDevelopmentIds);
+                .Select(t => new LookupRow() { id = t.LandDevelopmentID, text = t.LandDevelopmentName, Active = t.Active }).ToList();
+            ViewBag.LandDevelopmentList = UI_LookupList(lstRows, pObjLandDevelopment.intStatus, pObjLandDevelopment.IncludeLandDevelopmentIds);
         }
 
         public void UI_FillLandOwnershipDropDown(Land_Ownership pObjLandOwnership = null)
         {
             pObjLandOwnership = pObjLandOwnership ?? new Land_Ownership() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Land_Ownership.AsQueryable()
-                .Select(t => new { id = t.LandOwnershipID, text = t.LandOwnershipName, t.Active }).ToList();
-            ViewBag.LandOwnershipList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLandOwnership.intStatus, pObjLandOwnership.IncludeLandOwnershipIds);
+                .Select(t => new LookupRow() { id = t.LandOwnershipID, text = t.LandOwnershipName, Active = t.Active }).ToList();
+            ViewBag.LandOwnershipList = UI_LookupList(lstRows, pObjLandOwnership.intStatus, pObjLandOwnership.IncludeLandOwnershipIds);
         }
 
         public void UI_FillLandStreetConditionDropDown(Land_StreetCondition pObjLandStreetCondition = null)
         {
             pObjLandStreetCondition = pObjLandStreetCondition ?? new Land_StreetCondition() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Land_StreetCondition.AsQueryable()
-                .Select(t => new { id = t.LandStreetConditionID, text = t.LandStreetConditionName, t.Active }).ToList();
-            ViewBag.LandStreetConditionList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjLandStreetCondition.intStatus, pObjLandStreetCondition.IncludeLandStreetConditionIds);
+                .Select(t => new LookupRow() { id = t.LandStreetConditionID, text = t.LandStreetConditionName, Active = t.Active }).ToList();
+            ViewBag.LandStreetConditionList = UI_LookupList(lstRows, pObjLandStreetCondition.intStatus, pObjLandStreetCondition.IncludeLandStreetConditionIds);
         }
 
         public void UI_FillVehicleTypeDropDown(Vehicle_Types pObjVehicleType = null)
         {
             pObjVehicleType = pObjVehicleType ?? new Vehicle_Types() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Vehicle_Types.AsQueryable()
-                .Select(t => new { id = t.VehicleTypeID, text = t.VehicleTypeName, t.Active }).ToList();
-            ViewBag.VehicleTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjVehicleType.intStatus, pObjVehicleType.IncludeVehicleTypeIds);
+                .Select(t => new LookupRow() { id = t.VehicleTypeID, text = t.VehicleTypeName, Active = t.Active }).ToList();
+            ViewBag.VehicleTypeList = UI_LookupList(lstRows, pObjVehicleType.intStatus, pObjVehicleType.IncludeVehicleTypeIds);
         }
 
         public void UI_FillVehicleSubTypeDropDown(Vehicle_SubTypes pObjVehicleSubType = null)
@@ -211,16 +216,16 @@ namespace WELVEBEX.Web.Controllers
             pObjVehicleSubType = pObjVehicleSubType ?? new Vehicle_SubTypes() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Vehicle_SubTypes.AsQueryable()
                 .Where(t => pObjVehicleSubType.VehicleTypeID.GetValueOrDefault() == 0 || t.VehicleTypeID == pObjVehicleSubType.VehicleTypeID)
-                .Select(t => new { id = t.VehicleSubTypeID, text = t.VehicleSubTypeName, t.Active }).ToList();
-            ViewBag.VehicleSubTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjVehicleSubType.intStatus, pObjVehicleSubType.IncludeVehicleSubTypeIds);
+                .Select(t => new LookupRow() { id = t.VehicleSubTypeID, text = t.VehicleSubTypeName, Active = t.Active }).ToList();
+            ViewBag.VehicleSubTypeList = UI_LookupList(lstRows, pObjVehicleSubType.intStatus, pObjVehicleSubType.IncludeVehicleSubTypeIds);
         }
 
         public void UI_FillVehiclePurposeDropDown(Vehicle_Purpose pObjVehiclePurpose = null)
         {
             pObjVehiclePurpose = pObjVehiclePurpose ?? new Vehicle_Purpose() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Vehicle_Purpose.AsQueryable()
-                .Select(t => new { id = t.VehiclePurposeID, text = t.VehiclePurposeName, t.Active }).ToList();
-            ViewBag.VehiclePurposeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjVehiclePurpose.intStatus, pObjVehiclePurpose.IncludeVehiclePurposeIds);
+                .Select(t => new LookupRow() { id = t.VehiclePurposeID, text = t.VehiclePurposeName, Active = t.Active }).ToList();
+            ViewBag.VehiclePurposeList = UI_LookupList(lstRows, pObjVehiclePurpose.intStatus, pObjVehiclePurpose.IncludeVehiclePurposeIds);
         }
 
         public void UI_FillVehicleFunctionDropDown(Vehicle_Function pObjVehicleFunction = null)
@@ -228,72 +233,72 @@ namespace WELVEBEX.Web.Controllers
             pObjVehicleFunction = pObjVehicleFunction ?? new Vehicle_Function() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Vehicle_Function.AsQueryable()
                 .Where(t => pObjVehicleFunction.VehiclePurposeID.GetValueOrDefault() == 0 || t.VehiclePurposeID == pObjVehicleFunction.VehiclePurposeID)
-                .Select(t => new { id = t.VehicleFunctionID, text = t.VehicleFunctionName, t.Active }).ToList();
-            ViewBag.VehicleFunctionList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjVehicleFunction.intStatus, pObjVehicleFunction.IncludeVehicleFunctionIds);
+                .Select(t => new LookupRow() { id = t.VehicleFunctionID, text = t.VehicleFunctionName, Active = t.Active }).ToList();
+            ViewBag.VehicleFunctionList = UI_LookupList(lstRows, pObjVehicleFunction.intStatus, pObjVehicleFunction.IncludeVehicleFunctionIds);
         }
 
         public void UI_FillVehicleOwnershipDropDown(Vehicle_Ownership pObjVehicleOwnership = null)
         {
             pObjVehicleOwnership = pObjVehicleOwnership ?? new Vehicle_Ownership() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Vehicle_Ownership.AsQueryable()
-                .Select(t => new { id = t.VehicleOwnershipID, text = t.VehicleOwnershipName, t.Active }).ToList();
-            ViewBag.VehicleOwnershipList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjVehicleOwnership.intStatus, pObjVehicleOwnership.IncludeVehicleOwnershipIds);
+                .Select(t => new LookupRow() { id = t.VehicleOwnershipID, text = t.VehicleOwnershipName, Active = t.Active }).ToList();
+            ViewBag.VehicleOwnershipList = UI_LookupList(lstRows, pObjVehicleOwnership.intStatus, pObjVehicleOwnership.IncludeVehicleOwnershipIds);
         }
 
         public void UI_FillBuildingTypeDropDown(Building_Types pObjBuildingType = null)
         {
             pObjBuildingType = pObjBuildingType ?? new Building_Types() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Building_Types.AsQueryable()
-                .Select(t => new { id = t.BuildingTypeID, text = t.BuildingTypeName, t.Active }).ToList();
-            ViewBag.BuildingTypeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBuildingType.intStatus, pObjBuildingType.IncludeBuildingTypeIds);
+                .Select(t => new LookupRow() { id = t.BuildingTypeID, text = t.BuildingTypeName, Active = t.Active }).ToList();
+            ViewBag.BuildingTypeList = UI_LookupList(lstRows, pObjBuildingType.intStatus, pObjBuildingType.IncludeBuildingTypeIds);
         }
 
         public void UI_FillBuildingCompletionDropDown(Building_Completion pObjBuildingCompletion = null)
         {
             pObjBuildingCompletion = pObjBuildingCompletion ?? new Building_Completion() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Building_Completion.AsQueryable()
-                .Select(t => new { id = t.BuildingCompletionID, text = t.BuildingCompletionName, t.Active }).ToList();
-            ViewBag.BuildingCompletionList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBuildingCompletion.intStatus, pObjBuildingCompletion.IncludeBuildingCompletionIds);
+                .Select(t => new LookupRow() { id = t.BuildingCompletionID, text = t.BuildingCompletionName, Active = t.Active }).ToList();
+            ViewBag.BuildingCompletionList = UI_LookupList(lstRows, pObjBuildingCompletion.intStatus, pObjBuildingCompletion.IncludeBuildingCompletionIds);
         }
 
         public void UI_FillBuildingPurposeDropDown(Building_Purpose pObjBuildingPurpose = null)
         {
             pObjBuildingPurpose = pObjBuildingPurpose ?? new Building_Purpose() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Building_Purpose.AsQueryable()
-                .Select(t => new { id = t.BuildingPurposeID, text = t.BuildingPurposeName, t.Active }).ToList();
-            ViewBag.BuildingPurposeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBuildingPurpose.intStatus, pObjBuildingPurpose.IncludeBuildingPurposeIds);
+                .Select(t => new LookupRow() { id = t.BuildingPurposeID, text = t.BuildingPurposeName, Active = t.Active }).ToList();
+            ViewBag.BuildingPurposeList = UI_LookupList(lstRows, pObjBuildingPurpose.intStatus, pObjBuildingPurpose.IncludeBuildingPurposeIds);
         }
 
         public void UI_FillBuildingOwnershipDropDown(Building_Ownership pObjBuildingOwnership = null)
         {
             pObjBuildingOwnership = pObjBuildingOwnership ?? new Building_Ownership() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Building_Ownership.AsQueryable()
-                .Select(t => new { id = t.BuildingOwnershipID, text = t.BuildingOwnershipName, t.Active }).ToList();
-            ViewBag.BuildingOwnershipList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjBuildingOwnership.intStatus, pObjBuildingOwnership.IncludeBuildingOwnershipIds);
+                .Select(t => new LookupRow() { id = t.BuildingOwnershipID, text = t.BuildingOwnershipName, Active = t.Active }).ToList();
+            ViewBag.BuildingOwnershipList = UI_LookupList(lstRows, pObjBuildingOwnership.intStatus, pObjBuildingOwnership.IncludeBuildingOwnershipIds);
         }
 
         public void UI_FillUnitPurposeDropDown(Unit_Purpose pObjUnitPurpose = null)
         {
             pObjUnitPurpose = pObjUnitPurpose ?? new Unit_Purpose() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Unit_Purpose.AsQueryable()
-                .Select(t => new { id = t.UnitPurposeID, text = t.UnitPurposeName, t.Active }).ToList();
-            ViewBag.UnitPurposeList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjUnitPurpose.intStatus, null);
+                .Select(t => new LookupRow() { id = t.UnitPurposeID, text = t.UnitPurposeName, Active = t.Active }).ToList();
+            ViewBag.UnitPurposeList = UI_LookupList(lstRows, pObjUnitPurpose.intStatus, null);
         }
 
         public void UI_FillUnitFunctionDropDown(Unit_Function pObjUnitFunction = null)
         {
             pObjUnitFunction = pObjUnitFunction ?? new Unit_Function() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Unit_Function.AsQueryable()
-                .Select(t => new { id = t.UnitFunctionID, text = t.UnitFunctionName, t.Active }).ToList();
-            ViewBag.UnitFunctionList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjUnitFunction.intStatus, null);
+                .Select(t => new LookupRow() { id = t.UnitFunctionID, text = t.UnitFunctionName, Active = t.Active }).ToList();
+            ViewBag.UnitFunctionList = UI_LookupList(lstRows, pObjUnitFunction.intStatus, null);
         }
 
         public void UI_FillUnitOccupancyDropDown(Unit_Occupancy pObjUnitOccupancy = null)
         {
             pObjUnitOccupancy = pObjUnitOccupancy ?? new Unit_Occupancy() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Unit_Occupancy.AsQueryable()
-                .Select(t => new { id = t.UnitOccupancyID, text = t.UnitOccupancyName, t.Active }).ToList();
-            ViewBag.UnitOccupancyList = UI_LookupList(lstRows.Select(t => new DropDownListResult() { id = t.id, text = t.text }), lstRows.Where(t => t.Active == true).Select(t => t.id), pObjUnitOccupancy.intStatus, null);
+                .Select(t => new LookupRow() { id = t.UnitOccupancyID, text = t.UnitOccupancyName, Active = t.Active }).ToList();
+            ViewBag.UnitOccupancyList = UI_LookupList(lstRows, pObjUnitOccupancy.intStatus, null);
         }
         public void UI_FillTaxPayerRoleDropDown(TaxPayer_Roles pObjTaxPayerRole, int pIntSelectedValue = 0)
         {
@@ -301,8 +306,8 @@ namespace WELVEBEX.Web.Controllers
             var lstRows = _db.TaxPayer_Roles.Where(t => t.Active == true)
                 .Where(t => pObjTaxPayerRole.TaxPayerTypeID.GetValueOrDefault() == 0 || t.TaxPayerTypeID == pObjTaxPayerRole.TaxPayerTypeID)
                 .Where(t => pObjTaxPayerRole.AssetTypeID.GetValueOrDefault() == 0 || t.AssetTypeID == pObjTaxPayerRole.AssetTypeID)
-                .Select(t => new DropDownListResult() { id = t.TaxPayerRoleID, text = t.TaxPayerRoleName }).ToList();
-            ViewBag.TaxPayerRoleList = UI_LookupList(lstRows, lstRows.Select(t => t.id), (int)EnumList.Status.Active, null, pIntSelectedValue);
+                .Select(t => new LookupRow() { id = t.TaxPayerRoleID, text = t.TaxPayerRoleName, Active = t.Active }).ToList();
+            ViewBag.TaxPayerRoleList = UI_LookupList(lstRows, (int)EnumList.Status.Active, null, pIntSelectedValue);
         }
 
         public void UI_FillGender()
