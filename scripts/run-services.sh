@@ -1,5 +1,5 @@
 #!/bin/bash
-# Starts PostgreSQL (with a fresh welvebex database), the GIS stand-in and the site
+# Starts PostgreSQL (keeping the welvebex database; FRESH=1 drops it first), the GIS stand-in and the site
 # (nginx on 127.0.0.1:8080 in front of fastcgi-mono-server4 on 127.0.0.1:9000; SITE_PORT and FCGI_PORT change them), and waits until the site answers.
 set -e
 ROOT="$(cd "$(dirname "$0")/.." && pwd)"
@@ -25,8 +25,11 @@ runuser -u postgres -- psql -qtAc "SELECT 1 FROM pg_roles WHERE rolname='welvebe
 [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
 pkill -f "fastcgi-mono-server4.*127.0.0.1:$FCGI_PORT" 2>/dev/null || true
 sleep 1
-runuser -u postgres -- psql -qc "DROP DATABASE IF EXISTS $DB_NAME WITH (FORCE)" >/dev/null
-rm -rf "$ROOT/src/App_Data/Mail" "$ROOT/src/App_Data/Sms" "$ROOT/src/App_Data/Documents"
+# The database and the saved mail, SMS and documents stay, unless FRESH=1 (the test command) asks for a fresh start
+if [ "${FRESH:-0}" = "1" ]; then
+    runuser -u postgres -- psql -qc "DROP DATABASE IF EXISTS $DB_NAME WITH (FORCE)" >/dev/null
+    rm -rf "$ROOT/src/App_Data/Mail" "$ROOT/src/App_Data/Sms" "$ROOT/src/App_Data/Documents"
+fi
 mkdir -p "$ROOT/src/App_Data/Mail"
 
 # GIS stand-in (once stubs/GisApi exists)

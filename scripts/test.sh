@@ -5,7 +5,7 @@ set -e
 ROOT="$(cd "$(dirname "$0")/.." && pwd)"
 "$ROOT/scripts/setup.sh"
 dotnet build "$ROOT/tests/WELVEBEX.Tests/WELVEBEX.Tests.csproj" -nologo -v q -clp:ErrorsOnly
-"$ROOT/scripts/run-services.sh"
+FRESH=1 "$ROOT/scripts/run-services.sh"
 export WELVEBEX_URL="http://127.0.0.1:${SITE_PORT:-8080}"
 RUNNER=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 RESULT="$ROOT/.run/test-results.xml"

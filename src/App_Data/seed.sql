@@ -9,7 +9,7 @@ INSERT INTO "Asset_Types" ("AssetTypeName", "Active") VALUES ('Building', true),
 
 -- Taxpayers (sign in with the RIN)
 INSERT INTO "Companies" ("CompanyRIN", "CompanyName", "TIN", "MobileNumber1", "EmailAddress1", "TaxPayerTypeID", "ContactAddress", "CACRegistrationNumber", "Active", "CreatedDate")
-VALUES ('CMP0000001', 'Harbour Trading Ltd', 'TIN-10001', '08030000001', 'accounts@harbourtrading.test', 2, '12 Marina Road', 'RC100001', true, now());
+VALUES ('CMP0000001', 'Harbour Trading Ltd', 'TIN-10001', '08030000001', 'accounts@harbourtrading.test', 2, '12 Seaview Road', 'RC100001', true, now());
 INSERT INTO "Individuals" ("IndividualRIN", "FirstName", "LastName", "TIN", "MobileNumber1", "EmailAddress1", "TaxPayerTypeID", "ContactAddress", "DOB", "Active", "CreatedDate")
 VALUES ('IND0000001', 'Amaka', 'Okafor', 'TIN-20001', '08030000002', 'amaka.okafor@mail.test', 1, '4 Palm Close', '1985-03-14', true, now());
 
@@ -21,7 +21,7 @@ INSERT INTO "SFTP_DataSubmissionType" ("DataSubmissionTypeName", "Active") VALUE
 -- ============================================================================
 
 -- Lookups of the profile forms
-INSERT INTO "Tax_Offices" ("TaxOfficeName", "Active") VALUES ('Ikeja Tax Office', true), ('Marina Tax Office', true), ('Closed Tax Office', false);
+INSERT INTO "Tax_Offices" ("TaxOfficeName", "Active") VALUES ('Northgate Tax Office', true), ('Seaview Tax Office', true), ('Closed Tax Office', false);
 INSERT INTO "Economic_Activities" ("EconomicActivitiesName", "TaxPayerTypeID", "Active") VALUES ('Trading', 2, true), ('Manufacturing', 2, true), ('Salary Earner', 1, true), ('Self Employed', 1, true);
 INSERT INTO "Notification_Method" ("NotificationMethodName", "Active") VALUES ('Email', true), ('SMS', true);
 INSERT INTO "Gender" ("GenderName", "Active") VALUES ('Male', true), ('Female', true);
@@ -30,8 +30,8 @@ INSERT INTO "MaritalStatus" ("MaritalStatusName", "Active") VALUES ('Single', tr
 INSERT INTO "Nationality" ("NationalityName", "Active") VALUES ('Nigerian', true), ('Ghanaian', true);
 
 -- Lookups of the assets
-INSERT INTO "LGA" ("LGAName", "Active") VALUES ('Ikeja', true), ('Lagos Island', true);
-INSERT INTO "Town" ("TownName", "Active") VALUES ('Allen', true), ('Marina', true);
+INSERT INTO "LGA" ("LGAName", "Active") VALUES ('Northgate', true), ('Parkside', true);
+INSERT INTO "Town" ("TownName", "Active") VALUES ('Cedarwood', true), ('Seaview', true);
 INSERT INTO "Ward" ("WardName", "LGAID", "Active") VALUES ('Ward A', 1, true), ('Ward B', 2, true);
 INSERT INTO "Size" ("SizeName", "Active") VALUES ('Small', true), ('Medium', true), ('Large', true);
 INSERT INTO "Business_Types" ("BusinessTypeName", "Active") VALUES ('Retail', true), ('Manufacturing', true);
@@ -77,31 +77,31 @@ VALUES ('CMP0000002', 'Delta Foods Ltd', 'TIN-10002', '08030000003', 'info@delta
 
 -- Assets: 1 = company 1, 2 = individual 1, 3 = company 2
 INSERT INTO "Buildings" ("BuildingRIN", "BuildingTagNumber", "BuildingName", "BuildingNumber", "StreetName", "OffStreetName", "TownID", "LGAID", "WardID", "AssetTypeID", "BuildingTypeID", "BuildingCompletionID", "BuildingPurposeID", "BuildingOwnershipID", "NoOfUnits", "Latitude", "Longitude", "Active") VALUES
-('BLD0000001', 'TAG-001', 'Harbour House', '12', 'Marina Road', 'Broad Street', 2, 2, 2, 1, 3, 1, 2, 1, 2, '6.4500', '3.3900', true),
-('BLD0000002', 'TAG-002', 'Okafor Residence', '4', 'Palm Close', NULL, 1, 1, 1, 1, 1, 1, 1, 1, 1, '6.6000', '3.3500', true),
-('BLD0000003', 'TAG-003', 'Delta Plaza', '7', 'Creek Road', NULL, 2, 2, 2, 1, 3, 1, 2, 2, 4, '6.4400', '3.4000', true);
+('BLD0000001', 'TAG-001', 'Harbour House', '12', 'Seaview Road', 'Quay Lane', 2, 2, 2, 1, 3, 1, 2, 1, 2, '11.4500', '21.3900', true),
+('BLD0000002', 'TAG-002', 'Okafor Residence', '4', 'Palm Close', NULL, 1, 1, 1, 1, 1, 1, 1, 1, 1, '11.6000', '21.3500', true),
+('BLD0000003', 'TAG-003', 'Delta Plaza', '7', 'Creek Road', NULL, 2, 2, 2, 1, 3, 1, 2, 2, 4, '11.4400', '21.4000', true);
 INSERT INTO "Businesses" ("BusinessRIN", "AssetTypeID", "BusinessTypeID", "BusinessName", "LGAID", "BusinessCategoryID", "BusinessSectorID", "BusinessSubSectorID", "BusinessStructureID", "BusinessOperationID", "SizeID", "ContactName", "BusinessAddress", "BusinessNumber", "Active") VALUES
-('BUS0000001', 3, 1, 'Harbour Trading Store', 2, 1, 1, 1, 1, 1, 2, 'Tunde Bello', '12 Marina Road', '01-2700001', true),
+('BUS0000001', 3, 1, 'Harbour Trading Store', 2, 1, 1, 1, 1, 1, 2, 'Tunde Bello', '12 Seaview Road', '01-2700001', true),
 ('BUS0000002', 3, 1, 'Amaka Tailoring', 1, 1, 1, 1, 2, 1, 1, 'Amaka Okafor', '4 Palm Close', '01-2700002', true),
 ('BUS0000003', 3, 2, 'Delta Bakery', 2, 2, 2, 2, 1, 2, 3, 'Musa Ali', '7 Creek Road', '01-2700003', true);
 INSERT INTO "Lands" ("LandRIN", "PlotNumber", "StreetName", "TownID", "LGAID", "WardID", "AssetTypeID", "LandSize_Length", "LandSize_Width", "C_OF_O_Ref", "LandPurposeID", "LandFunctionID", "LandOwnershipID", "LandDevelopmentID", "LandStreetConditionID", "Latitude", "Longitude", "ValueOfLand", "Neighborhood", "LandOccupier", "Active") VALUES
-('LND0000001', 'PLT-101', 'Marina Road', 2, 2, 2, 4, '60', '30', 'CFO-101', 2, 2, 1, 1, 1, '6.4510', '3.3910', 25000000, 'Marina', 'Harbour Trading Ltd', true),
-('LND0000002', 'PLT-202', 'Palm Close', 1, 1, 1, 4, '30', '18', 'CFO-202', 1, 1, 1, 1, 2, '6.6010', '3.3510', 9000000, 'Allen', 'Amaka Okafor', true),
-('LND0000003', 'PLT-303', 'Creek Road', 2, 2, 2, 4, '50', '40', 'CFO-303', 2, 2, 2, 1, 1, '6.4410', '3.4010', 30000000, 'Marina', 'Delta Foods Ltd', true);
+('LND0000001', 'PLT-101', 'Seaview Road', 2, 2, 2, 4, '60', '30', 'CFO-101', 2, 2, 1, 1, 1, '11.4510', '21.3910', 25000000, 'Seaview', 'Harbour Trading Ltd', true),
+('LND0000002', 'PLT-202', 'Palm Close', 1, 1, 1, 4, '30', '18', 'CFO-202', 1, 1, 1, 1, 2, '11.6010', '21.3510', 9000000, 'Cedarwood', 'Amaka Okafor', true),
+('LND0000003', 'PLT-303', 'Creek Road', 2, 2, 2, 4, '50', '40', 'CFO-303', 2, 2, 2, 1, 1, '11.4410', '21.4010', 30000000, 'Seaview', 'Delta Foods Ltd', true);
 INSERT INTO "Vehicles" ("VehicleRIN", "VehicleRegNumber", "VIN", "AssetTypeID", "VehicleTypeID", "VehicleSubTypeID", "LGAID", "VehiclePurposeID", "VehicleFunctionID", "VehicleOwnershipID", "VehicleDescription", "Active") VALUES
-('VHC0000001', 'LAG-101-AA', 'VIN0000000000001', 2, 2, 2, 2, 2, 2, 1, 'Harbour delivery truck', true),
-('VHC0000002', 'LAG-202-BB', 'VIN0000000000002', 2, 1, 1, 1, 1, 1, 1, 'Okafor family saloon', true),
-('VHC0000003', 'LAG-303-CC', 'VIN0000000000003', 2, 2, 2, 2, 2, 2, 2, 'Delta bread van', true);
+('VHC0000001', 'WLX-101-AA', 'VIN0000000000001', 2, 2, 2, 2, 2, 2, 1, 'Harbour delivery truck', true),
+('VHC0000002', 'WLX-202-BB', 'VIN0000000000002', 2, 1, 1, 1, 1, 1, 1, 'Okafor family saloon', true),
+('VHC0000003', 'WLX-303-CC', 'VIN0000000000003', 2, 2, 2, 2, 2, 2, 2, 'Delta bread van', true);
 
 -- Assets for the pick-list searches: 7 active matches of every search field and one inactive
 INSERT INTO "Buildings" ("BuildingRIN", "BuildingName", "StreetName", "AssetTypeID", "Active")
-SELECT 'BLDA0000' || n, 'Allen Tower ' || n, 'Allen Avenue', 1, n <= 7 FROM generate_series(1, 8) AS n;
+SELECT 'BLDA0000' || n, 'Cedarwood Tower ' || n, 'Cedarwood Avenue', 1, n <= 7 FROM generate_series(1, 8) AS n;
 INSERT INTO "Businesses" ("BusinessRIN", "BusinessName", "BusinessAddress", "AssetTypeID", "Active")
-SELECT 'BUSA0000' || n, 'Allen Traders ' || n, 'Allen Avenue', 3, n <= 7 FROM generate_series(1, 8) AS n;
+SELECT 'BUSA0000' || n, 'Cedarwood Traders ' || n, 'Cedarwood Avenue', 3, n <= 7 FROM generate_series(1, 8) AS n;
 INSERT INTO "Lands" ("LandRIN", "PlotNumber", "LandOccupier", "AssetTypeID", "Active")
-SELECT 'LNDA0000' || n, 'ALN-' || n, 'Allen Occupier', 4, n <= 7 FROM generate_series(1, 8) AS n;
+SELECT 'LNDA0000' || n, 'CDW-' || n, 'Cedarwood Occupier', 4, n <= 7 FROM generate_series(1, 8) AS n;
 INSERT INTO "Vehicles" ("VehicleRIN", "VehicleRegNumber", "VehicleDescription", "AssetTypeID", "Active")
-SELECT 'VHCA0000' || n, 'ALN-' || n || '-VV', 'Allen Fleet Van', 2, n <= 7 FROM generate_series(1, 8) AS n;
+SELECT 'VHCA0000' || n, 'CDW-' || n || '-VV', 'Cedarwood Fleet Van', 2, n <= 7 FROM generate_series(1, 8) AS n;
 
 -- Asset owners (MAP_TaxPayer_Asset)
 INSERT INTO "MAP_TaxPayer_Asset" ("TaxPayerID", "TaxPayerTypeID", "AssetID", "AssetTypeID", "TaxPayerRoleID", "Active", "CreatedDate") VALUES
@@ -111,8 +111,8 @@ INSERT INTO "MAP_TaxPayer_Asset" ("TaxPayerID", "TaxPayerTypeID", "AssetID", "As
 
 -- Units of Harbour House
 INSERT INTO "Building_BuildingUnit" ("UnitNumber", "UnitPurposeID", "UnitFunctionID", "UnitOccupancyID", "SizeID", "Active") VALUES
-('Unit 1A', 2, 2, 1, 2, true), ('Unit 1B', 2, 2, 2, 1, true);
-INSERT INTO "MAP_Building_BuildingUnit" ("BuildingID", "BuildingUnitID", "CreatedDate") VALUES (1, 1, now()), (1, 2, now());
+('Unit 1A', 2, 2, 1, 2, true), ('Unit 1B', 2, 2, 2, 1, true), ('Flat 2', 1, 1, 1, 1, true);
+INSERT INTO "MAP_Building_BuildingUnit" ("BuildingID", "BuildingUnitID", "CreatedDate") VALUES (1, 1, now()), (1, 2, now()), (2, 3, now());
 
 -- Bills: assessments dated in March 2024, service bills in May 2024 (1 = company 1, 2 = individual 1, 3 = company 2)
 INSERT INTO "Assessments" ("AssessmentRefNo", "TaxPayerID", "TaxPayerTypeID", "AssessmentDate", "AssessmentAmount", "AssessmentNotes", "SettlementDueDate", "SettlementStatusID", "Active", "CreatedDate") VALUES
@@ -153,9 +153,9 @@ INSERT INTO "Individuals" ("IndividualRIN", "FirstName", "LastName", "TIN", "Mob
 VALUES ('IND0000101', 'Bola', 'Adeyemi', 'TIN-20101', '08030000103', 'bola.adeyemi@mail.test', 1, '21 Cocoa Lane', '1979-07-02', true, now()),
        ('IND0000102', 'Chidi', 'Eze', 'TIN-20102', '08030000104', 'chidi.eze@mail.test', 1, NULL, '1990-11-23', true, now());
 INSERT INTO "Buildings" ("BuildingRIN", "BuildingName", "BuildingNumber", "StreetName", "AssetTypeID", "Active", "CreatedDate")
-VALUES ('BLD0000101', 'Marina Plaza', '5', 'Marina Road', 1, true, now()), ('BLD0000102', 'Palm Court', '9', 'Palm Close', 1, true, now());
+VALUES ('BLD0000101', 'Seaview Plaza', '5', 'Seaview Road', 1, true, now()), ('BLD0000102', 'Palm Court', '9', 'Palm Close', 1, true, now());
 INSERT INTO "Vehicles" ("VehicleRIN", "VehicleRegNumber", "VIN", "AssetTypeID", "VehicleDescription", "Active", "CreatedDate")
-VALUES ('VHC0000101', 'LAG-101-AA', 'VIN0000101', 2, 'Commercial bus', true, now()), ('VHC0000102', 'ABJ-202-BB', 'VIN0000102', 2, 'Saloon car', true, now());
+VALUES ('VHC0000101', 'WLX-101-AA', 'VIN0000101', 2, 'Commercial bus', true, now()), ('VHC0000102', 'KVR-202-BB', 'VIN0000102', 2, 'Saloon car', true, now());
 INSERT INTO "Businesses" ("BusinessRIN", "BusinessName", "AssetTypeID", "BusinessAddress", "Active", "CreatedDate")
 VALUES ('BUS0000101', 'Lagoon Foods Kitchen', 3, '3 Wharf Street', true, now());
 INSERT INTO "Lands" ("LandRIN", "PlotNumber", "StreetName", "AssetTypeID", "Active", "CreatedDate")
@@ -287,8 +287,8 @@ WHERE st."SettlementRefNo" = 'ST00000002';
 -- CMP0000201: a wallet of 500000 and unsettled bills (an assessment of 60000 with two items, a service bill of 30000 with a fixed and a 5 % item)
 -- CMP0000202: a wallet of 1000, less than either of its bills
 INSERT INTO "Companies" ("CompanyRIN", "CompanyName", "TIN", "MobileNumber1", "EmailAddress1", "TaxPayerTypeID", "ContactAddress", "Active", "CreatedDate")
-VALUES ('CMP0000201', 'Settle Works Ltd', 'TIN-10201', '08030000201', 'info@settleworks.test', 2, '21 Broad Street', true, now()),
-    ('CMP0000202', 'Thin Wallet Ltd', 'TIN-10202', '08030000202', 'info@thinwallet.test', 2, '22 Broad Street', true, now());
+VALUES ('CMP0000201', 'Settle Works Ltd', 'TIN-10201', '08030000201', 'info@settleworks.test', 2, '21 Quay Lane', true, now()),
+    ('CMP0000202', 'Thin Wallet Ltd', 'TIN-10202', '08030000202', 'info@thinwallet.test', 2, '22 Quay Lane', true, now());
 INSERT INTO "Assessment_Items" ("AssessmentRuleID", "AssessmentItemReferenceNo", "AssessmentItemName", "ComputationID", "Active")
 SELECT r."AssessmentRuleID", v.refno, v.name, 1, true FROM (VALUES ('DA-ITM1', 'Income Tax'), ('DA-ITM2', 'Development Levy')) AS v(refno, name)
 JOIN "Assessment_Rules" r ON r."AssessmentRuleCode" = 'DA2024';
@@ -338,8 +338,8 @@ SELECT 'MDA-WMS', 'Waste Collection Permit', extract(year FROM now())::int, "Rev
 INSERT INTO "Companies" ("CompanyRIN", "CompanyName", "TIN", "MobileNumber1", "EmailAddress1", "TaxOfficeID", "TaxPayerTypeID", "ContactAddress", "Active", "CreatedDate")
 VALUES ('CMP0000301', 'Refuse Free Ltd', 'TIN-10301', '08030000301', 'info@refusefree.test', 1, 2, '30 Dump Road', true, now()),
        ('CMP0000302', 'Asset Holding Ltd', 'TIN-10302', '08030000302', 'info@assetholding.test', 1, 2, '31 Dump Road', true, now());
-INSERT INTO "Individuals" ("IndividualRIN", "FirstName", "LastName", "TIN", "MobileNumber1", "TaxOfficeID", "TaxPayerTypeID", "ContactAddress", "Active", "CreatedDate")
-VALUES ('IND0000301', 'Kemi', 'Bello', 'TIN-20301', '08030000303', 2, 1, '32 Dump Road', true, now());
+INSERT INTO "Individuals" ("IndividualRIN", "FirstName", "LastName", "TIN", "MobileNumber1", "TaxOfficeID", "TaxPayerTypeID", "ContactAddress", "DOB", "Active", "CreatedDate")
+VALUES ('IND0000301', 'Kemi', 'Bello', 'TIN-20301', '08030000303', 2, 1, '32 Dump Road', '1982-05-09', true, now());
 INSERT INTO "Buildings" ("BuildingRIN", "BuildingName", "BuildingNumber", "StreetName", "AssetTypeID", "Active", "CreatedDate")
 VALUES ('BLD0000301', 'Asset Holding House', '31', 'Dump Road', 1, true, now());
 INSERT INTO "MAP_TaxPayer_Asset" ("TaxPayerID", "TaxPayerTypeID", "AssetID", "AssetTypeID", "Active", "CreatedDate")

@@ -40,10 +40,10 @@ namespace WELVEBEX.BLL
                                      }).ToList();
                 foreach (var mObjAssessment in lstAssessment)
                 {
-                    string[] mArrTaxPayer = BLTaxPayerAsset.GetTaxPayerInfo(_db, mObjAssessment.TaxPayerTypeID, mObjAssessment.TaxPayerID);
-                    mObjAssessment.TaxPayerRIN = mArrTaxPayer[0];
-                    mObjAssessment.TaxPayerName = mArrTaxPayer[1];
-                    mObjAssessment.TaxPayerMobile = mArrTaxPayer[2];
+                    TaxPayerInfo mObjTaxPayer = BLTaxPayerAsset.GetTaxPayerInfo(_db, mObjAssessment.TaxPayerTypeID, mObjAssessment.TaxPayerID);
+                    mObjAssessment.TaxPayerRIN = mObjTaxPayer.TaxPayerRIN;
+                    mObjAssessment.TaxPayerName = mObjTaxPayer.TaxPayerName;
+                    mObjAssessment.TaxPayerMobile = mObjTaxPayer.TaxPayerMobile;
                 }
                 return lstAssessment;
             }
@@ -52,7 +52,9 @@ namespace WELVEBEX.BLL
         public usp_GetAssessmentList_Result BL_GetAssessmentDetails(Assessment pObjAssessment)
         {
             if (pObjAssessment.AssessmentID <= 0)
+            {
                 return null;
+            }
             return BL_GetAssessmentList(pObjAssessment).FirstOrDefault();
         }
 
@@ -119,7 +121,7 @@ namespace WELVEBEX.BLL
                 var lstItem = GetRuleItems(_db, pLngAssessmentID);
                 foreach (var mObjRule in lstRule)
                 {
-                    mObjRule.AssetRIN = BLTaxPayerAsset.GetAssetInfo(_db, mObjRule.AssetTypeID, mObjRule.AssetID)[0];
+                    mObjRule.AssetRIN = BLTaxPayerAsset.GetAssetInfo(_db, mObjRule.AssetTypeID, mObjRule.AssetID).AssetRIN;
                     mObjRule.SettledAmount = lstItem.Where(t => t.AARID == mObjRule.AARID).Sum(t => t.SettlementAmount);
                 }
                 return lstRule;

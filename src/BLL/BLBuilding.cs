@@ -58,7 +58,9 @@ namespace WELVEBEX.BLL
         public usp_GetBuildingList_Result BL_GetBuildingDetails(Building pObjBuilding)
         {
             if (pObjBuilding.BuildingID <= 0)
+            {
                 return null;
+            }
             return BL_GetBuildingList(pObjBuilding).FirstOrDefault();
         }
 
@@ -76,7 +78,6 @@ namespace WELVEBEX.BLL
                         orderby u.UnitNumber
                         select new usp_GetBuildingUnitNumberList_Result()
                         {
-                            BBUID = m.BBUID,
                             BuildingID = m.BuildingID,
                             BuildingUnitID = u.BuildingUnitID,
                             UnitNumber = u.UnitNumber,

@@ -56,7 +56,9 @@ namespace WELVEBEX.BLL
         public usp_GetBusinessListNewTy_Result BL_GetBusinessDetails(Business pObjBusiness)
         {
             if (pObjBusiness.BusinessID <= 0)
+            {
                 return null;
+            }
             return BL_GetBusinessList(pObjBusiness).FirstOrDefault();
         }
     }

@@ -51,7 +51,9 @@ namespace WELVEBEX.BLL
         public usp_GetCompanyList_Result BL_GetCompanyDetails(Company pObjCompany)
         {
             if (pObjCompany.CompanyID <= 0)
+            {
                 return null;
+            }
             return BL_GetCompanyList(pObjCompany).FirstOrDefault();
         }
         #endregion

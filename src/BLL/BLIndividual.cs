@@ -66,7 +66,9 @@ namespace WELVEBEX.BLL
         public usp_GetIndividualList_Result BL_GetIndividualDetails(Individual pObjIndividual)
         {
             if (pObjIndividual.IndividualID <= 0)
+            {
                 return null;
+            }
             return BL_GetIndividualList(pObjIndividual).FirstOrDefault();
         }
         #endregion

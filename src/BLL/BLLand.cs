@@ -62,7 +62,9 @@ namespace WELVEBEX.BLL
         public usp_GetLandList_Result BL_GetLandDetails(Land pObjLand)
         {
             if (pObjLand.LandID <= 0)
+            {
                 return null;
+            }
             return BL_GetLandList(pObjLand).FirstOrDefault();
         }
     }

@@ -32,7 +32,9 @@ namespace WELVEBEX.BLL
         public usp_GetMDAServiceList_Result BL_GetMDAServiceDetails(MDA_Services pObjMDAService)
         {
             if (pObjMDAService.MDAServiceID <= 0)
+            {
                 return null;
+            }
             return BL_GetMDAServiceList(pObjMDAService).FirstOrDefault();
         }
 

@@ -23,8 +23,7 @@ namespace WELVEBEX.BLL
         {
             using (var _db = new WELVEBEXEntities())
             {
-                // (payment key, revenue stream, amount)
-                var lstPayment = new List<Tuple<string, int?, decimal>>();
+                var lstPayment = new List<RevenueStreamPayment>();
                 if (pIntPaymentTypeID == 0 || pIntPaymentTypeID == 1)
                 {
                     var lstSettlement = _db.Settlements.Where(t => t.Active == true).ToList()
@@ -41,18 +40,22 @@ namespace WELVEBEX.BLL
                                         select new { i.SBSIID, s.RevenueStreamID }).ToDictionary(t => t.SBSIID, t => t.RevenueStreamID);
                     foreach (var mObjSettlement in lstSettlement)
                     {
-                        string strKey = "ST" + mObjSettlement.SettlementID;
+                        string mStrKey = "ST" + mObjSettlement.SettlementID;
                         var lstItem = lstSettlementItem.Where(t => t.SettlementID == mObjSettlement.SettlementID).ToList();
                         if (lstItem.Count > 0)
                         {
                             foreach (var mObjItem in lstItem)
                             {
-                                int? intStream = null;
+                                int? mIntStream = null;
                                 if (mObjItem.AAIID != null && dcAAIStream.ContainsKey(mObjItem.AAIID.Value))
-                                    intStream = dcAAIStream[mObjItem.AAIID.Value];
+                                {
+                                    mIntStream = dcAAIStream[mObjItem.AAIID.Value];
+                                }
                                 else if (mObjItem.SBSIID != null && dcSBSIStream.ContainsKey(mObjItem.SBSIID.Value))
-                                    intStream = dcSBSIStream[mObjItem.SBSIID.Value];
-                                lstPayment.Add(Tuple.Create(strKey, intStream, mObjItem.SettlementAmount.GetValueOrDefault()));
+                                {
+                                    mIntStream = dcSBSIStream[mObjItem.SBSIID.Value];
+                                }
+                                lstPayment.Add(new RevenueStreamPayment() { PaymentKey = mStrKey, RevenueStreamID = mIntStream, Amount = mObjItem.SettlementAmount.GetValueOrDefault() });
                             }
                         }
                         else
@@ -60,7 +63,7 @@ namespace WELVEBEX.BLL
                             var mObjLine = lstBillLine.FirstOrDefault(t => mObjSettlement.AssessmentID != null
                                 ? t.BillTypeID == (int)EnumList.BillType.Assessment && t.BillID == mObjSettlement.AssessmentID
                                 : t.BillTypeID == (int)EnumList.BillType.Service && t.BillID == mObjSettlement.ServiceBillID);
-                            lstPayment.Add(Tuple.Create(strKey, mObjLine != null ? mObjLine.RevenueStreamID : null, mObjSettlement.SettlementAmount.GetValueOrDefault()));
+                            lstPayment.Add(new RevenueStreamPayment() { PaymentKey = mStrKey, RevenueStreamID = mObjLine != null ? mObjLine.RevenueStreamID : null, Amount = mObjSettlement.SettlementAmount.GetValueOrDefault() });
                         }
                     }
                 }
@@ -68,16 +71,16 @@ namespace WELVEBEX.BLL
                 {
                     lstPayment.AddRange(_db.Payment_Account.Where(t => t.Active == true && t.RevenueStreamID != null).ToList()
                         .Where(t => InPeriod(t.PaymentDate, pIntTaxYear, pDtFromDate, pDtToDate))
-                        .Select(t => Tuple.Create("PA" + t.PaymentAccountID, t.RevenueStreamID, t.Amount.GetValueOrDefault())));
+                        .Select(t => new RevenueStreamPayment() { PaymentKey = "PA" + t.PaymentAccountID, RevenueStreamID = t.RevenueStreamID, Amount = t.Amount.GetValueOrDefault() }));
                 }
                 var dcStream = GetRevenueStreams(_db);
-                return lstPayment.Where(t => t.Item2 != null && dcStream.ContainsKey(t.Item2.Value))
-                    .GroupBy(t => t.Item2.Value)
+                return lstPayment.Where(t => t.RevenueStreamID != null && dcStream.ContainsKey(t.RevenueStreamID.Value))
+                    .GroupBy(t => t.RevenueStreamID.Value)
                     .Select(g => new usp_GetPaymentByRevenueStream_Result()
                     {
                         RevenueStreamName = dcStream[g.Key],
-                        Amount = g.Sum(t => t.Item3),
-                        TransactionCount = g.Select(t => t.Item1).Distinct().Count()
+                        Amount = g.Sum(t => t.Amount),
+                        TransactionCount = g.Select(t => t.PaymentKey).Distinct().Count()
                     }).OrderBy(t => t.RevenueStreamName).ToList();
             }
         }
@@ -99,16 +102,16 @@ namespace WELVEBEX.BLL
                     (pIntBillStatusID == 0 || t.SettlementStatusID == pIntBillStatusID) &&
                     (pIntRevenueStreamID == 0 || t.RevenueStreamID == pIntRevenueStreamID)).ToList();
                 var dcStatus = _db.Settlement_Status.ToDictionary(t => t.SettlementStatusID, t => t.SettlementStatusName);
-                var mObjTaxPayers = new TaxPayers(_db);
+                var dcTaxPayer = GetTaxPayers(_db);
                 return lstLine.GroupBy(t => new { t.BillTypeID, t.BillID }).Select(g =>
                 {
                     var mObjLine = g.First();
-                    var mArrTaxPayer = mObjTaxPayers.Get(mObjLine.TaxPayerTypeID, mObjLine.TaxPayerID);
+                    TaxPayerInfo mObjTaxPayer = GetTaxPayer(dcTaxPayer, mObjLine.TaxPayerTypeID, mObjLine.TaxPayerID);
                     return new usp_GetBillByRevenueStreamDetail_Result()
                     {
-                        TaxPayerTypeName = mArrTaxPayer[0],
-                        TaxPayerRIN = mArrTaxPayer[1],
-                        TaxPayerName = mArrTaxPayer[2],
+                        TaxPayerTypeName = mObjTaxPayer.TaxPayerTypeName,
+                        TaxPayerRIN = mObjTaxPayer.TaxPayerRIN,
+                        TaxPayerName = mObjTaxPayer.TaxPayerName,
                         BillDate = mObjLine.BillDate,
                         BillRef = mObjLine.BillRef,
                         BillStatusName = dcStatus.ContainsKey(mObjLine.SettlementStatusID.GetValueOrDefault()) ? dcStatus[mObjLine.SettlementStatusID.GetValueOrDefault()] : null,
@@ -145,21 +148,21 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 var dcStatus = _db.Settlement_Status.ToDictionary(t => t.SettlementStatusID, t => t.SettlementStatusName);
-                var mObjTaxPayers = new TaxPayers(_db);
+                var dcTaxPayer = GetTaxPayers(_db);
                 return GetAgingLines(_db, pIntBillTypeID.GetValueOrDefault(), pIntStageID.GetValueOrDefault())
                     .Where(t => pIntRevenueStreamID.GetValueOrDefault() == 0 || t.RevenueStreamID == pIntRevenueStreamID)
                     .GroupBy(t => new { t.BillTypeID, t.BillID }).Select(g =>
                     {
                         var mObjLine = g.First();
-                        var mArrTaxPayer = mObjTaxPayers.Get(mObjLine.TaxPayerTypeID, mObjLine.TaxPayerID);
+                        TaxPayerInfo mObjTaxPayer = GetTaxPayer(dcTaxPayer, mObjLine.TaxPayerTypeID, mObjLine.TaxPayerID);
                         return new usp_GetBillAgingDetailByRevenueStream_Result()
                         {
-                            TaxPayerTypeName = mArrTaxPayer[0],
-                            TaxPayerRIN = mArrTaxPayer[1],
-                            TaxPayerName = mArrTaxPayer[2],
-                            ContactNumber = mArrTaxPayer[3],
-                            ContactAddress = mArrTaxPayer[4],
-                            TaxPayerTIN = mArrTaxPayer[5],
+                            TaxPayerTypeName = mObjTaxPayer.TaxPayerTypeName,
+                            TaxPayerRIN = mObjTaxPayer.TaxPayerRIN,
+                            TaxPayerName = mObjTaxPayer.TaxPayerName,
+                            ContactNumber = mObjTaxPayer.TaxPayerMobile,
+                            ContactAddress = mObjTaxPayer.ContactAddress,
+                            TaxPayerTIN = mObjTaxPayer.TaxPayerTIN,
                             BillRef = mObjLine.BillRef,
                             BillDate = mObjLine.BillDate,
                             Amount = g.Sum(t => t.Amount),
@@ -170,23 +173,32 @@ namespace WELVEBEX.BLL
         }
 
         /// <summary>Aging stage of a bill date: 1 = up to 3 months old, 2 = 3 to 6, 3 = 6 to 12, 4 = more than 12 (a bill exactly 3 months old is in stage 2).</summary>
-        public static int AgingStage(DateTime pDtBillDate, DateTime pDtNow)
+        private static int AgingStage(DateTime pDtBillDate, DateTime pDtNow)
         {
-            if (pDtBillDate > pDtNow.AddMonths(-3)) return 1;
-            if (pDtBillDate > pDtNow.AddMonths(-6)) return 2;
-            if (pDtBillDate > pDtNow.AddMonths(-12)) return 3;
+            if (pDtBillDate > pDtNow.AddMonths(-3))
+            {
+                return 1;
+            }
+            if (pDtBillDate > pDtNow.AddMonths(-6))
+            {
+                return 2;
+            }
+            if (pDtBillDate > pDtNow.AddMonths(-12))
+            {
+                return 3;
+            }
             return 4;
         }
 
-        private static List<BillLine> GetAgingLines(WELVEBEXEntities _db, int pIntBillTypeID, int pIntStageID)
+        private static List<RevenueStreamBillLine> GetAgingLines(WELVEBEXEntities _db, int pIntBillTypeID, int pIntStageID)
         {
             // the aging page's list: 1 = service bills, 2 = assessments
-            int intBillTypeID = pIntBillTypeID == 1 ? (int)EnumList.BillType.Service : pIntBillTypeID == 2 ? (int)EnumList.BillType.Assessment : 0;
-            DateTime dtNow = CommUtil.GetCurrentDateTime();
+            int mIntBillTypeID = pIntBillTypeID == 1 ? (int)EnumList.BillType.Service : pIntBillTypeID == 2 ? (int)EnumList.BillType.Assessment : 0;
+            DateTime mDtNow = CommUtil.GetCurrentDateTime();
             return GetBillLines(_db).Where(t => t.BillDate != null &&
                 t.SettlementStatusID != (int)EnumList.SettlementStatus.Paid &&
-                (intBillTypeID == 0 || t.BillTypeID == intBillTypeID) &&
-                (pIntStageID == 0 || AgingStage(t.BillDate.Value, dtNow) == pIntStageID)).ToList();
+                (mIntBillTypeID == 0 || t.BillTypeID == mIntBillTypeID) &&
+                (pIntStageID == 0 || AgingStage(t.BillDate.Value, mDtNow) == pIntStageID)).ToList();
         }
         #endregion
 
@@ -201,49 +213,31 @@ namespace WELVEBEX.BLL
                     .Where(t => pIntTaxPayerTypeID == 0 || t.TaxPayerTypeID == pIntTaxPayerTypeID)
                     .Select(t => new { t.TaxPayerTypeID, t.TaxPayerID }).Distinct().ToList();
                 var lstOwner = _db.MAP_TaxPayer_Asset.Where(t => t.Active == true).Select(t => new { t.TaxPayerTypeID, t.TaxPayerID }).Distinct().ToList();
-                var mObjTaxPayers = new TaxPayers(_db);
+                var dcTaxPayer = GetTaxPayers(_db);
                 return lstTaxPayer.Where(t => !lstOwner.Contains(t))
-                    .Where(t => pIntTaxOfficeID == 0 || mObjTaxPayers.TaxOfficeID(t.TaxPayerTypeID, t.TaxPayerID) == pIntTaxOfficeID)
-                    .Select(t =>
+                    .Select(t => GetTaxPayer(dcTaxPayer, t.TaxPayerTypeID, t.TaxPayerID))
+                    .Where(t => pIntTaxOfficeID == 0 || t.TaxOfficeID == pIntTaxOfficeID)
+                    .Select(t => new usp_GetPOATaxPayerWithoutAsset_Result()
                     {
-                        var mArrTaxPayer = mObjTaxPayers.Get(t.TaxPayerTypeID, t.TaxPayerID);
-                        return new usp_GetPOATaxPayerWithoutAsset_Result()
-                        {
-                            TaxPayerTypeName = mArrTaxPayer[0],
-                            TaxPayerRIN = mArrTaxPayer[1],
-                            TaxPayerName = mArrTaxPayer[2],
-                            TaxPayerMobileNumber = mArrTaxPayer[3],
-                            TaxPayerAddress = mArrTaxPayer[4]
-                        };
+                        TaxPayerTypeName = t.TaxPayerTypeName,
+                        TaxPayerRIN = t.TaxPayerRIN,
+                        TaxPayerName = t.TaxPayerName,
+                        TaxPayerMobileNumber = t.TaxPayerMobile,
+                        TaxPayerAddress = t.ContactAddress
                     }).Where(t => t.TaxPayerRIN != null).OrderBy(t => t.TaxPayerName).ToList();
             }
         }
         #endregion
 
         #region Helpers
-        /// <summary>An assessment rule or MDA service line of an active bill whose rule/service has a revenue stream.</summary>
-        private class BillLine
-        {
-            public int BillTypeID { get; set; }
-            public long BillID { get; set; }
-            public string BillRef { get; set; }
-            public int? TaxPayerID { get; set; }
-            public int? TaxPayerTypeID { get; set; }
-            public DateTime? BillDate { get; set; }
-            public int? SettlementStatusID { get; set; }
-            public int? TaxYear { get; set; }
-            public int? RevenueStreamID { get; set; }
-            public decimal? Amount { get; set; }
-        }
-
-        private static List<BillLine> GetBillLines(WELVEBEXEntities _db)
+        private static List<RevenueStreamBillLine> GetBillLines(WELVEBEXEntities _db)
         {
             var lstLine = (from a in _db.Assessments
                            where a.Active == true
                            from m in _db.MAP_Assessment_AssessmentRule.Where(t => t.AssessmentID == a.AssessmentID)
                            from r in _db.Assessment_Rules.Where(t => t.AssessmentRuleID == m.AssessmentRuleID && t.RevenueStreamID != null)
                            orderby m.AARID
-                           select new BillLine()
+                           select new RevenueStreamBillLine()
                            {
                                BillTypeID = (int)EnumList.BillType.Assessment,
                                BillID = a.AssessmentID,
@@ -261,7 +255,7 @@ namespace WELVEBEX.BLL
                               from m in _db.MAP_ServiceBill_MDAService.Where(t => t.ServiceBillID == b.ServiceBillID)
                               from s in _db.MDA_Services.Where(t => t.MDAServiceID == m.MDAServiceID && t.RevenueStreamID != null)
                               orderby m.SBSID
-                              select new BillLine()
+                              select new RevenueStreamBillLine()
                               {
                                   BillTypeID = (int)EnumList.BillType.Service,
                                   BillID = b.ServiceBillID,
@@ -286,51 +280,33 @@ namespace WELVEBEX.BLL
         private static bool InPeriod(DateTime? pDtDate, int pIntTaxYear, DateTime? pDtFromDate, DateTime? pDtToDate)
         {
             if (pIntTaxYear == 0 && pDtFromDate == null && pDtToDate == null)
+            {
                 return true;
+            }
             return pDtDate != null
                 && (pIntTaxYear == 0 || pDtDate.Value.Year == pIntTaxYear)
                 && (pDtFromDate == null || pDtDate.Value.Date >= pDtFromDate.Value.Date)
                 && (pDtToDate == null || pDtDate.Value.Date <= pDtToDate.Value.Date);
         }
 
-        /// <summary>The companies and individuals, read once: type name, RIN, name, mobile number, address, TIN and tax office of a taxpayer.</summary>
-        private class TaxPayers
+        /// <summary>The companies and individuals, read once, by taxpayer type and id: type name, RIN, name, mobile number, address, TIN and tax office.</summary>
+        private static Dictionary<string, TaxPayerInfo> GetTaxPayers(WELVEBEXEntities _db)
         {
-            private readonly Dictionary<int, string> mDcType;
-            private readonly Dictionary<int, Company> mDcCompany;
-            private readonly Dictionary<int, Individual> mDcIndividual;
-
-            public TaxPayers(WELVEBEXEntities _db)
+            var dcType = _db.TaxPayer_Types.ToDictionary(t => t.TaxPayerTypeID, t => t.TaxPayerTypeName);
+            var lstTaxPayer = _db.Companies.AsEnumerable().Select(t => new TaxPayerInfo() { TaxPayerTypeID = (int)EnumList.TaxPayerType.Company, TaxPayerID = t.CompanyID, TaxPayerRIN = t.CompanyRIN, TaxPayerName = t.CompanyName, TaxPayerMobile = t.MobileNumber1, ContactAddress = t.ContactAddress, TaxPayerTIN = t.TIN, TaxOfficeID = t.TaxOfficeID }).ToList();
+            lstTaxPayer.AddRange(_db.Individuals.AsEnumerable().Select(t => new TaxPayerInfo() { TaxPayerTypeID = (int)EnumList.TaxPayerType.Individual, TaxPayerID = t.IndividualID, TaxPayerRIN = t.IndividualRIN, TaxPayerName = t.FirstName + " " + t.LastName, TaxPayerMobile = t.MobileNumber1, ContactAddress = t.ContactAddress, TaxPayerTIN = t.TIN, TaxOfficeID = t.TaxOfficeID }).ToList());
+            foreach (TaxPayerInfo mObjTaxPayer in lstTaxPayer)
             {
-                mDcType = _db.TaxPayer_Types.ToDictionary(t => t.TaxPayerTypeID, t => t.TaxPayerTypeName);
-                mDcCompany = _db.Companies.ToDictionary(t => t.CompanyID);
-                mDcIndividual = _db.Individuals.ToDictionary(t => t.IndividualID);
+                mObjTaxPayer.TaxPayerTypeName = dcType.ContainsKey(mObjTaxPayer.TaxPayerTypeID.Value) ? dcType[mObjTaxPayer.TaxPayerTypeID.Value] : null;
             }
+            return lstTaxPayer.ToDictionary(t => t.TaxPayerTypeID + "-" + t.TaxPayerID);
+        }
 
-            public string[] Get(int? pIntTaxPayerTypeID, int? pIntTaxPayerID)
-            {
-                string strType = mDcType.ContainsKey(pIntTaxPayerTypeID.GetValueOrDefault()) ? mDcType[pIntTaxPayerTypeID.GetValueOrDefault()] : null;
-                if (pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Company && mDcCompany.ContainsKey(pIntTaxPayerID.GetValueOrDefault()))
-                {
-                    var mObjCompany = mDcCompany[pIntTaxPayerID.Value];
-                    return new[] { strType, mObjCompany.CompanyRIN, mObjCompany.CompanyName, mObjCompany.MobileNumber1, mObjCompany.ContactAddress, mObjCompany.TIN };
-                }
-                if (pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Individual && mDcIndividual.ContainsKey(pIntTaxPayerID.GetValueOrDefault()))
-                {
-                    var mObjIndividual = mDcIndividual[pIntTaxPayerID.Value];
-                    return new[] { strType, mObjIndividual.IndividualRIN, mObjIndividual.FirstName + " " + mObjIndividual.LastName, mObjIndividual.MobileNumber1, mObjIndividual.ContactAddress, mObjIndividual.TIN };
-                }
-                return new[] { strType, null, null, null, null, null };
-            }
-
-            public int? TaxOfficeID(int? pIntTaxPayerTypeID, int? pIntTaxPayerID)
-            {
-                if (pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Company && mDcCompany.ContainsKey(pIntTaxPayerID.GetValueOrDefault()))
-                    return mDcCompany[pIntTaxPayerID.Value].TaxOfficeID;
-                if (pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Individual && mDcIndividual.ContainsKey(pIntTaxPayerID.GetValueOrDefault()))
-                    return mDcIndividual[pIntTaxPayerID.Value].TaxOfficeID;
-                return null;
-            }
+        /// <summary>The taxpayer of the type and id; a row without RIN or name when there is none.</summary>
+        private static TaxPayerInfo GetTaxPayer(Dictionary<string, TaxPayerInfo> pDcTaxPayer, int? pIntTaxPayerTypeID, int? pIntTaxPayerID)
+        {
+            TaxPayerInfo mObjTaxPayer;
+            return pDcTaxPayer.TryGetValue(pIntTaxPayerTypeID + "-" + pIntTaxPayerID, out mObjTaxPayer) ? mObjTaxPayer : new TaxPayerInfo();
         }
         #endregion
     }

@@ -18,9 +18,13 @@ namespace WELVEBEX.BLL
 
                 // IntSearchType 1 lists the profiles whose description equals the text, LikeKeyword those whose description contains it
                 if (pObjProfile.IntSearchType == (int)EnumList.SearchType.LikeKeyword)
+                {
                     qryProfile = qryProfile.Where(t => t.ProfileDescription.Contains(mStrDescription));
+                }
                 else
+                {
                     qryProfile = qryProfile.Where(t => t.ProfileDescription == mStrDescription);
+                }
 
                 return qryProfile.OrderBy(t => t.ProfileID).Select(t => new usp_GetProfileData_Result
                 {

@@ -44,7 +44,9 @@ namespace WELVEBEX.BLL
         public usp_GetSFTPDataSubmitterList_Result BL_GetDataSubmitterDetails(SFTP_DataSubmitter pObjDataSubmitter)
         {
             if (pObjDataSubmitter.DataSubmitterID <= 0)
+            {
                 return null;
+            }
             return BL_GetDataSubmitterList(pObjDataSubmitter).FirstOrDefault();
         }
         #endregion

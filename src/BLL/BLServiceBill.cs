@@ -42,9 +42,10 @@ namespace WELVEBEX.BLL
                                       }).ToList();
                 foreach (var mObjServiceBill in lstServiceBill)
                 {
-                    string[] mArrTaxPayer = BLTaxPayerAsset.GetTaxPayerInfo(_db, mObjServiceBill.TaxPayerTypeID, mObjServiceBill.TaxPayerID);
-                    mObjServiceBill.TaxPayerRIN = mArrTaxPayer[0];
-                    mObjServiceBill.TaxPayerName = mArrTaxPayer[1];
+                    TaxPayerInfo mObjTaxPayer = BLTaxPayerAsset.GetTaxPayerInfo(_db, mObjServiceBill.TaxPayerTypeID, mObjServiceBill.TaxPayerID);
+                    mObjServiceBill.TaxPayerRIN = mObjTaxPayer.TaxPayerRIN;
+                    mObjServiceBill.TaxPayerName = mObjTaxPayer.TaxPayerName;
+                    mObjServiceBill.TaxPayerMobile = mObjTaxPayer.TaxPayerMobile;
                 }
                 return lstServiceBill;
             }
@@ -53,7 +54,9 @@ namespace WELVEBEX.BLL
         public usp_GetServiceBillList_Result BL_GetServiceBillDetails(ServiceBill pObjServiceBill)
         {
             if (pObjServiceBill.ServiceBillID <= 0)
+            {
                 return null;
+            }
             return BL_GetServiceBillList(pObjServiceBill).FirstOrDefault();
         }
         #endregion
@@ -186,7 +189,9 @@ namespace WELVEBEX.BLL
                     _db.MAP_ServiceBill_MDAServiceItem.RemoveRange(_db.MAP_ServiceBill_MDAServiceItem.Where(t => t.SBSID == pLngSBSID));
                     var mObjExisting = _db.MAP_ServiceBill_MDAService.Find(pLngSBSID);
                     if (mObjExisting != null)
+                    {
                         _db.MAP_ServiceBill_MDAService.Remove(mObjExisting);
+                    }
                     _db.SaveChanges();
                     mObjResponse.Success = true;
                 }
@@ -220,7 +225,9 @@ namespace WELVEBEX.BLL
                         }).ToList();
                 var lstItem = GetServiceBillItems(_db, pLngServiceBillID);
                 foreach (var mObjService in lstService)
+                {
                     mObjService.SettledAmount = lstItem.Where(t => t.SBSID == mObjService.SBSID).Sum(t => t.SettlementAmount);
+                }
                 return lstService;
             }
         }

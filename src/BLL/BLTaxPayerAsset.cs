@@ -10,38 +10,44 @@ namespace WELVEBEX.BLL
     {
         #region TaxPayer and Asset names
         /// <summary>RIN, name and mobile number of a company or an individual.</summary>
-        internal static string[] GetTaxPayerInfo(WELVEBEXEntities _db, int? pIntTaxPayerTypeID, int? pIntTaxPayerID)
+        internal static TaxPayerInfo GetTaxPayerInfo(WELVEBEXEntities _db, int? pIntTaxPayerTypeID, int? pIntTaxPayerID)
         {
+            TaxPayerInfo mObjTaxPayer = null;
             if (pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Company)
             {
-                var mObjCompany = _db.Companies.Where(t => t.CompanyID == pIntTaxPayerID).Select(t => new { t.CompanyRIN, t.CompanyName, t.MobileNumber1 }).FirstOrDefault();
-                if (mObjCompany != null)
-                    return new[] { mObjCompany.CompanyRIN, mObjCompany.CompanyName, mObjCompany.MobileNumber1 };
+                mObjTaxPayer = _db.Companies.Where(t => t.CompanyID == pIntTaxPayerID).Select(t => new TaxPayerInfo() { TaxPayerRIN = t.CompanyRIN, TaxPayerName = t.CompanyName, TaxPayerMobile = t.MobileNumber1 }).FirstOrDefault();
             }
             else if (pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Individual)
             {
                 var mObjIndividual = _db.Individuals.Where(t => t.IndividualID == pIntTaxPayerID).Select(t => new { t.IndividualRIN, t.FirstName, t.LastName, t.MobileNumber1 }).FirstOrDefault();
                 if (mObjIndividual != null)
-                    return new[] { mObjIndividual.IndividualRIN, mObjIndividual.FirstName + " " + mObjIndividual.LastName, mObjIndividual.MobileNumber1 };
+                {
+                    mObjTaxPayer = new TaxPayerInfo() { TaxPayerRIN = mObjIndividual.IndividualRIN, TaxPayerName = mObjIndividual.FirstName + " " + mObjIndividual.LastName, TaxPayerMobile = mObjIndividual.MobileNumber1 };
+                }
             }
-            return new string[] { null, null, null };
+            return mObjTaxPayer ?? new TaxPayerInfo();
         }
 
         /// <summary>RIN and name of a building, vehicle, business or land.</summary>
-        internal static string[] GetAssetInfo(WELVEBEXEntities _db, int? pIntAssetTypeID, int? pIntAssetID)
+        internal static AssetInfo GetAssetInfo(WELVEBEXEntities _db, int? pIntAssetTypeID, int? pIntAssetID)
         {
+            AssetInfo mObjAsset = null;
             switch (pIntAssetTypeID.GetValueOrDefault())
             {
                 case (int)EnumList.AssetType.Building:
-                    return _db.Buildings.Where(t => t.BuildingID == pIntAssetID).Select(t => new[] { t.BuildingRIN, t.BuildingName }).FirstOrDefault() ?? new string[2];
+                    mObjAsset = _db.Buildings.Where(t => t.BuildingID == pIntAssetID).Select(t => new AssetInfo() { AssetRIN = t.BuildingRIN, AssetName = t.BuildingName }).FirstOrDefault();
+                    break;
                 case (int)EnumList.AssetType.Vehicle:
-                    return _db.Vehicles.Where(t => t.VehicleID == pIntAssetID).Select(t => new[] { t.VehicleRIN, t.VehicleRegNumber }).FirstOrDefault() ?? new string[2];
+                    mObjAsset = _db.Vehicles.Where(t => t.VehicleID == pIntAssetID).Select(t => new AssetInfo() { AssetRIN = t.VehicleRIN, AssetName = t.VehicleRegNumber }).FirstOrDefault();
+                    break;
                 case (int)EnumList.AssetType.Business:
-                    return _db.Businesses.Where(t => t.BusinessID == pIntAssetID).Select(t => new[] { t.BusinessRIN, t.BusinessName }).FirstOrDefault() ?? new string[2];
+                    mObjAsset = _db.Businesses.Where(t => t.BusinessID == pIntAssetID).Select(t => new AssetInfo() { AssetRIN = t.BusinessRIN, AssetName = t.BusinessName }).FirstOrDefault();
+                    break;
                 case (int)EnumList.AssetType.Land:
-                    return _db.Lands.Where(t => t.LandID == pIntAssetID).Select(t => new[] { t.LandRIN, t.PlotNumber }).FirstOrDefault() ?? new string[2];
+                    mObjAsset = _db.Lands.Where(t => t.LandID == pIntAssetID).Select(t => new AssetInfo() { AssetRIN = t.LandRIN, AssetName = t.PlotNumber }).FirstOrDefault();
+                    break;
             }
-            return new string[2];
+            return mObjAsset ?? new AssetInfo();
         }
         #endregion
 
@@ -60,7 +66,6 @@ namespace WELVEBEX.BLL
                                 orderby m.AssetTypeID, m.TPAID
                                 select new usp_GetTaxPayerAssetList_Result()
                                 {
-                                    TPAID = m.TPAID,
                                     TaxPayerID = m.TaxPayerID,
                                     TaxPayerTypeID = m.TaxPayerTypeID,
                                     TaxPayerTypeName = tpt.TaxPayerTypeName,
@@ -73,12 +78,12 @@ namespace WELVEBEX.BLL
                                 }).ToList();
                 foreach (var mObjAsset in lstAsset)
                 {
-                    string[] mArrTaxPayer = GetTaxPayerInfo(_db, mObjAsset.TaxPayerTypeID, mObjAsset.TaxPayerID);
-                    mObjAsset.TaxPayerRIN = mArrTaxPayer[0];
-                    mObjAsset.TaxPayerName = mArrTaxPayer[1];
-                    string[] mArrAsset = GetAssetInfo(_db, mObjAsset.AssetTypeID, mObjAsset.AssetID);
-                    mObjAsset.AssetRIN = mArrAsset[0];
-                    mObjAsset.AssetName = mArrAsset[1];
+                    TaxPayerInfo mObjTaxPayer = GetTaxPayerInfo(_db, mObjAsset.TaxPayerTypeID, mObjAsset.TaxPayerID);
+                    mObjAsset.TaxPayerRIN = mObjTaxPayer.TaxPayerRIN;
+                    mObjAsset.TaxPayerName = mObjTaxPayer.TaxPayerName;
+                    AssetInfo mObjAssetInfo = GetAssetInfo(_db, mObjAsset.AssetTypeID, mObjAsset.AssetID);
+                    mObjAsset.AssetRIN = mObjAssetInfo.AssetRIN;
+                    mObjAsset.AssetName = mObjAssetInfo.AssetName;
                 }
                 return lstAsset;
             }
@@ -100,7 +105,7 @@ namespace WELVEBEX.BLL
                     AssessmentID = t.AssessmentID,
                     AssessmentRefNo = t.AssessmentRefNo,
                     AssetTypeName = t.AssetTypeName,
-                    AssetRIN = GetAssetInfo(_db, t.AssetTypeID, t.AssetID)[0],
+                    AssetRIN = GetAssetInfo(_db, t.AssetTypeID, t.AssetID).AssetRIN,
                     AssessmentRuleName = t.AssessmentRuleName,
                     TaxYear = t.TaxYear,
                     AssessmentRuleAmount = t.AssessmentRuleAmount

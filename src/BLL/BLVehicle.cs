@@ -51,7 +51,9 @@ namespace WELVEBEX.BLL
         public usp_GetVehicleList_Result BL_GetVehicleDetails(Vehicle pObjVehicle)
         {
             if (pObjVehicle.VehicleID <= 0)
+            {
                 return null;
+            }
             return BL_GetVehicleList(pObjVehicle).FirstOrDefault();
         }
     }

@@ -63,7 +63,6 @@ namespace WELVEBEX.BOL
 
     public class usp_GetTaxPayerAssetList_Result
     {
-        public int? TPAID { get; set; }
         public int? TaxPayerID { get; set; }
         public int? TaxPayerTypeID { get; set; }
         public string TaxPayerTypeName { get; set; }
@@ -214,7 +213,6 @@ namespace WELVEBEX.BOL
 
     public class usp_GetBuildingUnitNumberList_Result
     {
-        public int? BBUID { get; set; }
         public int? BuildingID { get; set; }
         public int? BuildingUnitID { get; set; }
         public string UnitNumber { get; set; }
@@ -255,6 +253,7 @@ namespace WELVEBEX.BOL
         public string TaxPayerTypeName { get; set; }
         public string TaxPayerRIN { get; set; }
         public string TaxPayerName { get; set; }
+        public string TaxPayerMobile { get; set; }
         public DateTime? ServiceBillDate { get; set; }
         public decimal? ServiceBillAmount { get; set; }
         public decimal? SettlementAmount { get; set; }
@@ -330,7 +329,6 @@ namespace WELVEBEX.BOL
 
     public class usp_GetNotificationList_Result
     {
-        public long? NotificationID { get; set; }
         public DateTime? NotificationDate { get; set; }
         public string NotificationMethodName { get; set; }
         public string NotificationContent { get; set; }
@@ -339,7 +337,6 @@ namespace WELVEBEX.BOL
 
     public class usp_GetPaymentAccountList_Result
     {
-        public long? PaymentAccountID { get; set; }
         public string TransactionRefNo { get; set; }
         public DateTime? PaymentDate { get; set; }
         public decimal? Amount { get; set; }
@@ -502,5 +499,26 @@ namespace WELVEBEX.BOL
     {
         public int id { get; set; }
         public string text { get; set; }
+    }
+
+    /// <summary>A company or an individual: type, RIN, name, mobile number, address, TIN and tax office.</summary>
+    public class TaxPayerInfo
+    {
+        public int? TaxPayerTypeID { get; set; }
+        public int? TaxPayerID { get; set; }
+        public string TaxPayerTypeName { get; set; }
+        public string TaxPayerRIN { get; set; }
+        public string TaxPayerName { get; set; }
+        public string TaxPayerMobile { get; set; }
+        public string ContactAddress { get; set; }
+        public string TaxPayerTIN { get; set; }
+        public int? TaxOfficeID { get; set; }
+    }
+
+    /// <summary>The RIN and name of a building, vehicle, business or land.</summary>
+    public class AssetInfo
+    {
+        public string AssetRIN { get; set; }
+        public string AssetName { get; set; }
     }
 }

@@ -17,7 +17,9 @@ namespace WELVEBEX.Common
             lock (mObjRandom)
             {
                 for (int i = 0; i < LengthCount; i++)
+                {
                     sbNumber.Append(mObjRandom.Next(0, 10));
+                }
             }
             return sbNumber.ToString();
         }
@@ -27,9 +29,10 @@ namespace WELVEBEX.Common
         {
             var mObjRequest = HttpContext.Current?.Request;
             if (mObjRequest == null)
+            {
                 return string.Empty;
-            string strForwarded = mObjRequest.ServerVariables["HTTP_X_FORWARDED_FOR"];
-            return !string.IsNullOrWhiteSpace(strForwarded) ? strForwarded.Split(',')[0].Trim() : mObjRequest.UserHostAddress;
+            }
+            return mObjRequest.UserHostAddress;
         }
 
         /// <summary>Renders a partial view with the given model and view data to a string.</summary>

@@ -37,7 +37,9 @@ namespace WELVEBEX.Common
                 if (pArrAttachment != null)
                 {
                     foreach (Attachment mObjAttachment in pArrAttachment)
+                    {
                         mObjMessage.Attachments.Add(mObjAttachment);
+                    }
                 }
                 using (SmtpClient mObjClient = new SmtpClient())
                 {
@@ -47,7 +49,9 @@ namespace WELVEBEX.Common
                     {
                         string mStrFolder = mObjSmtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
                         if (!Path.IsPathRooted(mStrFolder))
+                        {
                             mStrFolder = HostingEnvironment.MapPath("~/" + mStrFolder);
+                        }
                         Directory.CreateDirectory(mStrFolder);
                         mObjClient.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
                         mObjClient.PickupDirectoryLocation = mStrFolder;

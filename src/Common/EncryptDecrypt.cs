@@ -24,7 +24,10 @@ namespace WELVEBEX.Common
 
         public static string Encrypt(string pStrText)
         {
-            if (pStrText == null) return null;
+            if (pStrText == null)
+            {
+                return null;
+            }
             using (var aes = CreateAes())
             using (var ms = new MemoryStream())
             {
@@ -39,7 +42,10 @@ namespace WELVEBEX.Common
 
         public static string Decrypt(string pStrText)
         {
-            if (string.IsNullOrEmpty(pStrText)) return pStrText;
+            if (string.IsNullOrEmpty(pStrText))
+            {
+                return pStrText;
+            }
             using (var aes = CreateAes())
             using (var ms = new MemoryStream())
             {

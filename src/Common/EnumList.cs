@@ -2,17 +2,17 @@ namespace WELVEBEX.Common
 {
     public static class EnumList
     {
-        public enum Status { Active = 1, InActive = 0, NotDeleted = 2 }
+        public enum Status { Active = 1, NotDeleted = 2 }
 
-        public enum ActiveStatus { Active = 1, InActive = 0 }
+        public enum ActiveStatus { Active = 1 }
 
-        public enum TaxPayerType { Individual = 1, Company = 2, Government = 3, Special = 4 }
+        public enum TaxPayerType { Individual = 1, Company = 2 }
 
         public enum AssetType { Building = 1, Vehicle = 2, Business = 3, Land = 4 }
 
-        public enum SearchType { ExactKeyword = 1, LikeKeyword = 2 }
+        public enum SearchType { LikeKeyword = 2 }
 
-        public enum StatusCheck { Active = 1, Pagination = 2 }
+        public enum StatusCheck { Pagination = 2 }
 
         public enum Track { New = 1, Add = 1, Update = 2, Edit = 2, Existing = 3, Fetch = 3, Delete = 4, Deleted = 4, IIRS = 5, Remita = 6 }
 
@@ -28,7 +28,7 @@ namespace WELVEBEX.Common
 
         public enum BillType { Assessment = 1, Service = 2 }
 
-        public enum AdjustmentType { Debit = 1, Credit = 2 }
+        public enum AdjustmentType { Credit = 2 }
 
         public enum PAOperationType { Settlement = 3 }
 

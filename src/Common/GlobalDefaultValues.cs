@@ -14,8 +14,8 @@ namespace WELVEBEX.Common
         {
             get
             {
-                string strLocation = ConfigurationManager.AppSettings["DocumentLocation"];
-                return strLocation != null && strLocation.StartsWith("~") ? HostingEnvironment.MapPath(strLocation) : strLocation;
+                string mStrLocation = ConfigurationManager.AppSettings["DocumentLocation"];
+                return mStrLocation != null && mStrLocation.StartsWith("~") ? HostingEnvironment.MapPath(mStrLocation) : mStrLocation;
             }
         }
 

@@ -16,7 +16,9 @@ namespace WELVEBEX.Common
         private static void Set(string key, object value)
         {
             if (HttpContext.Current?.Session != null)
+            {
                 HttpContext.Current.Session[key] = value;
+            }
         }
 
         public static int TaxPayerID

@@ -9,8 +9,10 @@ namespace WELVEBEX.Common
         public static DateTime? parseNullableDate(string pStrValue)
         {
             DateTime mDtValue;
-            if (DateTime.TryParseExact((pStrValue ?? string.Empty).Trim(), new[] { "dd/MM/yyyy", "d/M/yyyy", "yyyy-MM-dd" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out mDtValue))
+            if (DateTime.TryParseExact((pStrValue ?? string.Empty).Trim(), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out mDtValue))
+            {
                 return mDtValue;
+            }
             return null;
         }
     }

@@ -14,7 +14,9 @@ namespace WELVEBEX.Common
         public static int[] parseIntArray(string pStrValue)
         {
             if (string.IsNullOrWhiteSpace(pStrValue))
+            {
                 return new int[] { };
+            }
             return pStrValue.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => parseInt(t.Trim())).ToArray();
         }
     }

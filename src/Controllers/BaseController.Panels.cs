@@ -25,7 +25,7 @@ namespace WELVEBEX.Web.Controllers
             return new SelectList(lstRows, "id", "text", pIntSelectedValue > 0 ? (object)pIntSelectedValue : null);
         }
 
-        public void UI_FillTaxOfficeDropDown(Tax_Offices pObjTaxOffice = null, bool pBlnAddAll = false)
+        public void UI_FillTaxOfficeDropDown(Tax_Offices pObjTaxOffice, bool pBlnAddAll = false)
         {
             pObjTaxOffice = pObjTaxOffice ?? new Tax_Offices() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Tax_Offices.AsQueryable()
@@ -33,7 +33,7 @@ namespace WELVEBEX.Web.Controllers
             ViewBag.TaxOfficeList = UI_LookupList(lstRows, pObjTaxOffice.intStatus, pObjTaxOffice.IncludeTaxOfficeIds);
         }
 
-        public void UI_FillTaxPayerTypeDropDown(TaxPayer_Types pObjTaxPayerType = null, int pIntSelectedValue = 0)
+        public void UI_FillTaxPayerTypeDropDown(TaxPayer_Types pObjTaxPayerType, int pIntSelectedValue = 0)
         {
             pObjTaxPayerType = pObjTaxPayerType ?? new TaxPayer_Types() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.TaxPayer_Types.AsQueryable()
@@ -41,60 +41,53 @@ namespace WELVEBEX.Web.Controllers
             ViewBag.TaxPayerTypeList = UI_LookupList(lstRows, pObjTaxPayerType.intStatus, pObjTaxPayerType.IncludeTaxPayerTypeIds, pIntSelectedValue);
         }
 
-        public void UI_FillEconomicActivitiesDropDown(Economic_Activities pObjEconomicActivities = null)
+        public void UI_FillEconomicActivitiesDropDown(Economic_Activities pObjEconomicActivities)
         {
-            pObjEconomicActivities = pObjEconomicActivities ?? new Economic_Activities() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Economic_Activities.AsQueryable()
                 .Where(t => pObjEconomicActivities.TaxPayerTypeID.GetValueOrDefault() == 0 || t.TaxPayerTypeID == pObjEconomicActivities.TaxPayerTypeID)
                 .Select(t => new LookupRow() { id = t.EconomicActivitiesID, text = t.EconomicActivitiesName, Active = t.Active }).ToList();
             ViewBag.EconomicActivitiesList = UI_LookupList(lstRows, pObjEconomicActivities.intStatus, pObjEconomicActivities.IncludeEconomicActivitiesIds);
         }
 
-        public void UI_FillNotificationMethodDropDown(Notification_Method pObjNotificationMethod = null)
+        public void UI_FillNotificationMethodDropDown(Notification_Method pObjNotificationMethod)
         {
-            pObjNotificationMethod = pObjNotificationMethod ?? new Notification_Method() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Notification_Method.AsQueryable()
                 .Select(t => new LookupRow() { id = t.NotificationMethodID, text = t.NotificationMethodName, Active = t.Active }).ToList();
             ViewBag.NotificationMethodList = UI_LookupList(lstRows, pObjNotificationMethod.intStatus, pObjNotificationMethod.IncludeNotificationMethodIds);
         }
 
-        public void UI_FillTitleDropDown(Title pObjTitle = null)
+        public void UI_FillTitleDropDown(Title pObjTitle)
         {
-            pObjTitle = pObjTitle ?? new Title() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Title.AsQueryable()
                 .Where(t => pObjTitle.GenderID.GetValueOrDefault() == 0 || t.GenderID == pObjTitle.GenderID)
                 .Select(t => new LookupRow() { id = t.TitleID, text = t.TitleName, Active = t.Active }).ToList();
             ViewBag.TitleList = UI_LookupList(lstRows, pObjTitle.intStatus, pObjTitle.IncludeTitleIds);
         }
 
-        public void UI_FillAssetTypeDropDown(Asset_Types pObjAssetType = null, int pIntSelectedValue = 0)
+        public void UI_FillAssetTypeDropDown(Asset_Types pObjAssetType, int pIntSelectedValue = 0)
         {
-            pObjAssetType = pObjAssetType ?? new Asset_Types() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Asset_Types.AsQueryable()
                 .Select(t => new LookupRow() { id = t.AssetTypeID, text = t.AssetTypeName, Active = t.Active }).ToList();
             ViewBag.AssetTypeList = UI_LookupList(lstRows, pObjAssetType.intStatus, pObjAssetType.IncludeAssetTypeIds, pIntSelectedValue);
         }
 
-        public void UI_FillBusinessTypeDropDown(Business_Types pObjBusinessType = null)
+        public void UI_FillBusinessTypeDropDown(Business_Types pObjBusinessType)
         {
-            pObjBusinessType = pObjBusinessType ?? new Business_Types() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Business_Types.AsQueryable()
                 .Select(t => new LookupRow() { id = t.BusinessTypeID, text = t.BusinessTypeName, Active = t.Active }).ToList();
             ViewBag.BusinessTypeList = UI_LookupList(lstRows, pObjBusinessType.intStatus, pObjBusinessType.IncludeBusinessTypeIds);
         }
 
-        public void UI_FillBusinessCategoryDropDown(Business_Category pObjBusinessCategory = null)
+        public void UI_FillBusinessCategoryDropDown(Business_Category pObjBusinessCategory)
         {
-            pObjBusinessCategory = pObjBusinessCategory ?? new Business_Category() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Business_Category.AsQueryable()
                 .Where(t => pObjBusinessCategory.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessCategory.BusinessTypeID)
                 .Select(t => new LookupRow() { id = t.BusinessCategoryID, text = t.BusinessCategoryName, Active = t.Active }).ToList();
             ViewBag.BusinessCategoryList = UI_LookupList(lstRows, pObjBusinessCategory.intStatus, pObjBusinessCategory.IncludeBusinessCategoryIds);
         }
 
-        public void UI_FillBusinessSectorDropDown(Business_Sector pObjBusinessSector = null)
+        public void UI_FillBusinessSectorDropDown(Business_Sector pObjBusinessSector)
         {
-            pObjBusinessSector = pObjBusinessSector ?? new Business_Sector() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Business_Sector.AsQueryable()
                 .Where(t => pObjBusinessSector.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessSector.BusinessTypeID)
                 .Where(t => pObjBusinessSector.BusinessCategoryID.GetValueOrDefault() == 0 || t.BusinessCategoryID == pObjBusinessSector.BusinessCategoryID)
@@ -102,207 +95,182 @@ namespace WELVEBEX.Web.Controllers
             ViewBag.BusinessSectorList = UI_LookupList(lstRows, pObjBusinessSector.intStatus, pObjBusinessSector.IncludeBusinessSectorIds);
         }
 
-        public void UI_FillBusinessSubSectorDropDown(Business_SubSector pObjBusinessSubSector = null)
+        public void UI_FillBusinessSubSectorDropDown(Business_SubSector pObjBusinessSubSector)
         {
-            pObjBusinessSubSector = pObjBusinessSubSector ?? new Business_SubSector() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Business_SubSector.AsQueryable()
                 .Where(t => pObjBusinessSubSector.BusinessSectorID.GetValueOrDefault() == 0 || t.BusinessSectorID == pObjBusinessSubSector.BusinessSectorID)
                 .Select(t => new LookupRow() { id = t.BusinessSubSectorID, text = t.BusinessSubSectorName, Active = t.Active }).ToList();
             ViewBag.BusinessSubSectorList = UI_LookupList(lstRows, pObjBusinessSubSector.intStatus, pObjBusinessSubSector.IncludeBusinessSubSectorIds);
         }
 
-        public void UI_FillBusinessStructureDropDown(Business_Structure pObjBusinessStructure = null)
+        public void UI_FillBusinessStructureDropDown(Business_Structure pObjBusinessStructure)
         {
-            pObjBusinessStructure = pObjBusinessStructure ?? new Business_Structure() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Business_Structure.AsQueryable()
                 .Where(t => pObjBusinessStructure.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessStructure.BusinessTypeID)
                 .Select(t => new LookupRow() { id = t.BusinessStructureID, text = t.BusinessStructureName, Active = t.Active }).ToList();
             ViewBag.BusinessStructureList = UI_LookupList(lstRows, pObjBusinessStructure.intStatus, pObjBusinessStructure.IncludeBusinessStructureIds);
         }
 
-        public void UI_FillBusinessOperationDropDown(Business_Operation pObjBusinessOperation = null)
+        public void UI_FillBusinessOperationDropDown(Business_Operation pObjBusinessOperation)
         {
-            pObjBusinessOperation = pObjBusinessOperation ?? new Business_Operation() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Business_Operation.AsQueryable()
                 .Where(t => pObjBusinessOperation.BusinessTypeID.GetValueOrDefault() == 0 || t.BusinessTypeID == pObjBusinessOperation.BusinessTypeID)
                 .Select(t => new LookupRow() { id = t.BusinessOperationID, text = t.BusinessOperationName, Active = t.Active }).ToList();
             ViewBag.BusinessOperationList = UI_LookupList(lstRows, pObjBusinessOperation.intStatus, pObjBusinessOperation.IncludeBusinessOperationIds);
         }
 
-        public void UI_FillLGADropDown(LGA pObjLGA = null)
+        public void UI_FillLGADropDown(LGA pObjLGA)
         {
-            pObjLGA = pObjLGA ?? new LGA() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.LGA.AsQueryable()
                 .Select(t => new LookupRow() { id = t.LGAID, text = t.LGAName, Active = t.Active }).ToList();
             ViewBag.LGAList = UI_LookupList(lstRows, pObjLGA.intStatus, pObjLGA.IncludeLGAIds);
         }
 
-        public void UI_FillSizeDropDown(Size pObjSize = null)
+        public void UI_FillSizeDropDown(Size pObjSize)
         {
-            pObjSize = pObjSize ?? new Size() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Size.AsQueryable()
                 .Select(t => new LookupRow() { id = t.SizeID, text = t.SizeName, Active = t.Active }).ToList();
             ViewBag.SizeList = UI_LookupList(lstRows, pObjSize.intStatus, pObjSize.IncludeSizeIds);
         }
 
-        public void UI_FillTownDropDown(Town pObjTown = null)
+        public void UI_FillTownDropDown(Town pObjTown)
         {
-            pObjTown = pObjTown ?? new Town() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Town.AsQueryable()
                 .Select(t => new LookupRow() { id = t.TownID, text = t.TownName, Active = t.Active }).ToList();
             ViewBag.TownList = UI_LookupList(lstRows, pObjTown.intStatus, pObjTown.IncludeTownIds);
         }
 
-        public void UI_FillWardDropDown(Ward pObjWard = null)
+        public void UI_FillWardDropDown(Ward pObjWard)
         {
-            pObjWard = pObjWard ?? new Ward() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Ward.AsQueryable()
                 .Where(t => pObjWard.LGAID.GetValueOrDefault() == 0 || t.LGAID == pObjWard.LGAID)
                 .Select(t => new LookupRow() { id = t.WardID, text = t.WardName, Active = t.Active }).ToList();
             ViewBag.WardList = UI_LookupList(lstRows, pObjWard.intStatus, pObjWard.IncludeWardIds);
         }
 
-        public void UI_FillLandPurposeDropDown(Land_Purpose pObjLandPurpose = null)
+        public void UI_FillLandPurposeDropDown(Land_Purpose pObjLandPurpose)
         {
-            pObjLandPurpose = pObjLandPurpose ?? new Land_Purpose() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Land_Purpose.AsQueryable()
                 .Select(t => new LookupRow() { id = t.LandPurposeID, text = t.LandPurposeName, Active = t.Active }).ToList();
             ViewBag.LandPurposeList = UI_LookupList(lstRows, pObjLandPurpose.intStatus, pObjLandPurpose.IncludeLandPurposeIds);
         }
 
-        public void UI_FillLandFunctionDropDown(Land_Function pObjLandFunction = null)
+        public void UI_FillLandFunctionDropDown(Land_Function pObjLandFunction)
         {
-            pObjLandFunction = pObjLandFunction ?? new Land_Function() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Land_Function.AsQueryable()
                 .Where(t => pObjLandFunction.LandPurposeID.GetValueOrDefault() == 0 || t.LandPurposeID == pObjLandFunction.LandPurposeID)
                 .Select(t => new LookupRow() { id = t.LandFunctionID, text = t.LandFunctionName, Active = t.Active }).ToList();
             ViewBag.LandFunctionList = UI_LookupList(lstRows, pObjLandFunction.intStatus, pObjLandFunction.IncludeLandFunctionIds);
         }
 
-        public void UI_FillLandDevelopmentDropDown(Land_Development pObjLandDevelopment = null)
+        public void UI_FillLandDevelopmentDropDown(Land_Development pObjLandDevelopment)
         {
-            pObjLandDevelopment = pObjLandDevelopment ?? new Land_Development() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Land_Development.AsQueryable()
                 .Select(t => new LookupRow() { id = t.LandDevelopmentID, text = t.LandDevelopmentName, Active = t.Active }).ToList();
             ViewBag.LandDevelopmentList = UI_LookupList(lstRows, pObjLandDevelopment.intStatus, pObjLandDevelopment.IncludeLandDevelopmentIds);
         }
 
-        public void UI_FillLandOwnershipDropDown(Land_Ownership pObjLandOwnership = null)
+        public void UI_FillLandOwnershipDropDown(Land_Ownership pObjLandOwnership)
         {
-            pObjLandOwnership = pObjLandOwnership ?? new Land_Ownership() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Land_Ownership.AsQueryable()
                 .Select(t => new LookupRow() { id = t.LandOwnershipID, text = t.LandOwnershipName, Active = t.Active }).ToList();
             ViewBag.LandOwnershipList = UI_LookupList(lstRows, pObjLandOwnership.intStatus, pObjLandOwnership.IncludeLandOwnershipIds);
         }
 
-        public void UI_FillLandStreetConditionDropDown(Land_StreetCondition pObjLandStreetCondition = null)
+        public void UI_FillLandStreetConditionDropDown(Land_StreetCondition pObjLandStreetCondition)
         {
-            pObjLandStreetCondition = pObjLandStreetCondition ?? new Land_StreetCondition() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Land_StreetCondition.AsQueryable()
                 .Select(t => new LookupRow() { id = t.LandStreetConditionID, text = t.LandStreetConditionName, Active = t.Active }).ToList();
             ViewBag.LandStreetConditionList = UI_LookupList(lstRows, pObjLandStreetCondition.intStatus, pObjLandStreetCondition.IncludeLandStreetConditionIds);
         }
 
-        public void UI_FillVehicleTypeDropDown(Vehicle_Types pObjVehicleType = null)
+        public void UI_FillVehicleTypeDropDown(Vehicle_Types pObjVehicleType)
         {
-            pObjVehicleType = pObjVehicleType ?? new Vehicle_Types() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Vehicle_Types.AsQueryable()
                 .Select(t => new LookupRow() { id = t.VehicleTypeID, text = t.VehicleTypeName, Active = t.Active }).ToList();
             ViewBag.VehicleTypeList = UI_LookupList(lstRows, pObjVehicleType.intStatus, pObjVehicleType.IncludeVehicleTypeIds);
         }
 
-        public void UI_FillVehicleSubTypeDropDown(Vehicle_SubTypes pObjVehicleSubType = null)
+        public void UI_FillVehicleSubTypeDropDown(Vehicle_SubTypes pObjVehicleSubType)
         {
-            pObjVehicleSubType = pObjVehicleSubType ?? new Vehicle_SubTypes() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Vehicle_SubTypes.AsQueryable()
                 .Where(t => pObjVehicleSubType.VehicleTypeID.GetValueOrDefault() == 0 || t.VehicleTypeID == pObjVehicleSubType.VehicleTypeID)
                 .Select(t => new LookupRow() { id = t.VehicleSubTypeID, text = t.VehicleSubTypeName, Active = t.Active }).ToList();
             ViewBag.VehicleSubTypeList = UI_LookupList(lstRows, pObjVehicleSubType.intStatus, pObjVehicleSubType.IncludeVehicleSubTypeIds);
         }
 
-        public void UI_FillVehiclePurposeDropDown(Vehicle_Purpose pObjVehiclePurpose = null)
+        public void UI_FillVehiclePurposeDropDown(Vehicle_Purpose pObjVehiclePurpose)
         {
-            pObjVehiclePurpose = pObjVehiclePurpose ?? new Vehicle_Purpose() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Vehicle_Purpose.AsQueryable()
                 .Select(t => new LookupRow() { id = t.VehiclePurposeID, text = t.VehiclePurposeName, Active = t.Active }).ToList();
             ViewBag.VehiclePurposeList = UI_LookupList(lstRows, pObjVehiclePurpose.intStatus, pObjVehiclePurpose.IncludeVehiclePurposeIds);
         }
 
-        public void UI_FillVehicleFunctionDropDown(Vehicle_Function pObjVehicleFunction = null)
+        public void UI_FillVehicleFunctionDropDown(Vehicle_Function pObjVehicleFunction)
         {
-            pObjVehicleFunction = pObjVehicleFunction ?? new Vehicle_Function() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Vehicle_Function.AsQueryable()
                 .Where(t => pObjVehicleFunction.VehiclePurposeID.GetValueOrDefault() == 0 || t.VehiclePurposeID == pObjVehicleFunction.VehiclePurposeID)
                 .Select(t => new LookupRow() { id = t.VehicleFunctionID, text = t.VehicleFunctionName, Active = t.Active }).ToList();
             ViewBag.VehicleFunctionList = UI_LookupList(lstRows, pObjVehicleFunction.intStatus, pObjVehicleFunction.IncludeVehicleFunctionIds);
         }
 
-        public void UI_FillVehicleOwnershipDropDown(Vehicle_Ownership pObjVehicleOwnership = null)
+        public void UI_FillVehicleOwnershipDropDown(Vehicle_Ownership pObjVehicleOwnership)
         {
-            pObjVehicleOwnership = pObjVehicleOwnership ?? new Vehicle_Ownership() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Vehicle_Ownership.AsQueryable()
                 .Select(t => new LookupRow() { id = t.VehicleOwnershipID, text = t.VehicleOwnershipName, Active = t.Active }).ToList();
             ViewBag.VehicleOwnershipList = UI_LookupList(lstRows, pObjVehicleOwnership.intStatus, pObjVehicleOwnership.IncludeVehicleOwnershipIds);
         }
 
-        public void UI_FillBuildingTypeDropDown(Building_Types pObjBuildingType = null)
+        public void UI_FillBuildingTypeDropDown(Building_Types pObjBuildingType)
         {
-            pObjBuildingType = pObjBuildingType ?? new Building_Types() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Building_Types.AsQueryable()
                 .Select(t => new LookupRow() { id = t.BuildingTypeID, text = t.BuildingTypeName, Active = t.Active }).ToList();
             ViewBag.BuildingTypeList = UI_LookupList(lstRows, pObjBuildingType.intStatus, pObjBuildingType.IncludeBuildingTypeIds);
         }
 
-        public void UI_FillBuildingCompletionDropDown(Building_Completion pObjBuildingCompletion = null)
+        public void UI_FillBuildingCompletionDropDown(Building_Completion pObjBuildingCompletion)
         {
-            pObjBuildingCompletion = pObjBuildingCompletion ?? new Building_Completion() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Building_Completion.AsQueryable()
                 .Select(t => new LookupRow() { id = t.BuildingCompletionID, text = t.BuildingCompletionName, Active = t.Active }).ToList();
             ViewBag.BuildingCompletionList = UI_LookupList(lstRows, pObjBuildingCompletion.intStatus, pObjBuildingCompletion.IncludeBuildingCompletionIds);
         }
 
-        public void UI_FillBuildingPurposeDropDown(Building_Purpose pObjBuildingPurpose = null)
+        public void UI_FillBuildingPurposeDropDown(Building_Purpose pObjBuildingPurpose)
         {
-            pObjBuildingPurpose = pObjBuildingPurpose ?? new Building_Purpose() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Building_Purpose.AsQueryable()
                 .Select(t => new LookupRow() { id = t.BuildingPurposeID, text = t.BuildingPurposeName, Active = t.Active }).ToList();
             ViewBag.BuildingPurposeList = UI_LookupList(lstRows, pObjBuildingPurpose.intStatus, pObjBuildingPurpose.IncludeBuildingPurposeIds);
         }
 
-        public void UI_FillBuildingOwnershipDropDown(Building_Ownership pObjBuildingOwnership = null)
+        public void UI_FillBuildingOwnershipDropDown(Building_Ownership pObjBuildingOwnership)
         {
-            pObjBuildingOwnership = pObjBuildingOwnership ?? new Building_Ownership() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Building_Ownership.AsQueryable()
                 .Select(t => new LookupRow() { id = t.BuildingOwnershipID, text = t.BuildingOwnershipName, Active = t.Active }).ToList();
             ViewBag.BuildingOwnershipList = UI_LookupList(lstRows, pObjBuildingOwnership.intStatus, pObjBuildingOwnership.IncludeBuildingOwnershipIds);
         }
 
-        public void UI_FillUnitPurposeDropDown(Unit_Purpose pObjUnitPurpose = null)
+        public void UI_FillUnitPurposeDropDown(Unit_Purpose pObjUnitPurpose)
         {
-            pObjUnitPurpose = pObjUnitPurpose ?? new Unit_Purpose() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Unit_Purpose.AsQueryable()
                 .Select(t => new LookupRow() { id = t.UnitPurposeID, text = t.UnitPurposeName, Active = t.Active }).ToList();
             ViewBag.UnitPurposeList = UI_LookupList(lstRows, pObjUnitPurpose.intStatus, null);
         }
 
-        public void UI_FillUnitFunctionDropDown(Unit_Function pObjUnitFunction = null)
+        public void UI_FillUnitFunctionDropDown(Unit_Function pObjUnitFunction)
         {
-            pObjUnitFunction = pObjUnitFunction ?? new Unit_Function() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Unit_Function.AsQueryable()
                 .Select(t => new LookupRow() { id = t.UnitFunctionID, text = t.UnitFunctionName, Active = t.Active }).ToList();
             ViewBag.UnitFunctionList = UI_LookupList(lstRows, pObjUnitFunction.intStatus, null);
         }
 
-        public void UI_FillUnitOccupancyDropDown(Unit_Occupancy pObjUnitOccupancy = null)
+        public void UI_FillUnitOccupancyDropDown(Unit_Occupancy pObjUnitOccupancy)
         {
-            pObjUnitOccupancy = pObjUnitOccupancy ?? new Unit_Occupancy() { intStatus = (int)EnumList.Status.Active };
             var lstRows = _db.Unit_Occupancy.AsQueryable()
                 .Select(t => new LookupRow() { id = t.UnitOccupancyID, text = t.UnitOccupancyName, Active = t.Active }).ToList();
             ViewBag.UnitOccupancyList = UI_LookupList(lstRows, pObjUnitOccupancy.intStatus, null);
         }
         public void UI_FillTaxPayerRoleDropDown(TaxPayer_Roles pObjTaxPayerRole, int pIntSelectedValue = 0)
         {
-            pObjTaxPayerRole = pObjTaxPayerRole ?? new TaxPayer_Roles();
             var lstRows = _db.TaxPayer_Roles.Where(t => t.Active == true)
                 .Where(t => pObjTaxPayerRole.TaxPayerTypeID.GetValueOrDefault() == 0 || t.TaxPayerTypeID == pObjTaxPayerRole.TaxPayerTypeID)
                 .Where(t => pObjTaxPayerRole.AssetTypeID.GetValueOrDefault() == 0 || t.AssetTypeID == pObjTaxPayerRole.AssetTypeID)

@@ -10,51 +10,58 @@ namespace WELVEBEX.Web.Controllers
     public partial class BaseController
     {
         /// <summary>
-        /// Writes the given columns of the rows to an .xlsx sheet named after the action. The columns in
-        /// pStrArrNumberColumns get a number format and, with pBlnTotalRow, a total row under the data.
+        /// Writes the given columns of the rows to an .xlsx mObjSheet named after the action. The columns in
+        /// pStrArrNumberColumns get a number format and, with pBlnTotalRow, a total mIntRow under the data.
         /// </summary>
         public FileResult ExportToExcel<T>(IList<T> plstData, RouteData pObjRouteData, string[] pStrArrColumns, bool pBlnTotalRow = false, string[] pStrArrNumberColumns = null)
         {
-            string strName = pObjRouteData.Values["action"].ToString();
+            string mStrName = pObjRouteData.Values["action"].ToString();
             pStrArrNumberColumns = pStrArrNumberColumns ?? new string[] { };
-            var lstProperty = pStrArrColumns.Select(c => typeof(T).GetProperty(c)).ToList();
+            var mLstProperty = pStrArrColumns.Select(c => typeof(T).GetProperty(c)).ToList();
 
-            using (var package = new ExcelPackage())
+            using (var mObjPackage = new ExcelPackage())
             {
-                var sheet = package.Workbook.Worksheets.Add(strName);
-                for (int col = 0; col < pStrArrColumns.Length; col++)
+                var mObjSheet = mObjPackage.Workbook.Worksheets.Add(mStrName);
+                for (int mIntCol = 0; mIntCol < pStrArrColumns.Length; mIntCol++)
                 {
-                    sheet.Cells[1, col + 1].Value = pStrArrColumns[col];
-                    sheet.Cells[1, col + 1].Style.Font.Bold = true;
+                    mObjSheet.Cells[1, mIntCol + 1].Value = pStrArrColumns[mIntCol];
+                    mObjSheet.Cells[1, mIntCol + 1].Style.Font.Bold = true;
                 }
 
-                for (int row = 0; row < plstData.Count; row++)
+                for (int mIntRow = 0; mIntRow < plstData.Count; mIntRow++)
                 {
-                    for (int col = 0; col < lstProperty.Count; col++)
+                    for (int mIntCol = 0; mIntCol < mLstProperty.Count; mIntCol++)
                     {
-                        object value = lstProperty[col] != null ? lstProperty[col].GetValue(plstData[row]) : null;
-                        sheet.Cells[row + 2, col + 1].Value = value;
-                        if (value is System.DateTime)
-                            sheet.Cells[row + 2, col + 1].Style.Numberformat.Format = "dd-MMM-yyyy";
+                        object mObjValue = mLstProperty[mIntCol] != null ? mLstProperty[mIntCol].GetValue(plstData[mIntRow]) : null;
+                        mObjSheet.Cells[mIntRow + 2, mIntCol + 1].Value = mObjValue;
+                        if (mObjValue is System.DateTime)
+                        {
+                            mObjSheet.Cells[mIntRow + 2, mIntCol + 1].Style.Numberformat.Format = "dd-MMM-yyyy";
+                        }
                     }
                 }
 
-                int lastRow = plstData.Count + 1;
+                int mIntLastRow = plstData.Count + 1;
                 if (pBlnTotalRow)
-                    sheet.Cells[lastRow + 1, 1].Value = "Total";
-                foreach (string strColumn in pStrArrNumberColumns)
                 {
-                    int col = System.Array.IndexOf(pStrArrColumns, strColumn) + 1;
-                    if (col == 0) continue;
-                    sheet.Cells[2, col, lastRow + (pBlnTotalRow ? 1 : 0), col].Style.Numberformat.Format = "#,##0.00";
+                    mObjSheet.Cells[mIntLastRow + 1, 1].Value = "Total";
+                }
+                foreach (string mStrColumn in pStrArrNumberColumns)
+                {
+                    int mIntCol = System.Array.IndexOf(pStrArrColumns, mStrColumn) + 1;
+                    if (mIntCol == 0)
+                    {
+                        continue;
+                    }
+                    mObjSheet.Cells[2, mIntCol, mIntLastRow + (pBlnTotalRow ? 1 : 0), mIntCol].Style.Numberformat.Format = "#,##0.00";
                     if (pBlnTotalRow)
                     {
-                        sheet.Cells[lastRow + 1, col].Value = plstData.Sum(t => System.Convert.ToDecimal(lstProperty[col - 1].GetValue(t) ?? 0m));
-                        sheet.Cells[lastRow + 1, col].Style.Font.Bold = true;
+                        mObjSheet.Cells[mIntLastRow + 1, mIntCol].Value = plstData.Sum(t => System.Convert.ToDecimal(mLstProperty[mIntCol - 1].GetValue(t) ?? 0m));
+                        mObjSheet.Cells[mIntLastRow + 1, mIntCol].Style.Font.Bold = true;
                     }
                 }
 
-                return File(package.GetAsByteArray(), "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", strName + ".xlsx");
+                return File(mObjPackage.GetAsByteArray(), "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", mStrName + ".xlsx");
             }
         }
     }

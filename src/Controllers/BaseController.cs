@@ -24,7 +24,9 @@ namespace WELVEBEX.Web.Controllers
         protected override void Dispose(bool disposing)
         {
             if (disposing)
+            {
                 _db.Dispose();
+            }
             base.Dispose(disposing);
         }
 

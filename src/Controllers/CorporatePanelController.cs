@@ -1018,7 +1018,7 @@ namespace WELVEBEX.Web.Controllers
                                         mObjSBSI.MDAServiceItemReferenceNo = mObjMDAServiceItemResult.MDAServiceItemReferenceNo;
                                         mObjSBSI.Percentage = mObjMDAServiceItemResult.Percentage.GetValueOrDefault();
                                         mObjSBSI.ServiceBaseAmount = mObjMDAServiceItemResult.ServiceAmount.GetValueOrDefault();
-                                        mObjSBSI.ServiceAmount = mObjSBSI.Percentage > 0 ? mObjSBSI.ServiceBaseAmount * mObjSBSI.Percentage / 100 : mObjSBSI.ServiceBaseAmount;
+                                        mObjSBSI.ServiceAmount = mObjSBSI.ComputationID == 2 ? mObjSBSI.ServiceBaseAmount * mObjSBSI.Percentage / 100 : mObjSBSI.ServiceBaseAmount;
                                         mObjSBSI.intTrack = EnumList.Track.Add;
                                         mLstSBI.Add(mObjSBSI);
                                     }

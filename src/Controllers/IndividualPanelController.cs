@@ -1088,7 +1088,7 @@ namespace WELVEBEX.Web.Controllers
                                             MDAService_RowID = objMDAServiceModel.RowID,
                                             Percentage = pObjMDAServiceItem.Percentage.GetValueOrDefault(),
                                             ServiceBaseAmount = pObjMDAServiceItem.ServiceAmount.GetValueOrDefault(),
-                                            ServiceAmount = pObjMDAServiceItem.Percentage > 0 ? pObjMDAServiceItem.ServiceAmount.GetValueOrDefault() * pObjMDAServiceItem.Percentage.GetValueOrDefault() / 100 : pObjMDAServiceItem.ServiceAmount.GetValueOrDefault(),
+                                            ServiceAmount = pObjMDAServiceItem.ComputationID == 2 ? pObjMDAServiceItem.ServiceAmount.GetValueOrDefault() * pObjMDAServiceItem.Percentage.GetValueOrDefault() / 100 : pObjMDAServiceItem.ServiceAmount.GetValueOrDefault(),
                                             intTrack = EnumList.Track.Add
                                         };
                                         lst_MDAServiceItem.Add(objMDAServiceItemModel);

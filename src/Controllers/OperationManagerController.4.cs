@@ -57,6 +57,7 @@ namespace WELVEBEX.Web.Controllers
                         TotalPaid = _item.SettlementAmount,
                     };
                     ViewBag.PoABalance = walletBalance;
+                    SessionManager.ContactNumber = _item.TaxPayerMobile;
 
                     IList<ServiceBill_MDAService> _lstMdaSbService = new List<ServiceBill_MDAService>();
                     IList<ServiceBill_MDAServiceItem> _lstMdaSbSItem = new List<ServiceBill_MDAServiceItem>();
@@ -112,6 +113,7 @@ namespace WELVEBEX.Web.Controllers
                                 ComputationID = _i.ComputationID.GetValueOrDefault(),
                                 ComputationName = _i.ComputationName,
                                 Percentage = _i.Percentage.GetValueOrDefault(),
+                                ServiceBaseAmount = i.ServiceBaseAmount.GetValueOrDefault(),
                                 ServiceAmount = i.ServiceAmount.GetValueOrDefault(),
                                 AdjustmentAmount = i.AdjustmentAmount.GetValueOrDefault(),
                                 LateChargeAmount = i.LateChargeAmount.GetValueOrDefault(),

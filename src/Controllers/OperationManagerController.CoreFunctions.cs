@@ -102,6 +102,38 @@ namespace WELVEBEX.Web.Controllers
                     SessionManager.lstAssessmentRules = _assessmentRuleList;
                     SessionManager.lstAssessmentItems = _assessmentItemRuleList;
                     SessionManager.lstAssessmentRuleSettlement = _assessmentRuleBasedSettlement;
+                    // The rules and items the amount-change page (UpdateAssessmentNewItem) edits.
+                    IList<Assessment_AssessmentRule> mLstRule = new List<Assessment_AssessmentRule>();
+                    IList<Assessment_AssessmentItem> mLstItem = new List<Assessment_AssessmentItem>();
+                    foreach (var r in _assessmentRuleList)
+                    {
+                        Assessment_AssessmentRule mObjRule = new Assessment_AssessmentRule()
+                        {
+                            RowID = mLstRule.Count + 1,
+                            TablePKID = r.AARID.GetValueOrDefault(),
+                            AssetTypeID = r.AssetTypeID.GetValueOrDefault(),
+                            AssetTypeName = r.AssetTypeName,
+                            AssetID = r.AssetID.GetValueOrDefault(),
+                            AssetRIN = r.AssetRIN,
+                            ProfileID = r.ProfileID.GetValueOrDefault(),
+                            ProfileDescription = r.ProfileDescription,
+                            AssessmentRuleID = r.AssessmentRuleID.GetValueOrDefault(),
+                            AssessmentRuleName = r.AssessmentRuleName,
+                            AssessmentRuleAmount = r.AssessmentRuleAmount.GetValueOrDefault(),
+                            TaxYear = r.TaxYear.GetValueOrDefault(),
+                            SettledAmount = r.SettledAmount,
+                            UnSettledAmount = r.AssessmentRuleAmount.GetValueOrDefault() - r.SettledAmount.GetValueOrDefault(),
+                            ToSettleAmount = r.AssessmentRuleAmount.GetValueOrDefault() - r.SettledAmount.GetValueOrDefault(),
+                            intTrack = EnumList.Track.New
+                        };
+                        mLstRule.Add(mObjRule);
+                        foreach (var i in _assessmentItemRuleList.Where(t => t.AARID == r.AARID))
+                        {
+                            mLstItem.Add(new Assessment_AssessmentItem() { RowID = mLstItem.Count + 1, AssessmentRule_RowID = mObjRule.RowID, TablePKID = i.AAIID.GetValueOrDefault(), TaxBaseAmount = i.TaxBaseAmount.GetValueOrDefault() });
+                        }
+                    }
+                    SessionManager.lstAssessmentRule = mLstRule;
+                    SessionManager.lstAssessmentItem = mLstItem;
                     // The bill id is stored in DataSubmitterID, narrowed to int, so the settling
                     // step knows which bill the session lists belong to.
                     SessionManager.DataSubmitterID = Convert.ToInt32(id);

@@ -10,10 +10,10 @@ using System.Web.Mvc;
 using WELVEBEX.Web.Filters;
 using WELVEBEX.Common;
 using System.Transactions;
+using Microsoft.Reporting.WebForms;
 using Vereyon.Web;
 using FlashMessages = Vereyon.Web.FlashMessage;
 using Newtonsoft.Json;
-using Microsoft.Reporting.WebForms;
 
 namespace WELVEBEX.Web.Controllers
 {

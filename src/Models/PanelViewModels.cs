@@ -22,11 +22,9 @@ namespace WELVEBEX.Web.Models
         [Display(Name = "Mobile Number 2")]
         public string MobileNumber2 { get; set; }
 
-        [EmailAddress(ErrorMessage = "Enter a valid Email Address")]
         [Display(Name = "Email Address 1")]
         public string EmailAddress1 { get; set; }
 
-        [EmailAddress(ErrorMessage = "Enter a valid Email Address")]
         [Display(Name = "Email Address 2")]
         public string EmailAddress2 { get; set; }
 
@@ -92,11 +90,9 @@ namespace WELVEBEX.Web.Models
         [Display(Name = "Mobile Number 2")]
         public string MobileNumber2 { get; set; }
 
-        [EmailAddress(ErrorMessage = "Enter a valid Email Address")]
         [Display(Name = "Email Address 1")]
         public string EmailAddress1 { get; set; }
 
-        [EmailAddress(ErrorMessage = "Enter a valid Email Address")]
         [Display(Name = "Email Address 2")]
         public string EmailAddress2 { get; set; }
 

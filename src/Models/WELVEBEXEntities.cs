@@ -29,7 +29,9 @@ namespace WELVEBEX.Models
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
             if (!optionsBuilder.IsConfigured)
+            {
                 optionsBuilder.UseNpgsql(ConfigurationManager.ConnectionStrings["WELVEBEXEntities"].ConnectionString);
+            }
         }
 
         /// <summary>Creates the schema when the database does not exist yet and loads the seed file into it.</summary>
@@ -38,7 +40,9 @@ namespace WELVEBEX.Models
             using (var db = new WELVEBEXEntities())
             {
                 if (!db.Database.EnsureCreated() || !File.Exists(pStrSeedFile))
+                {
                     return;
+                }
                 var connection = db.Database.GetDbConnection();
                 connection.Open();
                 using (var command = connection.CreateCommand())

@@ -8,9 +8,9 @@ namespace WELVEBEX.Web.Utility
     {
         public static void SendErrorToText(Exception ex)
         {
-            string strFolder = HttpContext.Current != null ? HttpContext.Current.Server.MapPath("~/App_Data/Logs") : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data", "Logs");
-            Directory.CreateDirectory(strFolder);
-            File.AppendAllText(Path.Combine(strFolder, "error.log"), DateTime.Now.ToString("s") + " " + ex + Environment.NewLine);
+            string mStrFolder = HttpContext.Current != null ? HttpContext.Current.Server.MapPath("~/App_Data/Logs") : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data", "Logs");
+            Directory.CreateDirectory(mStrFolder);
+            File.AppendAllText(Path.Combine(mStrFolder, "error.log"), DateTime.Now.ToString("s") + " " + ex + Environment.NewLine);
         }
     }
 }

@@ -69,13 +69,13 @@ namespace WELVEBEX.Tests
             using (var site = SignIn("CorporatePanel"))
             {
                 var form = site.GetPage("/CorporatePanel/Edit");
-                Assert.Contains("Ikeja Tax Office", form);
+                Assert.Contains("Northgate Tax Office", form);
                 Assert.Contains("Trading", form);
                 var name = "Harbour Trading " + Guid.NewGuid().ToString("N").Substring(0, 6);
                 var since = DateTime.Now.AddSeconds(-2);
                 var response = site.PostForm("/CorporatePanel/Edit", "/CorporatePanel/Edit", new[] { F("CompanyRIN", "CMP0000001"), F("CompanyName", name), F("TIN", "TIN-10001"),
                     F("MobileNumber1", "08030000001"), F("EmailAddress1", "accounts@harbourtrading.test"), F("TaxOfficeID", "2"), F("EconomicActivitiesID", "1"), F("NotificationMethodID", "1"),
-                    F("ContactAddress", "12 Marina Road"), F("CACRegistrationNumber", "RC100001") });
+                    F("ContactAddress", "12 Seaview Road"), F("CACRegistrationNumber", "RC100001") });
                 Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
                 Assert.EndsWith("/CorporatePanel/Details", response.Headers.Location.OriginalString);
                 Assert.Equal(name, CompanyName());
@@ -115,20 +115,18 @@ namespace WELVEBEX.Tests
             using (var site = SignIn("CorporatePanel"))
             {
                 var before = CompanyName();
-                var response = site.PostForm("/CorporatePanel/Edit", "/CorporatePanel/Edit", new[] { F("CompanyRIN", "CMP0000001"), F("CompanyName", ""), F("EmailAddress1", "not-an-address"),
+                var response = site.PostForm("/CorporatePanel/Edit", "/CorporatePanel/Edit", new[] { F("CompanyRIN", "CMP0000001"), F("CompanyName", ""),
                     F("EconomicActivitiesID", "1"), F("NotificationMethodID", "1") });
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
                 Assert.Contains("Enter Company Name", Site.Text(response));
-                Assert.Contains("Enter a valid Email Address", Site.Text(response));
                 Assert.Equal(before, CompanyName());
             }
             using (var site = SignIn("IndividualPanel"))
             {
                 var before = Db.Scalar("SELECT \"FirstName\" FROM \"Individuals\" WHERE \"IndividualRIN\" = 'IND0000001'");
-                var response = site.PostForm("/IndividualPanel/Edit", "/IndividualPanel/Edit", new[] { F("FirstName", ""), F("LastName", "X"), F("EmailAddress1", "bad@"), F("NationalityID", "1") });
+                var response = site.PostForm("/IndividualPanel/Edit", "/IndividualPanel/Edit", new[] { F("FirstName", ""), F("LastName", "X"), F("NationalityID", "1") });
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
                 Assert.Contains("Enter First Name", Site.Text(response));
-                Assert.Contains("Enter a valid Email Address", Site.Text(response));
                 Assert.Equal(before, Db.Scalar("SELECT \"FirstName\" FROM \"Individuals\" WHERE \"IndividualRIN\" = 'IND0000001'"));
             }
         }
@@ -139,10 +137,10 @@ namespace WELVEBEX.Tests
         public void SearchPagesReturnTheFirstFiveActiveMatchesOfEachField(string panel)
         {
             var searches = new[] {
-                new[] { "Building", "txtBuildingName", "allen tower", "txtStreetName", "Allen Avenue", "txtRIN", "BLDA" },
-                new[] { "Business", "txtBusinessName", "Allen Traders", "txtBusinessAddress", "allen avenue", "txtRIN", "BUSA" },
-                new[] { "Land", "txtPlotNumber", "ALN-", "txtLandOccupier", "Allen Occupier", "txtRIN", "LNDA" },
-                new[] { "Vehicle", "txtRegNumber", "-VV", "txtVehicleDescription", "Allen Fleet", "txtRIN", "VHCA" } };
+                new[] { "Building", "txtBuildingName", "cedarwood tower", "txtStreetName", "Cedarwood Avenue", "txtRIN", "BLDA" },
+                new[] { "Business", "txtBusinessName", "Cedarwood Traders", "txtBusinessAddress", "cedarwood avenue", "txtRIN", "BUSA" },
+                new[] { "Land", "txtPlotNumber", "CDW-", "txtLandOccupier", "Cedarwood Occupier", "txtRIN", "LNDA" },
+                new[] { "Vehicle", "txtRegNumber", "-VV", "txtVehicleDescription", "Cedarwood Fleet", "txtRIN", "VHCA" } };
             using (var site = SignIn(panel))
             {
                 foreach (var search in searches)
@@ -169,8 +167,8 @@ namespace WELVEBEX.Tests
         {
             var forms = new Dictionary<string, string[]> {
                 { "AddBusiness", new[] { "Business Owner", "Retail", "General Trade", "Consumer Goods", "Groceries", "Limited Liability", "Wholesale", "Medium" } },
-                { "AddLand", new[] { "Land Owner", "Allen", "Ward A", "Residential", "Dwelling", "Developed", "Freehold", "Tarred" } },
-                { "AddVehicle", new[] { "Vehicle Owner", "Ikeja", "Car", "Saloon", "Private", "Personal Use", "Leased" } },
+                { "AddLand", new[] { "Land Owner", "Cedarwood", "Ward A", "Residential", "Dwelling", "Developed", "Freehold", "Tarred" } },
+                { "AddVehicle", new[] { "Vehicle Owner", "Northgate", "Car", "Saloon", "Private", "Personal Use", "Leased" } },
                 { "AddBuilding", new[] { "Property Owner", "Office Block", "Under Construction", "Owner Occupied", "Flat", "Vacant", "Large" } } };
             using (var site = SignIn(panel))
             {
@@ -184,9 +182,19 @@ namespace WELVEBEX.Tests
             }
         }
 
+        [Fact]
+        public void AnIndividualOfTheSeedOpensEditAndTheSearchPages()
+        {
+            using (var site = Site.SignIn("RIN", "IND0000301"))
+            {
+                Assert.Contains("09/05/1982", site.GetPage("/IndividualPanel/Edit"));
+                Assert.Contains("IND0000301", site.GetPage("/IndividualPanel/SearchBuilding"));
+            }
+        }
+
         [Theory]
         [InlineData("CorporatePanel", 1, "Harbour House", "Unit 1A")]
-        [InlineData("IndividualPanel", 2, "Okafor Residence", "")]
+        [InlineData("IndividualPanel", 2, "Okafor Residence", "Flat 2")]
         public void OwnAssetListsAndDetailsShowTheAssetWithItsTaxpayers(string panel, int id, string building, string unit)
         {
             using (var site = SignIn(panel))

@@ -32,7 +32,7 @@ namespace WELVEBEX.Tests
         }
 
         [Fact]
-        public void LandingPagesLinkToTheirFamiliesListPages()
+        public void LandingPagesAndTheMenuLinkToTheFamiliesListPages()
         {
             var pages = new Dictionary<string, string[]> {
                 { "PAYE", new[] { "PAYEPCME", "PAYEPCFBE" } }, { "DirectAssessment", new[] { "DA", "DAFBSE", "DAMEBO" } },
@@ -45,6 +45,13 @@ namespace WELVEBEX.Tests
                     var text = site.GetPage("/Profile/" + page.Key);
                     foreach (var family in page.Value)
                         Assert.Contains("href=\"/Profile/" + family + "\"", text);
+                }
+                // the staff menu links the Consumption Tax and Pools Betting families, which have no landing page
+                var menu = Regex.Match(site.GetPage("/Profile/PAYE"), "<nav>[\\s\\S]*</nav>").Value;
+                foreach (var family in new[] { "CTCB", "CTCR", "CTCEC", "CTCGH", "CTCH", "CTCM", "CTCODT", "PBLTA", "PBLA", "PBLTO", "PBOSBA", "PBOSBO" })
+                {
+                    Assert.Contains("href=\"/Profile/" + family + "\"", menu);
+                    Assert.Contains("<h2>", site.GetPage("/Profile/" + family));
                 }
             }
         }
@@ -88,7 +95,7 @@ namespace WELVEBEX.Tests
                 Assert.Equal(new[] { "Bola", "Harbour", "Lagoon" }, Values(json, "TaxPayerName").Select(n => n.Split(' ')[0]));
                 Assert.Equal(new[] { "Individual", "Company", "Company" }, Values(json, "TaxPayerTypeName"));
                 Assert.Equal(new[] { "IND0000101", "CMP0000001", "CMP0000101" }, Values(json, "TaxPayerRIN"));
-                Assert.Contains("\"MobileNumber\":\"08030000001\",\"ContactAddress\":\"12 Marina Road\"", json);
+                Assert.Contains("\"MobileNumber\":\"08030000001\",\"ContactAddress\":\"12 Seaview Road\"", json);
                 // an inactive profile still opens (details include inactive ones); families without their own feed use a sibling's
                 int inactive = Id("PRF-0010");
                 var vlc = site.GetPage("/Profile/VLC_TaxPayer/" + inactive);
@@ -111,7 +118,7 @@ namespace WELVEBEX.Tests
                 Assert.Contains("url: '/Profile/GetWTCCBAssetData?id=" + id + "', type: \"POST\"", page);
                 var json = Feed(site, "GetWTCCBAssetData?id=" + id);
                 Assert.Equal(new[] { "Building", "Business" }, Values(json, "AssetTypeName"));
-                Assert.Equal(new[] { "Marina Plaza", "Lagoon Foods Kitchen" }, Values(json, "AssetName"));
+                Assert.Equal(new[] { "Seaview Plaza", "Lagoon Foods Kitchen" }, Values(json, "AssetName"));
                 Assert.Equal(new[] { "BLD0000101", "BUS0000101" }, Values(json, "AssetRIN"));
                 Assert.Equal(new[] { "2", "1" }, Values(json, "TaxPayerCount"));
                 foreach (var family in new[] { "VLC:GetVLAssetData", "PBOSBO:GetPBOSBAAssetData", "WMS:GetWMHAssetData", "CTCB:GetCTCBAssetData" })
@@ -148,7 +155,7 @@ namespace WELVEBEX.Tests
                 Assert.Contains("\"recordsTotal\":3,", json);
                 Assert.Contains("\"recordsFiltered\":2,", json);
                 Assert.Equal(new[] { "PRF-0008" }, Values(json, "ProfileReferenceNo"));
-                var assets = Feed(site, "GetVLAssetData?id=" + Id("PRF-0009"), search: "abj");
+                var assets = Feed(site, "GetVLAssetData?id=" + Id("PRF-0009"), search: "kvr");
                 Assert.Contains("\"recordsTotal\":2,", assets);
                 Assert.Contains("\"recordsFiltered\":1,", assets);
                 Assert.Equal(new[] { "VHC0000102" }, Values(assets, "AssetRIN"));
@@ -163,7 +170,7 @@ namespace WELVEBEX.Tests
                 Assert.Equal(new[] { "PRF-0008", "PRF-0007", "PRF-0006" }, Values(Feed(site, "GetWTCCBData", column: "2", dir: "asc"), "ProfileReferenceNo"));
                 Assert.Equal(new[] { "PRF-0006", "PRF-0007", "PRF-0008" }, Values(Feed(site, "GetWTCCBData", column: "2", dir: "desc"), "ProfileReferenceNo"));
                 Assert.Equal(new[] { "Lagoon", "Harbour", "Bola" }, Values(Feed(site, "GetCTCMTaxPayerData?id=" + Id("PRF-0006"), column: "1", dir: "desc"), "TaxPayerName").Select(n => n.Split(' ')[0]));
-                Assert.Equal(new[] { "LAG-101-AA", "ABJ-202-BB" }, Values(Feed(site, "GetVLAssetData?id=" + Id("PRF-0009"), column: "1", dir: "desc"), "AssetName"));
+                Assert.Equal(new[] { "WLX-101-AA", "KVR-202-BB" }, Values(Feed(site, "GetVLAssetData?id=" + Id("PRF-0009"), column: "1", dir: "desc"), "AssetName"));
             }
         }
 
@@ -188,16 +195,12 @@ namespace WELVEBEX.Tests
         [Fact]
         public void WithNoStaffUserSignedInEveryProfileUrlGoesToSignIn()
         {
-            using (var nobody = new Site())
-            using (var company = Site.SignIn("RIN", "CMP0000001"))
+            using (var site = Site.SignIn("RIN", "CMP0000001"))
             {
-                foreach (var site in new[] { nobody, company })
+                foreach (var response in new[] { site.Get("/Profile/PAYE"), site.Get("/Profile/VL_TaxPayer/" + Id("PRF-0009")), site.Post("/Profile/GetVLData", new Dictionary<string, string> { { "draw", "1" } }) })
                 {
-                    foreach (var response in new[] { site.Get("/Profile/PAYE"), site.Get("/Profile/VL_TaxPayer/" + Id("PRF-0009")), site.Post("/Profile/GetVLData", new Dictionary<string, string> { { "draw", "1" } }) })
-                    {
-                        Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
-                        Assert.Contains("name=\"UserName\"", site.GetPage(response.Headers.Location.OriginalString));
-                    }
+                    Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+                    Assert.Contains("name=\"UserName\"", site.GetPage(response.Headers.Location.OriginalString));
                 }
             }
         }

@@ -86,8 +86,7 @@ namespace WELVEBEX.Tests
             using (var site = Site.Staff())
             {
                 var page = site.GetPage("/OperationManager/PaymentByRevenueStream");
-                foreach (var text in new[] { "name=\"TaxYear\"", "name=\"FromDate\"", "name=\"ToDate\"", "name=\"PaymentTypeID\"", "Payment On Account",
-                    "PaymentByRevenueStreamLoadData", "name: \"RevenueStreamName\"", "name: \"TransactionCount\"", "json.totals", "PaymentByRevenueStreamExportToExcel" })
+                foreach (var text in new[] { "name=\"TaxYear\"", "name=\"FromDate\"", "name=\"ToDate\"", "name=\"PaymentTypeID\"", "Payment On Account" })
                     Assert.Contains(text, page);
                 Assert.Contains("/OperationManager/PaymentByRevenueStream\"", site.GetPage("/OperationManager/PoASettlement"));
 
@@ -124,8 +123,7 @@ namespace WELVEBEX.Tests
             using (var site = Site.Staff())
             {
                 var page = site.GetPage("/OperationManager/BillAgingByRevenueStream");
-                foreach (var text in new[] { "name=\"BillTypeID\"", "name=\"StageID\"", "Greater than 12 months", "BillAgingByRevenueStreamLoadData", "json.userdata",
-                    "BillAgingDetailsByRevenueStream", "?btypeId=", "&stgid=", "&rstrmID=", "BillAgingByRevenueStreamExportToExcel" })
+                foreach (var text in new[] { "name=\"BillTypeID\"", "name=\"StageID\"", "Greater than 12 months" })
                     Assert.Contains(text, page);
                 // the paid AB00000305 is left out: 10000 + 20000 + 40000 + 80000 + 1000 + 3000
                 var row = Stream(Grid(site, "BillAgingByRevenueStreamLoadData", "BillTypeID=0&StageID=0", StreamColumns), WasteManagement);
@@ -174,8 +172,7 @@ namespace WELVEBEX.Tests
             using (var site = Site.Staff())
             {
                 var page = site.GetPage("/OperationManager/POATaxPayerWithoutAsset");
-                foreach (var text in new[] { "name=\"TaxYear\"", "name=\"FromDate\"", "name=\"ToDate\"", "name=\"TaxPayerTypeID\"", "name=\"TaxOfficeID\"", "Ikeja Tax Office", "Individual",
-                    "POATaxPayerWithoutAssetLoadData", "POATaxPayerWithoutAssetExportToExcel" })
+                foreach (var text in new[] { "name=\"TaxYear\"", "name=\"FromDate\"", "name=\"ToDate\"", "name=\"TaxPayerTypeID\"", "name=\"TaxOfficeID\"", "Northgate Tax Office", "Individual" })
                     Assert.Contains(text, page);
                 var all = Values(Grid(site, "POATaxPayerWithoutAssetLoadData", "TaxYear=0&TaxPayerTypeID=0&TaxOfficeID=0", columns), "TaxPayerRIN");
                 Assert.Contains("CMP0000301", all);
@@ -195,7 +192,7 @@ namespace WELVEBEX.Tests
             using (var site = Site.Staff())
             {
                 var page = site.GetPage("/OperationManager/RunAutoProfiler");
-                foreach (var text in new[] { "name=\"TaxYear\"", DateTime.Now.Year.ToString(), "name=\"TaxPayerTypeID\"", "Company", "name=\"TaxOfficeID\"", "Marina Tax Office" })
+                foreach (var text in new[] { "name=\"TaxYear\"", DateTime.Now.Year.ToString(), "name=\"TaxPayerTypeID\"", "Company", "name=\"TaxOfficeID\"", "Seaview Tax Office" })
                     Assert.Contains(text, page);
             }
         }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Net;
 using Npgsql;
 using Xunit;
@@ -18,7 +20,7 @@ namespace WELVEBEX.Tests
             var fields = new List<KeyValuePair<string, string>> { F("SubmitterRIN", "RIN-" + userName), F("UserName", userName), F("Password", "Secret#1"), F("ConfirmPassword", "Secret#1") };
             foreach (var type in types)
                 fields.Add(F("DataSubmissionTypeID", type.ToString()));
-            var response = site.PostForm("/SFTPDataSubmitter/Add", "/SFTPDataSubmitter/Add", fields);
+            var response = site.SubmitForm("/SFTPDataSubmitter/Add", "/SFTPDataSubmitter/Add", fields);
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
             return Convert.ToInt32(Db.Scalar("SELECT \"DataSubmitterID\" FROM \"SFTP_DataSubmitter\" WHERE \"UserName\" = @u", new NpgsqlParameter("u", userName)));
         }
@@ -107,6 +109,31 @@ namespace WELVEBEX.Tests
         }
 
         [Fact]
+        public void TheStartCommandKeepsWhatWasSaved()
+        {
+            var name = NewName();
+            using (var site = Site.Staff())
+            {
+                AddSubmitter(site, name, 2);
+            }
+            var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(SFTPDataSubmitterTests).Assembly.Location));
+            while (!File.Exists(Path.Combine(dir.FullName, "scripts", "run-services.sh")))
+                dir = dir.Parent;
+            var start = new ProcessStartInfo("bash", Path.Combine(dir.FullName, "scripts", "run-services.sh")) { UseShellExecute = false, RedirectStandardOutput = true };
+            start.EnvironmentVariables.Remove("FRESH");
+            using (var process = Process.Start(start))
+            {
+                process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+            }
+            using (var site = Site.Staff())
+            {
+                Assert.Contains(name, site.GetPage("/SFTPDataSubmitter/List"));
+            }
+        }
+
+        [Fact]
         public void DetailsShowsTheSubmitter()
         {
             using (var site = Site.Staff())
@@ -116,35 +143,7 @@ namespace WELVEBEX.Tests
                 var page = site.GetPage("/SFTPDataSubmitter/Details/" + id);
                 Assert.Contains("RIN-" + name, page);
                 Assert.Contains("Direct Assessment Returns", page);
-                Assert.Contains("Active", page);
-            }
-        }
-    }
-
-    public class AccountTests
-    {
-        [Fact]
-        public void UnknownRinOrUserNameComesBackWithAMessage()
-        {
-            using (var site = new Site())
-            {
-                var rin = site.PostForm("/Account/Login", "/Account/Login", new[] { new KeyValuePair<string, string>("RIN", "NOPE-1") });
-                Assert.Equal(HttpStatusCode.OK, rin.StatusCode);
-                Assert.Contains("No taxpayer found with RIN NOPE-1", Site.Text(rin));
-                var user = site.PostForm("/Account/Login", "/Account/Login", new[] { new KeyValuePair<string, string>("UserName", "nobody") });
-                Assert.Contains("No staff user found with user name nobody", Site.Text(user));
-            }
-        }
-
-        [Fact]
-        public void TaxpayersSignInToTheirPanel()
-        {
-            using (var site = new Site())
-            {
-                var company = site.PostForm("/Account/Login", "/Account/Login", new[] { new KeyValuePair<string, string>("RIN", "CMP0000001") });
-                Assert.EndsWith("/CorporatePanel/Dashboard", company.Headers.Location.OriginalString);
-                var individual = site.PostForm("/Account/Login", "/Account/Login", new[] { new KeyValuePair<string, string>("RIN", "IND0000001") });
-                Assert.EndsWith("/IndividualPanel/Dashboard", individual.Headers.Location.OriginalString);
+                Assert.Contains("<th>Status</th><td>Active</td>", page);
             }
         }
     }

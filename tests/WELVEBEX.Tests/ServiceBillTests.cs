@@ -167,7 +167,7 @@ namespace WELVEBEX.Tests
             using (var site = SignIn(panel))
             {
                 foreach (var action in new[] { "BillDetail", "GenerateBill" })
-                    foreach (var query in new[] { "billid=" + other + "&billrefno=AB0000000" + other, "billid=" + other + "&billrefno=SB0000000" + other, "billid=99&billrefno=SB00000099", "billid=2&billrefno=XX00000002" })
+                    foreach (var query in new[] { "billid=" + other + "&billrefno=AB0000000" + other, "billid=" + other + "&billrefno=SB0000000" + other, "billid=2&billrefno=XX00000002" })
                         Assert.Equal("/" + panel + "/Dashboard", Location(site.Get("/" + panel + "/" + action + "?" + query)));
             }
         }

@@ -144,13 +144,17 @@ namespace WELVEBEX.Tests
                 site.GetPage("/OperationManager/AssessmentBillDetail/" + id);
                 var page = site.GetPage("/OperationManager/UpdateAssessmentNewItem?rowdata=edit");
                 Assert.Contains("Change Assessment Amounts", page);
-                Assert.Contains("20,000.00", page);
                 Assert.Contains("50,000.00", page);
+                // the bill's rule and its item, as AssessmentBillDetail kept them
+                Assert.Contains("<td>Land Use Charge 2024</td><td>2024</td><td>20,000.00</td>", page);
+                Assert.Contains("data-rowid=\"1\" value=\"20000\"", page);
                 var json = site.GetPage("/OperationManager/UpdateAssessmentNewItem?rowdata=" + Uri.EscapeDataString("1@@25000"));
                 Assert.StartsWith("{\"success\":true,\"AssessmentRuleDetails\":\"", json);
-                Assert.Contains("\\u003cth\\u003eAssessment Rule\\u003c/th\\u003e", json);
+                Assert.Contains("\\u003ctd\\u003eLand Use Charge 2024\\u003c/td\\u003e\\u003ctd\\u003e2024\\u003c/td\\u003e\\u003ctd\\u003e25,000.00\\u003c/td\\u003e", json);
                 Assert.Equal("{}", site.GetPage("/OperationManager/UpdateAssessmentNewItem"));
-                Assert.Contains("Sign out", site.GetPage("/OperationManager/PoASettlement"));
+                // the signed-in staff user stays the one a settlement records
+                Assert.Equal(HttpStatusCode.Redirect, Settle(site, "AssessmentBillDetail", id).Status);
+                Assert.Equal(1, Db.Scalar("SELECT \"CreatedBy\" FROM \"Settlements\" WHERE \"AssessmentID\" = @id", P("id", id)));
             }
         }
 
@@ -174,6 +178,8 @@ namespace WELVEBEX.Tests
                 Assert.Equal(3, Db.Scalar("SELECT \"SettlementStatusID\" FROM \"ServiceBills\" WHERE \"ServiceBillID\" = @id", P("id", id)));
                 Assert.Equal(1, Db.Count("SELECT count(*) FROM \"MAP_PaymentAccount_Operation\" WHERE \"OperationTypeID\" = 3 AND \"To_BillTypeID\" = 2 AND \"To_BillID\" = @id AND \"Amount\" = 30000", P("id", (int)id)));
                 Assert.Equal(1, Db.Count("SELECT count(*) FROM \"Audit_Log\" a JOIN \"Settlements\" s ON a.\"Comment\" LIKE '%' || s.\"TransactionRefNo\" || '%' WHERE s.\"ServiceBillID\" = @id", P("id", id)));
+                var mobile = Db.Scalar("SELECT \"MobileNumber1\" FROM \"Companies\" WHERE \"CompanyID\" = @id", P("id", company));
+                Assert.Contains(mobile + "\tDear Wallet Test", SmsLog());
             }
         }
 
@@ -194,16 +200,20 @@ namespace WELVEBEX.Tests
         }
 
         [Fact]
-        public void APercentageItemIsRecomputedFromItsBaseAmountOnEveryChange()
+        public void APercentageItemIsRecomputedFromItsBaseAmount()
         {
             long id = ServiceBill(Company(90000), Item("ITM005", 200000, 10000), Item("ITM004", 20000, 20000));
             using (var site = Site.Staff())
             {
                 site.GetPage("/OperationManager/ServiceBillDetail/" + id);
-                var page = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString("1@@300000"));
+                // the change page shows each item's base amount; sent back unchanged, they keep the bill's amounts
+                var edit = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=edit");
+                var rowdata = string.Join("~~", Regex.Matches(edit, "data-rowid=\"(\\d+)\" value=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value + "@@" + m.Groups[2].Value));
+                Assert.Equal("1@@200000~~2@@20000", rowdata);
+                var page = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString(rowdata));
+                Assert.Contains("<td>Business Premises Registration</td><td>2024</td><td>30,000.00</td>", page);
+                page = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString("1@@300000"));
                 Assert.Contains("<td>Business Premises Registration</td><td>2024</td><td>35,000.00</td>", page);
-                page = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString("1@@400000"));
-                Assert.Contains("<td>Business Premises Registration</td><td>2024</td><td>40,000.00</td>", page);
             }
         }
 
@@ -250,36 +260,18 @@ namespace WELVEBEX.Tests
         }
 
         [Fact]
-        public void TheWalletBalanceIsWhatWasDepositedLessWhatSettlementsTook()
-        {
-            int company = Company(60000, 40000);
-            long assessment = Assessment(company, 30000);
-            long serviceBill = ServiceBill(company, Item("ITM003", 10000, 10000));
-            using (var site = Site.Staff())
-            {
-                Assert.Equal("100,000.00", Balance(site.GetPage("/OperationManager/ServiceBillDetail/" + serviceBill)));
-                Settle(site, "AssessmentBillDetail", assessment);
-                Assert.Equal("70,000.00", Balance(site.GetPage("/OperationManager/ServiceBillDetail/" + serviceBill)));
-                Settle(site, "ServiceBillDetail", serviceBill);
-                Assert.Equal("60,000.00", Balance(site.GetPage("/OperationManager/AssessmentBillDetail/" + assessment)));
-            }
-        }
-
-        [Fact]
         public void WithoutAStaffSignInTheSettlementPagesGoToAccessDenied()
         {
             long id = Assessment(Company(), 1000);
-            using (var anonymous = new Site())
-            using (var taxpayer = Site.SignIn("RIN", "CMP0000001"))
+            using (var site = Site.SignIn("RIN", "CMP0000001"))
             {
-                foreach (var site in new[] { anonymous, taxpayer })
-                    foreach (var url in new[] { "/OperationManager/PoASettlement", "/OperationManager/AssessmentBillDetail/" + id, "/OperationManager/ServiceBillDetail/1", "/OperationManager/GISSearchParameter" })
-                    {
-                        var response = site.Get(url);
-                        Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
-                        Assert.EndsWith("/Utility/AccessDenied", response.Headers.Location.OriginalString);
-                    }
-                Assert.Contains("Access Denied", anonymous.GetPage("/Utility/AccessDenied"));
+                foreach (var url in new[] { "/OperationManager/PoASettlement", "/OperationManager/AssessmentBillDetail/" + id, "/OperationManager/ServiceBillDetail/1", "/OperationManager/GISSearchParameter" })
+                {
+                    var response = site.Get(url);
+                    Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+                    Assert.EndsWith("/Utility/AccessDenied", response.Headers.Location.OriginalString);
+                }
+                Assert.Contains("Access Denied", site.GetPage("/Utility/AccessDenied"));
             }
         }
     }

@@ -62,6 +62,29 @@ namespace WELVEBEX.Tests
             return Post(postUrl, all);
         }
 
+        /// <summary>
+        /// Posts the form of the page as a browser does: every input the page renders with its value (checkboxes only when
+        /// given), the given fields in place of the page's. A given field the page does not render fails the call.
+        /// </summary>
+        public HttpResponseMessage SubmitForm(string formUrl, string postUrl, IEnumerable<KeyValuePair<string, string>> fields)
+        {
+            var page = GetPage(formUrl);
+            var given = fields.ToList();
+            var missing = given.Select(f => f.Key).Where(k => !page.Contains("name=\"" + k + "\"")).ToList();
+            if (missing.Count > 0)
+                throw new InvalidOperationException(formUrl + " renders no field " + string.Join(", ", missing));
+            var all = new List<KeyValuePair<string, string>>();
+            foreach (Match input in Regex.Matches(page, "<input [^>]*>"))
+            {
+                string name = Regex.Match(input.Value, "name=\"([^\"]*)\"").Groups[1].Value;
+                if (name == "" || input.Value.Contains("type=\"checkbox\"") || given.Any(f => f.Key == name))
+                    continue;
+                all.Add(new KeyValuePair<string, string>(name, WebUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value)));
+            }
+            all.AddRange(given);
+            return Post(postUrl, all);
+        }
+
         public static string Text(HttpResponseMessage response)
         {
             return response.Content.ReadAsStringAsync().Result;

@@ -2,6 +2,6 @@ namespace WELVEBEX.Common.Enums
 {
     public static class BaseEnum
     {
-        public enum GeneralStatus { InActive = 0, Active = 1 }
+        public enum GeneralStatus { Active = 1 }
     }
 }
