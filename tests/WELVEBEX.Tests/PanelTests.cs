@@ -22,14 +22,6 @@ namespace WELVEBEX.Tests
             return Site.SignIn("RIN", panel == "CorporatePanel" ? "CMP0000001" : "IND0000001");
         }
 
-        private static string AppData(string folder)
-        {
-            var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(PanelTests).Assembly.Location));
-            while (!File.Exists(Path.Combine(dir.FullName, "src", "Web.config")))
-                dir = dir.Parent;
-            return Path.Combine(dir.FullName, "src", "App_Data", folder);
-        }
-
         private static string CompanyName()
         {
             return (string)Db.Scalar("SELECT \"CompanyName\" FROM \"Companies\" WHERE \"CompanyRIN\" = 'CMP0000001'");
@@ -81,8 +73,8 @@ namespace WELVEBEX.Tests
                 Assert.Equal(name, CompanyName());
                 Assert.Equal(2, Db.Scalar("SELECT \"TaxOfficeID\" FROM \"Companies\" WHERE \"CompanyRIN\" = 'CMP0000001'"));
                 Assert.Contains("Company Updated Successfully", site.GetPage("/CorporatePanel/Details"));
-                Assert.Contains(Directory.GetFiles(AppData("Mail"), "*.eml").Where(t => File.GetLastWriteTime(t) >= since), t => File.ReadAllText(t).Contains("Tax Payer Profile : CMP0000001"));
-                Assert.Contains("08030000001\tDear " + name, File.ReadAllText(Path.Combine(AppData("Sms"), "sms.log")));
+                Assert.Contains(Directory.GetFiles(Db.AppData("Mail"), "*.eml").Where(t => File.GetLastWriteTime(t) >= since), t => File.ReadAllText(t).Contains("Tax Payer Profile : CMP0000001"));
+                Assert.Contains("08030000001\tDear " + name, Db.SmsLog());
             }
         }
 
@@ -104,8 +96,8 @@ namespace WELVEBEX.Tests
                 Assert.Equal(last, Db.Scalar("SELECT \"LastName\" FROM \"Individuals\" WHERE \"IndividualRIN\" = 'IND0000001'"));
                 Assert.Equal(new DateTime(1985, 3, 14), Db.Scalar("SELECT \"DOB\" FROM \"Individuals\" WHERE \"IndividualRIN\" = 'IND0000001'"));
                 Assert.Contains("Individual Updated Successfully", site.GetPage("/IndividualPanel/Details"));
-                Assert.Contains(Directory.GetFiles(AppData("Mail"), "*.eml").Where(t => File.GetLastWriteTime(t) >= since), t => File.ReadAllText(t).Contains("To: amaka.okafor@mail.test"));
-                Assert.Contains("08030000002\tDear Amaka " + last, File.ReadAllText(Path.Combine(AppData("Sms"), "sms.log")));
+                Assert.Contains(Directory.GetFiles(Db.AppData("Mail"), "*.eml").Where(t => File.GetLastWriteTime(t) >= since), t => File.ReadAllText(t).Contains("To: amaka.okafor@mail.test"));
+                Assert.Contains("08030000002\tDear Amaka " + last, Db.SmsLog());
             }
         }
 

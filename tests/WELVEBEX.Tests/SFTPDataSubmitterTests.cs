@@ -31,22 +31,7 @@ namespace WELVEBEX.Tests
         }
 
         [Fact]
-        public void ListShowsSubmittersWithTheirTypes()
-        {
-            using (var site = Site.Staff())
-            {
-                var name = NewName();
-                var id = AddSubmitter(site, name, 1, 2);
-                var page = site.GetPage("/SFTPDataSubmitter/List");
-                Assert.Contains(name, page);
-                Assert.Contains("PAYE Schedule, Withholding Tax Schedule", page);
-                Assert.Contains("/SFTPDataSubmitter/Edit/" + id, page);
-                Assert.Contains("/SFTPDataSubmitter/Details/" + id, page);
-            }
-        }
-
-        [Fact]
-        public void AddSavesEncryptedPasswordAndOneMappingPerType()
+        public void AddSavesEncryptedPasswordAndOneMappingPerTypeAndListShowsIt()
         {
             using (var site = Site.Staff())
             {
@@ -55,7 +40,11 @@ namespace WELVEBEX.Tests
                 var stored = (string)Db.Scalar("SELECT \"Password\" FROM \"SFTP_DataSubmitter\" WHERE \"DataSubmitterID\" = @id", new NpgsqlParameter("id", id));
                 Assert.NotEqual("Secret#1", stored);
                 Assert.Equal(2, Db.Count("SELECT count(*) FROM \"SFTP_MAP_DataSubmitter_DataSubmissionType\" WHERE \"DataSubmitterID\" = @id", new NpgsqlParameter("id", id)));
-                Assert.Contains("Data Submitter Added Successfully", site.GetPage("/SFTPDataSubmitter/List"));
+                var list = site.GetPage("/SFTPDataSubmitter/List");
+                Assert.Contains("Data Submitter Added Successfully", list);
+                Assert.Matches(name + "</td>\\s*<td>PAYE Schedule, Direct Assessment Returns</td>", list);
+                Assert.Contains("/SFTPDataSubmitter/Edit/" + id, list);
+                Assert.Contains("/SFTPDataSubmitter/Details/" + id, list);
                 // the Edit page decrypts it again
                 Assert.Contains("value=\"Secret#1\"", site.GetPage("/SFTPDataSubmitter/Edit/" + id));
             }
@@ -116,10 +105,7 @@ namespace WELVEBEX.Tests
             {
                 AddSubmitter(site, name, 2);
             }
-            var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(SFTPDataSubmitterTests).Assembly.Location));
-            while (!File.Exists(Path.Combine(dir.FullName, "scripts", "run-services.sh")))
-                dir = dir.Parent;
-            var start = new ProcessStartInfo("bash", Path.Combine(dir.FullName, "scripts", "run-services.sh")) { UseShellExecute = false, RedirectStandardOutput = true };
+            var start = new ProcessStartInfo("bash", Path.Combine(Db.Root, "scripts", "run-services.sh")) { UseShellExecute = false, RedirectStandardOutput = true };
             start.EnvironmentVariables.Remove("FRESH");
             using (var process = Process.Start(start))
             {

@@ -23,17 +23,9 @@ namespace WELVEBEX.Tests
             return Site.SignIn("RIN", panel == "CorporatePanel" ? "CMP0000001" : "IND0000001");
         }
 
-        private static string AppData(string folder)
-        {
-            var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(ServiceBillTests).Assembly.Location));
-            while (!File.Exists(Path.Combine(dir.FullName, "src", "Web.config")))
-                dir = dir.Parent;
-            return Path.Combine(dir.FullName, "src", "App_Data", folder);
-        }
-
         private static IEnumerable<string> MailsSince(DateTime since)
         {
-            return Directory.GetFiles(AppData("Mail"), "*.eml").Where(t => File.GetLastWriteTime(t) >= since).Select(File.ReadAllText);
+            return Directory.GetFiles(Db.AppData("Mail"), "*.eml").Where(t => File.GetLastWriteTime(t) >= since).Select(File.ReadAllText);
         }
 
         private static string MDAServiceID(string code)
@@ -90,7 +82,7 @@ namespace WELVEBEX.Tests
                     "JOIN \"MAP_ServiceBill_MDAServiceItem\" i ON i.\"SBSID\" = s.\"SBSID\" WHERE b.\"Notes\" = @notes", new NpgsqlParameter("notes", notes)));
 
                 Assert.Contains(MailsSince(since), t => t.Contains("Service Bill Generated : " + refNo) && !t.Contains("application/pdf"));
-                Assert.Contains("Service Bill " + refNo + " of " + amount.ToString("#,##0.00", System.Globalization.CultureInfo.InvariantCulture), File.ReadAllText(Path.Combine(AppData("Sms"), "sms.log")));
+                Assert.Contains("Service Bill " + refNo + " of " + amount.ToString("#,##0.00", System.Globalization.CultureInfo.InvariantCulture), Db.SmsLog());
             }
         }
 
@@ -191,7 +183,7 @@ namespace WELVEBEX.Tests
                         Assert.Contains(text, pdf);
                     Assert.Contains(refNo.StartsWith("AB") ? adjustment : lateCharge, pdf);
 
-                    var saved = Directory.GetFiles(Path.Combine(AppData("Documents"), "Bills"), "*_" + refNo + ".pdf").Where(t => File.GetLastWriteTime(t) >= since).ToList();
+                    var saved = Directory.GetFiles(Path.Combine(Db.AppData("Documents"), "Bills"), "*_" + refNo + ".pdf").Where(t => File.GetLastWriteTime(t) >= since).ToList();
                     Assert.Single(saved);
                     Assert.Equal(pdf, Encoding.ASCII.GetString(File.ReadAllBytes(saved[0])));
                     Assert.Contains(MailsSince(since), t => t.Contains("To: bills@welvebex.local") && t.Contains("Bill Generated : " + refNo)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -83,14 +82,6 @@ namespace WELVEBEX.Tests
             return Regex.Match(page, "id=\"PoABalance\">([^<]*)<").Groups[1].Value;
         }
 
-        private static string SmsLog()
-        {
-            var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(SettlementTests).Assembly.Location));
-            while (!File.Exists(Path.Combine(dir.FullName, "src", "Web.config")))
-                dir = dir.Parent;
-            return File.ReadAllText(Path.Combine(dir.FullName, "src", "App_Data", "Sms", "sms.log"));
-        }
-
         [Fact]
         public void PoASettlementListsTheBillsNotFullySettledWithLinksAndGISSearchParameterHasItsForm()
         {
@@ -130,7 +121,7 @@ namespace WELVEBEX.Tests
                 Assert.Equal(42000m, Db.Scalar("SELECT \"Amount\" FROM \"MAP_PaymentAccount_Operation\" WHERE \"OperationTypeID\" = 3 AND \"To_BillTypeID\" = 1 AND \"To_BillID\" = @id AND \"From_TaxPayerID\" = @tp", P("id", (int)id), P("tp", company)));
                 var refNo = (string)Db.Scalar("SELECT \"TransactionRefNo\" FROM \"Settlements\" WHERE \"AssessmentID\" = @id", P("id", id));
                 Assert.Equal(1, Db.Count("SELECT count(*) FROM \"Audit_Log\" WHERE \"ASLID\" = 9 AND \"StaffID\" = 1 AND \"Comment\" LIKE @c", P("c", "PoA Settlement with transaction ref no. " + refNo + " and Amount 42000%")));
-                Assert.Contains("your payment of 42000", SmsLog());
+                Assert.Contains("your payment of 42000", Db.SmsLog());
                 Assert.EndsWith("/OperationManager/PoASettlement", site.Get("/OperationManager/AssessmentBillDetail/999999").Headers.Location.OriginalString);
             }
         }
@@ -179,7 +170,7 @@ namespace WELVEBEX.Tests
                 Assert.Equal(1, Db.Count("SELECT count(*) FROM \"MAP_PaymentAccount_Operation\" WHERE \"OperationTypeID\" = 3 AND \"To_BillTypeID\" = 2 AND \"To_BillID\" = @id AND \"Amount\" = 30000", P("id", (int)id)));
                 Assert.Equal(1, Db.Count("SELECT count(*) FROM \"Audit_Log\" a JOIN \"Settlements\" s ON a.\"Comment\" LIKE '%' || s.\"TransactionRefNo\" || '%' WHERE s.\"ServiceBillID\" = @id", P("id", id)));
                 var mobile = Db.Scalar("SELECT \"MobileNumber1\" FROM \"Companies\" WHERE \"CompanyID\" = @id", P("id", company));
-                Assert.Contains(mobile + "\tDear Wallet Test", SmsLog());
+                Assert.Contains(mobile + "\tDear Wallet Test", Db.SmsLog());
             }
         }
 

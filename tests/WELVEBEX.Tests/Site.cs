@@ -62,26 +62,18 @@ namespace WELVEBEX.Tests
             return Post(postUrl, all);
         }
 
-        /// <summary>
-        /// Posts the form of the page as a browser does: every input the page renders with its value (checkboxes only when
-        /// given), the given fields in place of the page's. A given field the page does not render fails the call.
-        /// </summary>
+        /// <summary>Posts the page's form as a browser does: each input the page renders (no checkboxes) with its value, the given fields, which the page must render, in their place.</summary>
         public HttpResponseMessage SubmitForm(string formUrl, string postUrl, IEnumerable<KeyValuePair<string, string>> fields)
         {
             var page = GetPage(formUrl);
-            var given = fields.ToList();
-            var missing = given.Select(f => f.Key).Where(k => !page.Contains("name=\"" + k + "\"")).ToList();
-            if (missing.Count > 0)
-                throw new InvalidOperationException(formUrl + " renders no field " + string.Join(", ", missing));
-            var all = new List<KeyValuePair<string, string>>();
-            foreach (Match input in Regex.Matches(page, "<input [^>]*>"))
+            var all = fields.ToList();
+            foreach (var field in all.Where(f => !page.Contains("name=\"" + f.Key + "\"")))
+                throw new InvalidOperationException(formUrl + " renders no field " + field.Key);
+            foreach (Match input in Regex.Matches(page, "<input [^>]*name=\"([^\"]*)\"[^>]*>"))
             {
-                string name = Regex.Match(input.Value, "name=\"([^\"]*)\"").Groups[1].Value;
-                if (name == "" || input.Value.Contains("type=\"checkbox\"") || given.Any(f => f.Key == name))
-                    continue;
-                all.Add(new KeyValuePair<string, string>(name, WebUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value)));
+                if (!input.Value.Contains("type=\"checkbox\"") && !all.Any(f => f.Key == input.Groups[1].Value))
+                    all.Add(new KeyValuePair<string, string>(input.Groups[1].Value, WebUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value)));
             }
-            all.AddRange(given);
             return Post(postUrl, all);
         }
 
@@ -99,12 +91,27 @@ namespace WELVEBEX.Tests
     /// <summary>Reads the site's database through the connection string of src/Web.config.</summary>
     public static class Db
     {
+        /// <summary>The checkout: the folder above the test assembly that holds src/Web.config.</summary>
+        public static readonly string Root = FindRoot(new DirectoryInfo(Path.GetDirectoryName(typeof(Db).Assembly.Location)));
+
+        private static string FindRoot(DirectoryInfo dir)
+        {
+            return File.Exists(Path.Combine(dir.FullName, "src", "Web.config")) ? dir.FullName : FindRoot(dir.Parent);
+        }
+
+        public static string AppData(string file)
+        {
+            return Path.Combine(Root, "src", "App_Data", file);
+        }
+
+        public static string SmsLog()
+        {
+            return File.ReadAllText(AppData("Sms/sms.log"));
+        }
+
         private static string ConnectionString()
         {
-            var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(Db).Assembly.Location));
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "src", "Web.config")))
-                dir = dir.Parent;
-            var config = XDocument.Load(Path.Combine(dir.FullName, "src", "Web.config"));
+            var config = XDocument.Load(Path.Combine(Root, "src", "Web.config"));
             return config.Descendants("add").First(e => (string)e.Attribute("name") == "WELVEBEXEntities").Attribute("connectionString").Value;
         }
 
