@@ -289,12 +289,11 @@ namespace WELVEBEX.BLL
                 && (pDtToDate == null || pDtDate.Value.Date <= pDtToDate.Value.Date);
         }
 
-        /// <summary>The companies and individuals, read once, by taxpayer type and id: type name, RIN, name, mobile number, address, TIN and tax office.</summary>
+        /// <summary>The companies and individuals (BLTaxPayerAsset.GetTaxPayers) with their type name, read once, by taxpayer type and id.</summary>
         private static Dictionary<string, TaxPayerInfo> GetTaxPayers(WELVEBEXEntities _db)
         {
             var dcType = _db.TaxPayer_Types.ToDictionary(t => t.TaxPayerTypeID, t => t.TaxPayerTypeName);
-            var lstTaxPayer = _db.Companies.AsEnumerable().Select(t => new TaxPayerInfo() { TaxPayerTypeID = (int)EnumList.TaxPayerType.Company, TaxPayerID = t.CompanyID, TaxPayerRIN = t.CompanyRIN, TaxPayerName = t.CompanyName, TaxPayerMobile = t.MobileNumber1, ContactAddress = t.ContactAddress, TaxPayerTIN = t.TIN, TaxOfficeID = t.TaxOfficeID }).ToList();
-            lstTaxPayer.AddRange(_db.Individuals.AsEnumerable().Select(t => new TaxPayerInfo() { TaxPayerTypeID = (int)EnumList.TaxPayerType.Individual, TaxPayerID = t.IndividualID, TaxPayerRIN = t.IndividualRIN, TaxPayerName = t.FirstName + " " + t.LastName, TaxPayerMobile = t.MobileNumber1, ContactAddress = t.ContactAddress, TaxPayerTIN = t.TIN, TaxOfficeID = t.TaxOfficeID }).ToList());
+            var lstTaxPayer = BLTaxPayerAsset.GetTaxPayers(_db.Companies, _db.Individuals);
             foreach (TaxPayerInfo mObjTaxPayer in lstTaxPayer)
             {
                 mObjTaxPayer.TaxPayerTypeName = dcType.ContainsKey(mObjTaxPayer.TaxPayerTypeID.Value) ? dcType[mObjTaxPayer.TaxPayerTypeID.Value] : null;

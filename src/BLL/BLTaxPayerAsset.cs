@@ -12,20 +12,16 @@ namespace WELVEBEX.BLL
         /// <summary>RIN, name and mobile number of a company or an individual.</summary>
         internal static TaxPayerInfo GetTaxPayerInfo(WELVEBEXEntities _db, int? pIntTaxPayerTypeID, int? pIntTaxPayerID)
         {
-            TaxPayerInfo mObjTaxPayer = null;
-            if (pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Company)
-            {
-                mObjTaxPayer = _db.Companies.Where(t => t.CompanyID == pIntTaxPayerID).Select(t => new TaxPayerInfo() { TaxPayerRIN = t.CompanyRIN, TaxPayerName = t.CompanyName, TaxPayerMobile = t.MobileNumber1 }).FirstOrDefault();
-            }
-            else if (pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Individual)
-            {
-                var mObjIndividual = _db.Individuals.Where(t => t.IndividualID == pIntTaxPayerID).Select(t => new { t.IndividualRIN, t.FirstName, t.LastName, t.MobileNumber1 }).FirstOrDefault();
-                if (mObjIndividual != null)
-                {
-                    mObjTaxPayer = new TaxPayerInfo() { TaxPayerRIN = mObjIndividual.IndividualRIN, TaxPayerName = mObjIndividual.FirstName + " " + mObjIndividual.LastName, TaxPayerMobile = mObjIndividual.MobileNumber1 };
-                }
-            }
-            return mObjTaxPayer ?? new TaxPayerInfo();
+            return GetTaxPayers(pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Company ? _db.Companies.Where(t => t.CompanyID == pIntTaxPayerID) : Enumerable.Empty<Company>(),
+                pIntTaxPayerTypeID == (int)EnumList.TaxPayerType.Individual ? _db.Individuals.Where(t => t.IndividualID == pIntTaxPayerID) : Enumerable.Empty<Individual>()).FirstOrDefault() ?? new TaxPayerInfo();
+        }
+
+        /// <summary>The companies and individuals as taxpayer rows: type, id, RIN, name, mobile number, address, TIN and tax office.</summary>
+        internal static List<TaxPayerInfo> GetTaxPayers(IEnumerable<Company> pLstCompany, IEnumerable<Individual> pLstIndividual)
+        {
+            var lstTaxPayer = pLstCompany.Select(t => new TaxPayerInfo() { TaxPayerTypeID = (int)EnumList.TaxPayerType.Company, TaxPayerID = t.CompanyID, TaxPayerRIN = t.CompanyRIN, TaxPayerName = t.CompanyName, TaxPayerMobile = t.MobileNumber1, ContactAddress = t.ContactAddress, TaxPayerTIN = t.TIN, TaxOfficeID = t.TaxOfficeID }).ToList();
+            lstTaxPayer.AddRange(pLstIndividual.Select(t => new TaxPayerInfo() { TaxPayerTypeID = (int)EnumList.TaxPayerType.Individual, TaxPayerID = t.IndividualID, TaxPayerRIN = t.IndividualRIN, TaxPayerName = t.FirstName + " " + t.LastName, TaxPayerMobile = t.MobileNumber1, ContactAddress = t.ContactAddress, TaxPayerTIN = t.TIN, TaxOfficeID = t.TaxOfficeID }));
+            return lstTaxPayer;
         }
 
         /// <summary>RIN and name of a building, vehicle, business or land.</summary>

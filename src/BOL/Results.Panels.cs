@@ -476,23 +476,14 @@ namespace WELVEBEX.BOL
         public decimal? SettledAmount { get; set; }
     }
 
-    public class usp_GetAssessmentAdjustmentList_Result
+    /// <summary>An assessment's adjustments have the columns of a service bill's.</summary>
+    public class usp_GetAssessmentAdjustmentList_Result : usp_GetServiceBillAdjustmentList_Result
     {
-        public long? AdjustmentID { get; set; }
-        public string AdjustmentLine { get; set; }
-        public string TypeName { get; set; }
-        public decimal? Amount { get; set; }
-        public DateTime? AdjustmentDate { get; set; }
     }
 
-    public class usp_GetAssessmentLateChargeList_Result
+    /// <summary>An assessment's late charges have the columns of a service bill's.</summary>
+    public class usp_GetAssessmentLateChargeList_Result : usp_GetServiceBillLateChargeList_Result
     {
-        public long? LateChargeID { get; set; }
-        public string LateChargeLine { get; set; }
-        public decimal? PenaltyAmount { get; set; }
-        public decimal? InterestAmount { get; set; }
-        public decimal? TotalAmount { get; set; }
-        public DateTime? ChargeDate { get; set; }
     }
 
     public class DropDownListResult

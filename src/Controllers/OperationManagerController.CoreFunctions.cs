@@ -109,22 +109,10 @@ namespace WELVEBEX.Web.Controllers
                     {
                         Assessment_AssessmentRule mObjRule = new Assessment_AssessmentRule()
                         {
-                            RowID = mLstRule.Count + 1,
-                            TablePKID = r.AARID.GetValueOrDefault(),
-                            AssetTypeID = r.AssetTypeID.GetValueOrDefault(),
-                            AssetTypeName = r.AssetTypeName,
-                            AssetID = r.AssetID.GetValueOrDefault(),
-                            AssetRIN = r.AssetRIN,
-                            ProfileID = r.ProfileID.GetValueOrDefault(),
-                            ProfileDescription = r.ProfileDescription,
-                            AssessmentRuleID = r.AssessmentRuleID.GetValueOrDefault(),
-                            AssessmentRuleName = r.AssessmentRuleName,
-                            AssessmentRuleAmount = r.AssessmentRuleAmount.GetValueOrDefault(),
-                            TaxYear = r.TaxYear.GetValueOrDefault(),
-                            SettledAmount = r.SettledAmount,
-                            UnSettledAmount = r.AssessmentRuleAmount.GetValueOrDefault() - r.SettledAmount.GetValueOrDefault(),
-                            ToSettleAmount = r.AssessmentRuleAmount.GetValueOrDefault() - r.SettledAmount.GetValueOrDefault(),
-                            intTrack = EnumList.Track.New
+                            RowID = mLstRule.Count + 1, TablePKID = r.AARID.GetValueOrDefault(), AssetTypeID = r.AssetTypeID.GetValueOrDefault(), AssetTypeName = r.AssetTypeName, AssetID = r.AssetID.GetValueOrDefault(), AssetRIN = r.AssetRIN,
+                            ProfileID = r.ProfileID.GetValueOrDefault(), ProfileDescription = r.ProfileDescription, AssessmentRuleID = r.AssessmentRuleID.GetValueOrDefault(), AssessmentRuleName = r.AssessmentRuleName,
+                            AssessmentRuleAmount = r.AssessmentRuleAmount.GetValueOrDefault(), TaxYear = r.TaxYear.GetValueOrDefault(), SettledAmount = r.SettledAmount,
+                            UnSettledAmount = r.AssessmentRuleAmount.GetValueOrDefault() - r.SettledAmount.GetValueOrDefault(), ToSettleAmount = r.AssessmentRuleAmount.GetValueOrDefault() - r.SettledAmount.GetValueOrDefault(), intTrack = EnumList.Track.New
                         };
                         mLstRule.Add(mObjRule);
                         foreach (var i in _assessmentItemRuleList.Where(t => t.AARID == r.AARID))
