@@ -1052,6 +1052,9 @@ namespace WELVEBEX.Web.Controllers
             }
             else
             {
+                pObjServiceBillModel.TaxPayerID = SessionManager.TaxPayerID;
+                pObjServiceBillModel.TaxPayerTypeID = (int)EnumList.TaxPayerType.Company;
+
                 using (TransactionScope ts = new TransactionScope())
                 {
                     IList<ServiceBill_MDAServiceItem> mLstSBI = SessionManager.lstMDAServiceItem ?? new List<ServiceBill_MDAServiceItem>();
@@ -1222,7 +1225,7 @@ namespace WELVEBEX.Web.Controllers
                 BLMDAServiceItem mObjBLMDAServiceItem = new BLMDAServiceItem();
                 BLServiceBill mObjBLServiceBill = new BLServiceBill();
                 usp_GetServiceBillList_Result mObjServiceBill = mObjBLServiceBill.BL_GetServiceBillDetails(new ServiceBill() { ServiceBillID = sbid.GetValueOrDefault(), IntStatus = (int)EnumList.Track.Update });
-                if (mObjResult != null && mObjServiceBill != null)
+                if (mObjResult != null && mObjServiceBill != null && mObjServiceBill.TaxPayerID == mObjResult.CompanyID && mObjServiceBill.TaxPayerTypeID == (int)EnumList.TaxPayerType.Company)
                 {
                     ServiceBillViewModel mObjModel = new ServiceBillViewModel();
                     mObjModel.TaxPayerID = mObjResult.CompanyID.GetValueOrDefault();
@@ -1296,6 +1299,12 @@ namespace WELVEBEX.Web.Controllers
             }
             else
             {
+                usp_GetServiceBillList_Result mObjExistingServiceBill = new BLServiceBill().BL_GetServiceBillDetails(new ServiceBill() { ServiceBillID = pObjServiceBillModel.ServiceBillID, IntStatus = (int)EnumList.Track.Update });
+                if (SessionManager.TaxPayerID <= 0 || mObjExistingServiceBill == null || mObjExistingServiceBill.TaxPayerID != SessionManager.TaxPayerID || mObjExistingServiceBill.TaxPayerTypeID != (int)EnumList.TaxPayerType.Company)
+                { return RedirectToAction("Dashboard", "CorporatePanel"); }
+                pObjServiceBillModel.TaxPayerID = SessionManager.TaxPayerID;
+                pObjServiceBillModel.TaxPayerTypeID = (int)EnumList.TaxPayerType.Company;
+
                 using (TransactionScope ts = new TransactionScope())
                 {
                     IList<ServiceBill_MDAServiceItem> mLstSBI = SessionManager.lstMDAServiceItem ?? new List<ServiceBill_MDAServiceItem>();
@@ -1875,6 +1884,8 @@ namespace WELVEBEX.Web.Controllers
                     BLTaxPayerAsset mObjBLTaxPayerAsset = new BLTaxPayerAsset();
 
                     IList<usp_GetTaxPayerAssetList_Result> mObjList_Asset = mObjBLTaxPayerAsset.BL_GetTaxPayerAssetList(mObjSearch_Asset);
+                    if (!mObjList_Asset.Any(t => t.TaxPayerID == SessionManager.TaxPayerID && t.TaxPayerTypeID == SessionManager.TaxPayerTypeID))
+                    { return RedirectToAction("Dashboard", "CorporatePanel"); }
                     ViewBag.AssetList = mObjList_Asset;
 
                     return View(mObjModel);
@@ -1937,6 +1948,8 @@ namespace WELVEBEX.Web.Controllers
                     BLTaxPayerAsset mObjBLTaxPayerAsset = new BLTaxPayerAsset();
 
                     IList<usp_GetTaxPayerAssetList_Result> mObjList_Asset = mObjBLTaxPayerAsset.BL_GetTaxPayerAssetList(mObjSearch_Asset);
+                    if (!mObjList_Asset.Any(t => t.TaxPayerID == SessionManager.TaxPayerID && t.TaxPayerTypeID == SessionManager.TaxPayerTypeID))
+                    { return RedirectToAction("Dashboard", "CorporatePanel"); }
                     ViewBag.AssetList = mObjList_Asset;
 
                     //Bind Building Unit List
@@ -2005,6 +2018,8 @@ namespace WELVEBEX.Web.Controllers
                     BLTaxPayerAsset mObjBLTaxPayerAsset = new BLTaxPayerAsset();
 
                     IList<usp_GetTaxPayerAssetList_Result> mObjList_Asset = mObjBLTaxPayerAsset.BL_GetTaxPayerAssetList(mObjSearch_Asset);
+                    if (!mObjList_Asset.Any(t => t.TaxPayerID == SessionManager.TaxPayerID && t.TaxPayerTypeID == SessionManager.TaxPayerTypeID))
+                    { return RedirectToAction("Dashboard", "CorporatePanel"); }
                     ViewBag.AssetList = mObjList_Asset;
 
                     return View(mObjModel);
@@ -2062,6 +2077,8 @@ namespace WELVEBEX.Web.Controllers
                     BLTaxPayerAsset mObjBLTaxPayerAsset = new BLTaxPayerAsset();
 
                     IList<usp_GetTaxPayerAssetList_Result> mObjList_Asset = mObjBLTaxPayerAsset.BL_GetTaxPayerAssetList(mObjSearch_Asset);
+                    if (!mObjList_Asset.Any(t => t.TaxPayerID == SessionManager.TaxPayerID && t.TaxPayerTypeID == SessionManager.TaxPayerTypeID))
+                    { return RedirectToAction("Dashboard", "CorporatePanel"); }
                     ViewBag.AssetList = mObjList_Asset;
                     return View(mObjModel);
                 }

@@ -102,7 +102,7 @@ namespace WELVEBEX.Web.Controllers
                     FirstName = ObjIndividualResult.FirstName,
                     LastName = ObjIndividualResult.LastName,
                     MiddleName = ObjIndividualResult.MiddleName,
-                    DOB = ObjIndividualResult.DOB.Value.ToString("dd/MM/yyyy"),
+                    DOB = ObjIndividualResult.DOB?.ToString("dd/MM/yyyy"),
                     TIN = ObjIndividualResult.TIN,
                     MobileNumber1 = ObjIndividualResult.MobileNumber1,
                     MobileNumber2 = ObjIndividualResult.MobileNumber2,
@@ -307,7 +307,7 @@ namespace WELVEBEX.Web.Controllers
                     FirstName = ObjIndividualResult.FirstName,
                     LastName = ObjIndividualResult.LastName,
                     MiddleName = ObjIndividualResult.MiddleName,
-                    DOB = ObjIndividualResult.DOB.Value.ToString("dd/MM/yyyy"),
+                    DOB = ObjIndividualResult.DOB?.ToString("dd/MM/yyyy"),
                     TIN = ObjIndividualResult.TIN,
                     MobileNumber1 = ObjIndividualResult.MobileNumber1,
                     MobileNumber2 = ObjIndividualResult.MobileNumber2,
@@ -373,7 +373,7 @@ namespace WELVEBEX.Web.Controllers
                         FirstName = ObjIndividualResult.FirstName,
                         LastName = ObjIndividualResult.LastName,
                         MiddleName = ObjIndividualResult.MiddleName,
-                        DOB = ObjIndividualResult.DOB.Value.ToString("dd/MM/yyyy"),
+                        DOB = ObjIndividualResult.DOB?.ToString("dd/MM/yyyy"),
                         TIN = ObjIndividualResult.TIN,
                         MobileNumber1 = ObjIndividualResult.MobileNumber1,
                         MobileNumber2 = ObjIndividualResult.MobileNumber2,
@@ -442,7 +442,7 @@ namespace WELVEBEX.Web.Controllers
                         FirstName = ObjIndividualResult.FirstName,
                         LastName = ObjIndividualResult.LastName,
                         MiddleName = ObjIndividualResult.MiddleName,
-                        DOB = ObjIndividualResult.DOB.Value.ToString("dd/MM/yyyy"),
+                        DOB = ObjIndividualResult.DOB?.ToString("dd/MM/yyyy"),
                         TIN = ObjIndividualResult.TIN,
                         MobileNumber1 = ObjIndividualResult.MobileNumber1,
                         MobileNumber2 = ObjIndividualResult.MobileNumber2,
@@ -511,7 +511,7 @@ namespace WELVEBEX.Web.Controllers
                         FirstName = ObjIndividualResult.FirstName,
                         LastName = ObjIndividualResult.LastName,
                         MiddleName = ObjIndividualResult.MiddleName,
-                        DOB = ObjIndividualResult.DOB.Value.ToString("dd/MM/yyyy"),
+                        DOB = ObjIndividualResult.DOB?.ToString("dd/MM/yyyy"),
                         TIN = ObjIndividualResult.TIN,
                         MobileNumber1 = ObjIndividualResult.MobileNumber1,
                         MobileNumber2 = ObjIndividualResult.MobileNumber2,
@@ -1301,7 +1301,7 @@ namespace WELVEBEX.Web.Controllers
                     IntStatus = (int)EnumList.SettingsSBID.GeneratedBill
                 });
 
-                if (ind_ObjIndividual != null && obj_ServiceBill != null && obj_ServiceBill.TaxPayerID == SessionManager.TaxPayerID)
+                if (ind_ObjIndividual != null && obj_ServiceBill != null && obj_ServiceBill.TaxPayerID == SessionManager.TaxPayerID && obj_ServiceBill.TaxPayerTypeID == (int)EnumList.TaxPayerType.Individual)
                 {
                     var pObjServiceBillModel = new ServiceBillViewModel()
                     {
@@ -1960,6 +1960,8 @@ namespace WELVEBEX.Web.Controllers
                         AssetTypeID = (int)EnumList.AssetType.Business
                     };
                     var lstData = new BLTaxPayerAsset().BL_GetTaxPayerAssetList(mObjMAPTaxPayerAsset);
+                    if (!lstData.Any(t => t.TaxPayerID == SessionManager.TaxPayerID && t.TaxPayerTypeID == SessionManager.TaxPayerTypeID))
+                    { return RedirectToAction("Dashboard", "IndividualPanel"); }
                     ViewBag.AssetList = lstData;
 
                     return View(BusinessModel);
@@ -2028,6 +2030,8 @@ namespace WELVEBEX.Web.Controllers
                         AssetTypeID = (int)EnumList.AssetType.Building
                     };
                     var lstData = new BLTaxPayerAsset().BL_GetTaxPayerAssetList(mObjMAPTaxPayerAsset);
+                    if (!lstData.Any(t => t.TaxPayerID == SessionManager.TaxPayerID && t.TaxPayerTypeID == SessionManager.TaxPayerTypeID))
+                    { return RedirectToAction("Dashboard", "IndividualPanel"); }
                     ViewBag.AssetList = lstData;
 
                     var lstUnitData = new BLBuilding().BL_GetBuildingUnitNumberList(new MAP_Building_BuildingUnit() { BuildingID = id });
@@ -2101,6 +2105,8 @@ namespace WELVEBEX.Web.Controllers
                         AssetTypeID = (int)EnumList.AssetType.Land
                     };
                     var lstData = new BLTaxPayerAsset().BL_GetTaxPayerAssetList(mObjMAPTaxPayerAsset);
+                    if (!lstData.Any(t => t.TaxPayerID == SessionManager.TaxPayerID && t.TaxPayerTypeID == SessionManager.TaxPayerTypeID))
+                    { return RedirectToAction("Dashboard", "IndividualPanel"); }
                     ViewBag.AssetList = lstData;
 
                     return View(LandModel);
@@ -2163,6 +2169,8 @@ namespace WELVEBEX.Web.Controllers
                         AssetTypeID = (int)EnumList.AssetType.Vehicle
                     };
                     var lstData = new BLTaxPayerAsset().BL_GetTaxPayerAssetList(mObjMAPTaxPayerAsset);
+                    if (!lstData.Any(t => t.TaxPayerID == SessionManager.TaxPayerID && t.TaxPayerTypeID == SessionManager.TaxPayerTypeID))
+                    { return RedirectToAction("Dashboard", "IndividualPanel"); }
                     ViewBag.AssetList = lstData;
 
                     return View(VehicleModel);

@@ -22,6 +22,9 @@ namespace WELVEBEX.Web.Controllers
 {
     public partial class OperationManagerController : BaseController
     {
+        /// <summary>Lets one PoA settlement at a time read the wallet balance and spend it.</summary>
+        private static readonly object mObjWalletLock = new object();
+
         [HttpPost]
         public ActionResult AssessmentBillDetail(PoASettlementViewModel pObjSettlementModel)
         {
@@ -43,9 +46,11 @@ namespace WELVEBEX.Web.Controllers
                     .Sum(t => t.ToSettleAmount);
                 return View(pObjSettlementModel);
             }
+            lock (mObjWalletLock)
             using (var scope = new System.Transactions.TransactionScope())
             {
-                decimal? TotalAssessmentAmount = lstAssessmentrulewise.Sum(t => t.AssessmentRuleAmount);
+                mDecPOABalance = mObjPaymentAcountDAO.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
+                decimal? TotalAssessmentAmount = lstAssessmentrule.Sum(t => t.PendingAmount);
                 if (TotalAssessmentAmount == 0 && TotalAssessmentAmount != null)
                 {
                     ViewBag.PoABalance = mDecPOABalance;

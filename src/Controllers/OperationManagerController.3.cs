@@ -44,6 +44,10 @@ namespace WELVEBEX.Web.Controllers
                     ServiceBillID = DataSubmitterID,
                     IntStatus = 2
                 });
+                if (MObjServiceBillDetail == null)
+                {
+                    return RedirectToAction("PoASettlement", "OperationManager");
+                }
 
                 decimal PoABalance = new BLPaymentAccount().BL_GetWalletBalance(MObjServiceBillDetail.TaxPayerTypeID.GetValueOrDefault(), MObjServiceBillDetail.TaxPayerID.GetValueOrDefault());
 
@@ -92,7 +96,7 @@ namespace WELVEBEX.Web.Controllers
 
                 var output = new Dictionary<string, dynamic>();
 
-                string[] mAssessmentParamArray = rowdata.Split(new[] { "~~" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] mAssessmentParamArray = (rowdata ?? string.Empty).Split(new[] { "~~" }, StringSplitOptions.RemoveEmptyEntries);
 
                 foreach (string data in mAssessmentParamArray)
                 {
@@ -265,7 +269,7 @@ namespace WELVEBEX.Web.Controllers
 
                         SessionManager.lstMDAService = mObjServiceBillMDAService;
 
-                        SessionManager.lstMDAServiceItem = mObjSearchMDAServiceItem;
+                        SessionManager.lstMDAServiceItem = mLstServiceItemList;
 
                         SessionManager.lstMDAServiceSettlement = MDAServiceBasedSettlement;
 
@@ -282,7 +286,7 @@ namespace WELVEBEX.Web.Controllers
 
 
                         ViewBag.POS = SessionManager.LstPOS.ToList();
-                        return View(mObjSettlement);
+                        return Json(output, JsonRequestBehavior.AllowGet);
                         #endregion
 
                     }

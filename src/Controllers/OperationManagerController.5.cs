@@ -41,8 +41,10 @@ namespace WELVEBEX.Web.Controllers
             else
             {
 
+                lock (mObjWalletLock)
                 using (TransactionScope scope = new TransactionScope())
                 {
+                    poABalance = new BLPaymentAccount().BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
                     IList<ServiceBill_MDAServiceItem> lstMdaServiceItems = SessionManager.lstMDAServiceItem ?? new List<ServiceBill_MDAServiceItem>();
                     IList<ServiceBill_MDAService> lstMdaServices = SessionManager.lstMDAService ?? new List<ServiceBill_MDAService>();
 
@@ -135,15 +137,15 @@ namespace WELVEBEX.Web.Controllers
                                             ModifiedDate = CommUtil.GetCurrentDateTime()
                                         };
 
-                                        if (item.TotalAmount == lstMdaServices.Sum(t => t.SettledAmount) + item.ToSettleAmount)
+                                        if (item.TotalAmount == item.SettlementAmount + item.ToSettleAmount)
                                         {
                                             objServiceBillMDAServiceItem.PaymentStatusID = (int)EnumList.PaymentStatus.Paid;
                                         }
-                                        else if (lstMdaServices.Sum(t => t.SettledAmount) + item.ToSettleAmount > item.TotalAmount)
+                                        else if (item.SettlementAmount + item.ToSettleAmount > item.TotalAmount)
                                         {
                                             objServiceBillMDAServiceItem.PaymentStatusID = (int)EnumList.PaymentStatus.Paid;
                                         }
-                                        else if (lstMdaServices.Sum(t => t.SettledAmount) + item.ToSettleAmount < item.TotalAmount)
+                                        else if (item.SettlementAmount + item.ToSettleAmount < item.TotalAmount)
                                         {
                                             objServiceBillMDAServiceItem.PaymentStatusID = (int)EnumList.PaymentStatus.PartPayment;
                                         }

@@ -27,6 +27,10 @@ namespace WELVEBEX.Web.Controllers
         [HttpPost]
         public ActionResult CallGISApi(string PageNo)
         {
+            if (!new UtilityController().CheckAccess(getUrl()))
+            {
+                return RedirectToAction("AccessDenied", "Utility");
+            }
             string clientID = NewCommon.GISLogin;
             string fromDate = "2022-01-31";
             string toDate = "2022-12-31";
@@ -47,10 +51,7 @@ namespace WELVEBEX.Web.Controllers
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 using (var streamWriter = new StreamWriter(httpWebRequest.GetRequestStream()))
                 {
-                    string json = "{\"ClientID\":\"" + clientID + "\"," +
-                                    "\"ModifiedFromDate\":\"" + fromDate + "\"," +
-                                    "\"ModifiedToDate\":\"" + toDate + "\"," +
-                                    "\"PageNo\":\"" + PageNo + "\"}";
+                    string json = JsonConvert.SerializeObject(new { ClientID = clientID, ModifiedFromDate = fromDate, ModifiedToDate = toDate, PageNo = PageNo });
 
                     streamWriter.Write(json);
                     streamWriter.Flush();
@@ -75,10 +76,11 @@ namespace WELVEBEX.Web.Controllers
             ViewBag.gisFile = fileObject;
             ViewBag.kk = PageNo;
 
-            return RedirectToAction("GISSearchParameter");
+            return View("GISSearchParameter");
 
         }
 
+        [NonAction]
         public List<ReturnObject> InsertIntoFile(ResultModel resultModel, string PageNo)
         {
             List<GISFileHolder> file = new List<GISFileHolder>();

@@ -40,7 +40,7 @@ namespace WELVEBEX.Web.Controllers
                 _BillByRevenueStreamDetailList = _BillByRevenueStreamDetailList.Where(t => (t.BillRef != null && t.BillRef.ToLower().Trim().Contains(searchValue.ToLower().Trim()))
                 || (t.TaxPayerName != null && t.TaxPayerName.ToLower().Trim().Contains(searchValue.ToLower().Trim()))
                 || (t.Amount.ToString().Trim().Contains(searchValue.Trim()))
-                || (t.BillDate.Value.ToString("dd-MMM-yy").ToLower().Trim().Contains(searchValue.ToLower().Trim()))
+                || (t.BillDate != null && t.BillDate.Value.ToString("dd-MMM-yy").ToLower().Trim().Contains(searchValue.ToLower().Trim()))
                 || (t.BillStatusName != null && t.BillStatusName.ToLower().Trim().Contains(searchValue.ToLower().Trim()))).ToList();
             }
 

@@ -20,13 +20,17 @@ namespace WELVEBEX.Web.Controllers
             int userid = SessionManager.DataSubmitterID;
             if (rowdata != null && !rowdata.Contains("@@"))
             {
-                var assessmentRuleList = (IList<Assessment_AssessmentRule>)ViewBag.AssessmentRuleList;
-                var posList = (IList<NewPoASettlementViewModel>)ViewBag.POS;
                 ViewBag.AssessmentRuleList = SessionManager.lstAssessmentRule.Where(t => t.intTrack != EnumList.Track.Delete).ToList();
                 ViewBag.POS =SessionManager.LstPOS.ToList();
+                var assessmentRuleList = (IList<Assessment_AssessmentRule>)ViewBag.AssessmentRuleList;
+                var posList = (IList<NewPoASettlementViewModel>)ViewBag.POS;
                 var assessmentItems = SessionManager.lstAssessmentItem ?? new List<Assessment_AssessmentItem>();
                 BLAssessment blassessment = new BLAssessment();
                 var getAssessmentById = blassessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = userid, IntStatus = (int)EnumList.ActiveStatus.Active });
+                if (getAssessmentById == null)
+                {
+                    return RedirectToAction("PoASettlement", "OperationManager");
+                }
                 var walletBalance = new BLPaymentAccount().BL_GetWalletBalance(getAssessmentById.TaxPayerTypeID.GetValueOrDefault(), getAssessmentById.TaxPayerID.GetValueOrDefault());
                 var vmData = new NewPoASettlementViewModel
                 {
@@ -129,7 +133,7 @@ namespace WELVEBEX.Web.Controllers
                                 }
                                 SessionManager.lstAssessmentRule = assessmentRules;
                                 SessionManager.LstPOS = AssessmentWalletItem;
-                                SessionManager.lstAssessmentItem = lstItem;
+                                SessionManager.lstAssessmentItem = assessmentItems;
                                 SessionManager.lstAssessmentRuleSettlement = getAssessment_AssessmentRuleSettlements;
                                 ViewBag.AssessmentRuleList = SessionManager.lstAssessmentRule.Where(t => t.intTrack != EnumList.Track.Delete).ToList();
                                 ViewBag.POS = SessionManager.LstPOS.ToList();

@@ -90,11 +90,10 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // The match is a case-insensitive substring test on both sides, so "com"
-                    // matches "Commercial". A null ProfileDescription would throw inside the
-                    // lambda and end in the catch.
+                    // matches "Commercial". A null ProfileDescription does not match.
                     lstProfile = lstProfile.Where(p =>
-                            p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                            (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount != null) && (p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                             ).ToList();
                 }
@@ -169,14 +168,12 @@ namespace WELVEBEX.Web.Controllers
                 // SearchFilter
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    // A null TaxPayerName, TaxPayerRIN or MobileNumber throws here and sends the
-                    // request to the catch. ContactAddress is the only field checked for null
-                    // first.
+                    // A null field does not match.
                     lstProfile = lstProfile.Where(p =>
-                            p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                            (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.ContactAddress != null) && (p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))
                             ).ToList();
                 }
@@ -239,9 +236,9 @@ namespace WELVEBEX.Web.Controllers
                     // TaxPayerCount.GetValueOrDefault turns a missing count into 0, so a search
                     // for "0" also matches assets with no count.
                     lstProfile = lstProfile.Where(p =>
-                            p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                            (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
                             ).ToList();
                 }
@@ -376,8 +373,8 @@ namespace WELVEBEX.Web.Controllers
                     // A null TaxPayerCount is skipped, so profiles without a count match only on
                     // reference number or description.
                     lstProfile = lstProfile.Where(p =>
-                            p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                            (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount != null) && (p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                             ).ToList();
                 }
@@ -440,10 +437,10 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     lstProfile = lstProfile.Where(p =>
-                            p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                            (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.ContactAddress != null) && (p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))
                             ).ToList();
                 }
@@ -503,9 +500,9 @@ namespace WELVEBEX.Web.Controllers
                     // The filter fields and their order match the commercial residential asset
                     // filter, so both categories search alike.
                     lstProfile = lstProfile.Where(p =>
-                            p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                            (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
                             ).ToList();
                 }
@@ -635,8 +632,8 @@ namespace WELVEBEX.Web.Controllers
                     // The search is applied after the total is counted, so recordsTotal stays
                     // fixed while the user types.
                     lstProfile = lstProfile.Where(p =>
-                            p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                            p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                            (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount != null) && (p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                             ).ToList();
                 }

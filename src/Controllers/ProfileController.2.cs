@@ -58,14 +58,12 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // Search is a case-insensitive substring match across type, name, RIN, mobile
-                    // number and address. Only the address is null-checked, so a row with a null
-                    // name, RIN or mobile number throws here and the whole response comes back
-                    // empty.
+                    // number and address. A null field does not match.
                     mLstTaxPayerData = mLstTaxPayerData
-                                       .Where(p => p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                                       .Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                       (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                     
                 }
@@ -174,11 +172,11 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // TaxPayerCount is searched as text, with null read as 0, so searching "0"
                     // also matches assets with no count. A null asset type name, asset name or RIN
-                    // throws here.
+                    // does not match.
                     mLstAssetData = mLstAssetData
-                                       .Where(p => p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                                       .Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                       (p.TaxPayerCount.GetValueOrDefault()).ToString().ToLower().Contains(mStrSearchFilter.ToLower())).ToList();
 
                 }
@@ -252,8 +250,8 @@ namespace WELVEBEX.Web.Controllers
                     // A null TaxPayerCount is excluded from count matching rather than treated as
                     // 0, unlike the asset feeds.
                     mLstProfileData = mLstProfileData
-                                       .Where(p => p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                                       .Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                       (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 } 
                 
@@ -319,8 +317,7 @@ namespace WELVEBEX.Web.Controllers
         }
 
         /// <summary>
-        /// Same taxpayer feed as GetDATaxPayerData, with the same null-name hazards in the search
-        /// and the same empty-object response on error.
+        /// Same taxpayer feed as GetDATaxPayerData, with the same empty-object response on error.
         /// </summary>
         public JsonResult GetDAFBSETaxPayerData()
         {
@@ -354,13 +351,12 @@ namespace WELVEBEX.Web.Controllers
                 //Search - Filtering
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    // Only ContactAddress is guarded against null; other text fields are assumed
-                    // set for every row.
+                    // A null text field does not match.
                     mLstTaxPayerData = mLstTaxPayerData
-                                       .Where(p => p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                                       .Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                       (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
 
                 }
@@ -454,9 +450,9 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     mLstAssetData = mLstAssetData
-                                       .Where(p => p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                                       .Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                       (p.TaxPayerCount.GetValueOrDefault()).ToString().ToLower().Contains(mStrSearchFilter.ToLower())).ToList();
 
                 }
@@ -531,8 +527,8 @@ namespace WELVEBEX.Web.Controllers
                     // Same matching rules as the DAFBSE feed: reference number, description, and
                     // the count only when it has a value.
                     mLstProfileData = mLstProfileData
-                                       .Where(p => p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                                       .Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                       (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList(); 
                 }
 
@@ -626,15 +622,15 @@ namespace WELVEBEX.Web.Controllers
                 //Search - Filtering
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    // Rows with a null RIN are dropped before matching so the RIN lookup below
-                    // cannot throw. This happens only when a search term is present, so those rows
-                    // appear in the unfiltered view and disappear from every searched view.
+                    // Rows with a null RIN are dropped before matching. This happens only when a
+                    // search term is present, so those rows appear in the unfiltered view and
+                    // disappear from every searched view.
                     mLstTaxPayerData =  mLstTaxPayerData.Where(x=>x.TaxPayerRIN != null).ToList();
                     mLstTaxPayerData = mLstTaxPayerData
-                                       .Where(p => p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()) ||
-                                                      p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()) ||
+                                       .Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                                                      (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                       (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
 
                 }

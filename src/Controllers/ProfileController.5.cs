@@ -84,10 +84,8 @@ namespace WELVEBEX.Web.Controllers
                 // leaves the list unfiltered.
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    // ProfileReferenceNo and ProfileDescription are dereferenced without a null
-                    // check, so a row with either null throws here and the whole response comes
-                    // back empty; only TaxPayerCount is guarded.
-                    data = data.Where(p => p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) || p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    // A null field does not match.
+                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
                 // Sorting must come before Skip/Take so each page is a slice of the sorted list
@@ -151,13 +149,11 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    // TaxPayerName, TaxPayerRIN and MobileNumber have no null check; a taxpayer
-                    // with no mobile number makes every non-empty search throw. ContactAddress
-                    // alone is guarded.
-                    data = data.Where(p => p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())
-                                            || p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())
-                                            || p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())
-                                            || p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())
+                    // A null field does not match.
+                    data = data.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                                            || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()))
+                                            || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
+                                            || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || ((p.ContactAddress != null)
                                                 && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             ).ToList();
@@ -211,9 +207,9 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // TaxPayerCount is searched as its text with null read as 0, so a search for
                     // "0" also matches assets with no count.
-                    data = data.Where(p => p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())
-                                            || p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())
-                                            || p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())
+                    data = data.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                                            || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
+                                            || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
                                             ).ToList();
                 }
@@ -336,7 +332,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // Same search rule as the bars list: case-insensitive substring match on
                     // reference number, description or taxpayer count.
-                    data = data.Where(p => p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) || p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
                 data = ProfileData_SortByColumnWithOrder(sortColumn, sortColumnDir, data);
@@ -385,10 +381,10 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    data = data.Where(p => p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())
-                                            || p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())
-                                            || p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())
-                                            || p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())
+                    data = data.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                                            || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()))
+                                            || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
+                                            || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || ((p.ContactAddress != null)
                                                 && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             ).ToList();
@@ -440,9 +436,9 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    data = data.Where(p => p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())
-                                            || p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())
-                                            || p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())
+                    data = data.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                                            || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
+                                            || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
                                             ).ToList();
                 }
@@ -559,7 +555,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    data = data.Where(p => p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower()) || p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
                 data = ProfileData_SortByColumnWithOrder(sortColumn, sortColumnDir, data);

@@ -60,13 +60,12 @@ namespace WELVEBEX.Web.Controllers
                 // IsNullOrWhiteSpace test already covers the IsNullOrEmpty case.
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    // The match is a case-insensitive substring test on any of these fields. Only
-                    // ContactAddress is checked for null. A null name, RIN, mobile number or type
-                    // name throws here and ends the request through the catch.
-                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    // The match is a case-insensitive substring test on any of these fields. A
+                    // null field does not match.
+                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         p.ContactAddress != null && (p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))
                         ).ToList();
                 }
@@ -135,11 +134,11 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null TaxPayerCount is searched as 0, so the term "0" also matches assets
-                    // whose count is missing. A null AssetName, AssetRIN or AssetTypeName throws
-                    // and ends the request through the catch.
-                    mStrResult = mStrResult.Where(p => (p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    // whose count is missing. A null AssetName, AssetRIN or AssetTypeName does
+                    // not match.
+                    mStrResult = mStrResult.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                         ).ToList();
                 }
@@ -274,9 +273,9 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // Unlike the asset search, a missing TaxPayerCount never matches here, because
                     // HasValue is tested first. A null ProfileReferenceNo or ProfileDescription
-                    // throws and ends the request through the catch.
-                    mStrResult = mStrResult.Where(p => (p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    // does not match.
+                    mStrResult = mStrResult.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                         ).ToList();
                 }
@@ -334,10 +333,10 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         p.ContactAddress != null && (p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))
                         ).ToList();
                 }
@@ -393,9 +392,9 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mStrResult = mStrResult.Where(p => (p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mStrResult = mStrResult.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                         ).ToList();
                 }
@@ -526,8 +525,8 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mStrResult = mStrResult.Where(p => (p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mStrResult = mStrResult.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                         ).ToList();
                 }
@@ -583,10 +582,10 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                        (p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                        (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         p.ContactAddress != null && (p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))
                         ).ToList();
                 }

@@ -65,8 +65,8 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // Both sides are lowercased, so matching ignores case. The reference number is
                     // converted to a string, so a search for part of the number matches it.
-                    l_obj_ProfileList = l_obj_ProfileList.Where(p => (p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    l_obj_ProfileList = l_obj_ProfileList.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
@@ -166,12 +166,11 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    // ContactAddress is the only field here checked for null. A row with no
-                    // address can still match on its other fields.
-                    l_obj_TaxPayerList = l_obj_TaxPayerList.Where(p => (p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    // A row with a null field can still match on its other fields.
+                    l_obj_TaxPayerList = l_obj_TaxPayerList.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
@@ -254,9 +253,9 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // Asset rows are searched by type, name, RIN and taxpayer count, all compared
                     // in lowercase.
-                    l_obj_TaxPayerList = l_obj_TaxPayerList.Where(p => (p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    l_obj_TaxPayerList = l_obj_TaxPayerList.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
@@ -372,8 +371,8 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    l_obj_ProfileList = l_obj_ProfileList.Where(p => (p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    l_obj_ProfileList = l_obj_ProfileList.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
@@ -423,10 +422,10 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    l_obj_TaxPayerList = l_obj_TaxPayerList.Where(p => (p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    l_obj_TaxPayerList = l_obj_TaxPayerList.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
@@ -471,9 +470,9 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    l_obj_TaxPayerList = l_obj_TaxPayerList.Where(p => (p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    l_obj_TaxPayerList = l_obj_TaxPayerList.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
@@ -533,8 +532,8 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    l_obj_ProfileList = l_obj_ProfileList.Where(p => (p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
-                            (p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    l_obj_ProfileList = l_obj_ProfileList.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 

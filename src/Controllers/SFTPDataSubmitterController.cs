@@ -165,7 +165,6 @@ namespace WELVEBEX.Web.Controllers
                 if (blResp.Success)
                 {
                     //Start Map DataSubmissionType 
-                    if (pObjDataSubmitterModel.DataSubmissionTypeID != null && pObjDataSubmitterModel.DataSubmissionTypeID.Length > 0)
                     {
                         var mapList = objBLL.BL_GetDataSubmissionTypeList(pObjDataSubmitterModel.DataSubmitterID);
                         int[] mapToAdd = new int[] { };

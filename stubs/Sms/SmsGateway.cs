@@ -8,12 +8,17 @@ namespace WELVEBEX.Stubs
 {
     public static class SmsGateway
     {
+        private static readonly object mObjLogLock = new object();
+
         public static bool Send(string mobileNumber, string text)
         {
             var context = HttpContext.Current;
             string folder = context != null ? context.Server.MapPath("~/App_Data/Sms") : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data", "Sms");
             Directory.CreateDirectory(folder);
-            File.AppendAllText(Path.Combine(folder, "sms.log"), DateTime.Now.ToString("s") + "\t" + mobileNumber + "\t" + text + Environment.NewLine);
+            lock (mObjLogLock)
+            {
+                File.AppendAllText(Path.Combine(folder, "sms.log"), DateTime.Now.ToString("s") + "\t" + mobileNumber + "\t" + text + Environment.NewLine);
+            }
             return true;
         }
     }

@@ -182,6 +182,14 @@ namespace WELVEBEX.Tests
                 Assert.Contains("09/05/1982", site.GetPage("/IndividualPanel/Edit"));
                 Assert.Contains("IND0000301", site.GetPage("/IndividualPanel/SearchBuilding"));
             }
+            // an individual without a date of birth opens them too
+            string rin = "INDN" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Db.Scalar("INSERT INTO \"Individuals\" (\"IndividualRIN\", \"FirstName\", \"LastName\", \"TaxPayerTypeID\", \"Active\", \"CreatedDate\") VALUES (@rin, 'Tunde', 'Ade', 1, true, now())", new NpgsqlParameter("rin", rin));
+            using (var site = Site.SignIn("RIN", rin))
+            {
+                Assert.Contains("Tunde", site.GetPage("/IndividualPanel/Edit"));
+                Assert.Contains(rin, site.GetPage("/IndividualPanel/SearchBuilding"));
+            }
         }
 
         [Theory]
@@ -242,6 +250,13 @@ namespace WELVEBEX.Tests
                         Assert.DoesNotContain(prefix + other, page);
                     }
                     Assert.DoesNotContain("POA-CMP2", page);
+                }
+                // nor opens another taxpayer's asset
+                foreach (var kind in new[] { "Business", "Building", "Land", "Vehicle" })
+                {
+                    var response = site.Get("/" + panel + "/" + kind + "Detail/3");
+                    Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+                    Assert.Equal("/" + panel + "/Dashboard", response.Headers.Location.OriginalString);
                 }
             }
         }

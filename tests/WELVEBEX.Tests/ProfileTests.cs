@@ -146,6 +146,24 @@ namespace WELVEBEX.Tests
         }
 
         [Fact]
+        public void ASearchMatchesRowsWhoseOtherFieldsAreEmpty()
+        {
+            string key = Guid.NewGuid().ToString("N").Substring(0, 8);
+            int profile = Convert.ToInt32(Db.Scalar("INSERT INTO \"Profiles\" (\"ProfileReferenceNo\", \"ProfileDescription\", \"Active\") VALUES (@r, 'Null Field Check', true) RETURNING \"ProfileID\"", new NpgsqlParameter("r", "PRF-" + key)));
+            // a company without a mobile number, found by its address; a building without a name, found by its RIN
+            Db.Scalar("WITH c AS (INSERT INTO \"Companies\" (\"CompanyRIN\", \"CompanyName\", \"ContactAddress\", \"TaxPayerTypeID\", \"Active\", \"CreatedDate\") VALUES (@rin, @name, @address, 2, true, now()) RETURNING \"CompanyID\") INSERT INTO \"MAP_Profile_TaxPayer\" (\"ProfileID\", \"TaxPayerID\", \"TaxPayerTypeID\") SELECT @p, \"CompanyID\", 2 FROM c",
+                new NpgsqlParameter("p", profile), new NpgsqlParameter("rin", "CMPN" + key), new NpgsqlParameter("name", "Nomobile " + key), new NpgsqlParameter("address", "Quiet Lane " + key));
+            Db.Scalar("WITH b AS (INSERT INTO \"Buildings\" (\"BuildingRIN\", \"AssetTypeID\", \"Active\") VALUES (@rin, 1, true) RETURNING \"BuildingID\") INSERT INTO \"MAP_Profile_Asset\" (\"ProfileID\", \"AssetID\", \"AssetTypeID\") SELECT @p, \"BuildingID\", 1 FROM b",
+                new NpgsqlParameter("p", profile), new NpgsqlParameter("rin", "BLDN" + key));
+            using (var site = Site.Staff())
+            {
+                foreach (var feed in new[] { "GetDATaxPayerData", "GetDAFBSETaxPayerData", "GetCTCBTaxPayerData" })
+                    Assert.Equal(new[] { "CMPN" + key }, Values(Feed(site, feed + "?id=" + profile, search: "quiet lane " + key), "TaxPayerRIN"));
+                Assert.Equal(new[] { "BLDN" + key }, Values(Feed(site, "GetDAAssetData?id=" + profile, search: "bldn" + key), "AssetRIN"));
+            }
+        }
+
+        [Fact]
         public void TotalCountsBeforeSearchFilteredAfterAndDataIsTheRequestedSlice()
         {
             using (var site = Site.Staff())

@@ -113,6 +113,14 @@ namespace WELVEBEX.Tests
                 Assert.Equal("Refuse Free Ltd", Values(json, "TaxPayerName")[0]);
                 Assert.Equal(new[] { "SB00000301", "SB00000302" }, Values(Grid(site, "BillByRevenueStreamDetailLoadData", "TaxYear=0&BillStatusID=0&BillTypeID=2&RevenueStreamID=" + id, columns), "BillRef"));
                 Assert.Equal(new[] { "AB00000305" }, Values(Grid(site, "BillByRevenueStreamDetailLoadData", "TaxYear=0&BillStatusID=3&BillTypeID=0&RevenueStreamID=" + id, columns), "BillRef"));
+                // a search passes over a bill without a date
+                var stream = Db.Scalar("INSERT INTO \"Revenue_Stream\" (\"RevenueStreamName\", \"Active\") VALUES ('Undated Bills', true) RETURNING \"RevenueStreamID\"");
+                Db.Scalar("WITH r AS (INSERT INTO \"Assessment_Rules\" (\"AssessmentRuleCode\", \"AssessmentRuleName\", \"TaxYear\", \"RevenueStreamID\", \"Active\") VALUES ('UND', 'Undated Levy', 2024, @s, true) RETURNING \"AssessmentRuleID\"), " +
+                    "c AS (INSERT INTO \"Companies\" (\"CompanyRIN\", \"CompanyName\", \"TaxPayerTypeID\", \"Active\", \"CreatedDate\") VALUES ('CMPUNDATED', 'Undated Co', 2, true, now()) RETURNING \"CompanyID\"), " +
+                    "a AS (INSERT INTO \"Assessments\" (\"AssessmentRefNo\", \"TaxPayerID\", \"TaxPayerTypeID\", \"AssessmentAmount\", \"SettlementStatusID\", \"Active\", \"CreatedDate\") SELECT 'ABUNDATED', \"CompanyID\", 2, 500, 3, true, now() FROM c RETURNING \"AssessmentID\") " +
+                    "INSERT INTO \"MAP_Assessment_AssessmentRule\" (\"AssessmentID\", \"AssetTypeID\", \"AssetID\", \"AssessmentRuleID\", \"AssessmentRuleAmount\", \"TaxYear\") SELECT a.\"AssessmentID\", 4, 1, r.\"AssessmentRuleID\", 500, 2024 FROM a, r", P("s", stream));
+                Assert.Equal(new[] { "ABUNDATED" }, Values(Grid(site, "BillByRevenueStreamDetailLoadData", "TaxYear=0&BillStatusID=0&BillTypeID=0&RevenueStreamID=" + stream, columns, "undated"), "BillRef"));
+                Assert.Empty(Rows(Grid(site, "BillByRevenueStreamDetailLoadData", "TaxYear=0&BillStatusID=0&BillTypeID=0&RevenueStreamID=" + stream, columns, "qqq")));
                 Export(site, "/OperationManager/BillByRevenueStreamDetailExportToExcel?TaxYear=0&BillStatusID=0&BillTypeID=0&RevenueStreamID=" + id);
             }
         }
@@ -204,8 +212,10 @@ namespace WELVEBEX.Tests
             {
                 Assert.Contains("/OperationManager/GISSearchParameter\"", site.GetPage("/OperationManager/PoASettlement"));
                 var response = site.PostForm("/OperationManager/GISSearchParameter", "/OperationManager/CallGISApi", new Dictionary<string, string> { { "PageNo", "1" } });
-                Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
-                Assert.EndsWith("/OperationManager/GISSearchParameter", response.Headers.Location.OriginalString);
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                // the page lists each file's owner with the file's assessed amount
+                Assert.Matches("<td>LUC/2022/0001</td><td>Bola Adeyemi</td><td>[^<]*</td><td>\\d+</td>", Site.Text(response));
+                Assert.Equal(HttpStatusCode.NotFound, site.Post("/OperationManager/InsertIntoFile", new Dictionary<string, string> { { "PageNo", "1" } }).StatusCode);
                 var counts = new[] { "GISFileHolder", "GISFileParty", "GISFileInvoice", "GISFileInvoiceItem", "GISFileAssessment", "GISFileAssessmentItem", "GISFileAsset" }
                     .Select(t => Db.Count("SELECT count(*) FROM \"" + t + "\" WHERE \"PageNo\" = '1'")).ToArray();
                 Assert.Equal(new long[] { 2, 4, 2, 3, 2, 3, 2 }, counts);
@@ -298,7 +308,7 @@ namespace WELVEBEX.Tests
             using (var site = Site.Staff())
             {
                 for (int i = 0; i < 2; i++)
-                    Assert.Equal(HttpStatusCode.Redirect, site.PostForm("/OperationManager/GISSearchParameter", "/OperationManager/CallGISApi", new Dictionary<string, string> { { "PageNo", "2" } }).StatusCode);
+                    Assert.Contains("<td>2</td><td>", Site.Text(site.PostForm("/OperationManager/GISSearchParameter", "/OperationManager/CallGISApi", new Dictionary<string, string> { { "PageNo", "2" } })));
             }
             Assert.Equal(2, Db.Count("SELECT count(*) FROM \"GISFileHolder\" WHERE \"PageNo\" = '2'"));
             Assert.Equal(2, Db.Count("SELECT count(*) FROM \"GISFileAsset\" WHERE \"PageNo\" = '2'"));

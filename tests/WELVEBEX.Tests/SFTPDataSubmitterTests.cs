@@ -80,6 +80,10 @@ namespace WELVEBEX.Tests
                 Assert.Equal("RIN-NEW", Db.Scalar("SELECT \"RIN\" FROM \"SFTP_DataSubmitter\" WHERE \"DataSubmitterID\" = @id", new NpgsqlParameter("id", id)));
                 Assert.Equal(false, Db.Scalar("SELECT \"Active\" FROM \"SFTP_DataSubmitter\" WHERE \"DataSubmitterID\" = @id", new NpgsqlParameter("id", id)));
                 Assert.Equal("2,3", Db.Scalar("SELECT string_agg(\"DataSubmissionTypeID\"::text, ',' ORDER BY \"DataSubmissionTypeID\") FROM \"SFTP_MAP_DataSubmitter_DataSubmissionType\" WHERE \"DataSubmitterID\" = @id", new NpgsqlParameter("id", id)));
+                // with no type chosen, every mapping goes
+                Assert.Equal(HttpStatusCode.Redirect, site.PostForm("/SFTPDataSubmitter/Edit/" + id, "/SFTPDataSubmitter/Edit", new[] {
+                    F("DataSubmitterID", id.ToString()), F("SubmitterRIN", "RIN-NEW"), F("UserName", name), F("Password", "Other#2"), F("ConfirmPassword", "Other#2"), F("Active", "true") }).StatusCode);
+                Assert.Equal(0, Db.Count("SELECT count(*) FROM \"SFTP_MAP_DataSubmitter_DataSubmissionType\" WHERE \"DataSubmitterID\" = @id", new NpgsqlParameter("id", id)));
             }
         }
 

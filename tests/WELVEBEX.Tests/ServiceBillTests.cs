@@ -66,13 +66,15 @@ namespace WELVEBEX.Tests
 
                 var notes = "New bill " + Guid.NewGuid().ToString("N").Substring(0, 8);
                 var since = DateTime.Now.AddSeconds(-2);
-                var details = Location(site.PostForm(addUrl, "/" + panel + "/AddServiceBill", new[] { F("TaxPayerID", "1"), F("TaxPayerTypeID", panel == "CorporatePanel" ? "2" : "1"),
+                // the bill is the signed-in taxpayer's, whatever taxpayer id the form carries
+                var details = Location(site.PostForm(addUrl, "/" + panel + "/AddServiceBill", new[] { F("TaxPayerID", "2"), F("TaxPayerTypeID", panel == "CorporatePanel" ? "2" : "1"),
                     F("TaxPayerRIN", rin), F("Notes", notes), F("SettlementDuedate", "2026-12-31") }));
                 Assert.StartsWith("/" + panel + "/Details", details);
                 Assert.Contains("Service Bill Added Successfully", site.GetPage("/" + panel + "/Details"));
 
                 var refNo = (string)Db.Scalar("SELECT \"ServiceBillRefNo\" FROM \"ServiceBills\" WHERE \"Notes\" = @notes", new NpgsqlParameter("notes", notes));
                 Assert.StartsWith("SB", refNo);
+                Assert.Equal(1, Db.Scalar("SELECT \"TaxPayerID\" FROM \"ServiceBills\" WHERE \"Notes\" = @notes", new NpgsqlParameter("notes", notes)));
                 Assert.Equal(new DateTime(2026, 12, 31), Db.Scalar("SELECT \"SettlementDueDate\" FROM \"ServiceBills\" WHERE \"Notes\" = @notes", new NpgsqlParameter("notes", notes)));
                 // the bill amount is the sum of its items
                 Assert.Equal(amount, Db.Scalar("SELECT \"ServiceBillAmount\" FROM \"ServiceBills\" WHERE \"Notes\" = @notes", new NpgsqlParameter("notes", notes)));
@@ -161,6 +163,12 @@ namespace WELVEBEX.Tests
                 foreach (var action in new[] { "BillDetail", "GenerateBill" })
                     foreach (var query in new[] { "billid=" + other + "&billrefno=AB0000000" + other, "billid=" + other + "&billrefno=SB0000000" + other, "billid=2&billrefno=XX00000002" })
                         Assert.Equal("/" + panel + "/Dashboard", Location(site.Get("/" + panel + "/" + action + "?" + query)));
+                // nor another taxpayer's service bill to edit
+                Assert.Equal("/" + panel + "/Dashboard", Location(site.Get("/" + panel + "/EditServiceBill?sbid=" + other)));
+                var own = panel == "CorporatePanel" ? "1" : "2";
+                Assert.Equal("/" + panel + "/Dashboard", Location(site.PostForm("/" + panel + "/EditServiceBill?sbid=" + own, "/" + panel + "/EditServiceBill",
+                    new[] { F("ServiceBillID", other), F("Notes", "Not my bill"), F("SettlementDuedate", "2026-11-30") })));
+                Assert.Equal(0, Db.Count("SELECT COUNT(*) FROM \"ServiceBills\" WHERE \"Notes\" = 'Not my bill'"));
             }
         }
 

@@ -77,6 +77,14 @@ namespace WELVEBEX.Tests
             public string Text;
         }
 
+        /// <summary>The HTML that an amount change answers with in its JSON.</summary>
+        private static string Rendered(string json, string key)
+        {
+            var result = (Dictionary<string, object>)new System.Web.Script.Serialization.JavaScriptSerializer().DeserializeObject(json);
+            Assert.Equal(true, result["success"]);
+            return (string)result[key];
+        }
+
         private static string Balance(string page)
         {
             return Regex.Match(page, "id=\"PoABalance\">([^<]*)<").Groups[1].Value;
@@ -142,10 +150,19 @@ namespace WELVEBEX.Tests
                 var json = site.GetPage("/OperationManager/UpdateAssessmentNewItem?rowdata=" + Uri.EscapeDataString("1@@25000"));
                 Assert.StartsWith("{\"success\":true,\"AssessmentRuleDetails\":\"", json);
                 Assert.Contains("\\u003ctd\\u003eLand Use Charge 2024\\u003c/td\\u003e\\u003ctd\\u003e2024\\u003c/td\\u003e\\u003ctd\\u003e25,000.00\\u003c/td\\u003e", json);
+                // a second change finds the items the first one kept
+                json = site.GetPage("/OperationManager/UpdateAssessmentNewItem?rowdata=" + Uri.EscapeDataString("1@@27000"));
+                Assert.Contains("<td>Land Use Charge 2024</td><td>2024</td><td>27,000.00</td>", Rendered(json, "AssessmentRuleDetails"));
                 Assert.Equal("{}", site.GetPage("/OperationManager/UpdateAssessmentNewItem"));
                 // the signed-in staff user stays the one a settlement records
                 Assert.Equal(HttpStatusCode.Redirect, Settle(site, "AssessmentBillDetail", id).Status);
                 Assert.Equal(1, Db.Scalar("SELECT \"CreatedBy\" FROM \"Settlements\" WHERE \"AssessmentID\" = @id", P("id", id)));
+            }
+            // with no bill opened, the change pages go back to the bills awaiting settlement
+            using (var site = Site.Staff())
+            {
+                foreach (var page in new[] { "UpdateAssessmentNewItem", "UpdateServiceBillNewItem" })
+                    Assert.EndsWith("/OperationManager/PoASettlement", site.Get("/OperationManager/" + page + "?rowdata=edit").Headers.Location.OriginalString);
             }
         }
 
@@ -185,8 +202,11 @@ namespace WELVEBEX.Tests
                 Assert.Contains("Change Service Bill Amounts", page);
                 Assert.Contains("40,000.00", page);
                 Assert.Contains("90,000.00", page);
-                page = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString("2@@18000"));
-                Assert.Contains("<td>Certificate of Occupancy Processing</td><td>2024</td><td>43,000.00</td>", page);
+                var json = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString("2@@18000"));
+                Assert.Contains("<td>Certificate of Occupancy Processing</td><td>2024</td><td>43,000.00</td>", Rendered(json, "MDAServiceDetails"));
+                // the change page keeps the changed amount, and a change without rows changes nothing
+                Assert.Contains("data-rowid=\"2\" value=\"18000\"", site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=edit"));
+                Assert.Contains("43,000.00", Rendered(site.GetPage("/OperationManager/UpdateServiceBillNewItem"), "MDAServiceDetails"));
             }
         }
 
@@ -201,10 +221,10 @@ namespace WELVEBEX.Tests
                 var edit = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=edit");
                 var rowdata = string.Join("~~", Regex.Matches(edit, "data-rowid=\"(\\d+)\" value=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value + "@@" + m.Groups[2].Value));
                 Assert.Equal("1@@200000~~2@@20000", rowdata);
-                var page = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString(rowdata));
-                Assert.Contains("<td>Business Premises Registration</td><td>2024</td><td>30,000.00</td>", page);
-                page = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString("1@@300000"));
-                Assert.Contains("<td>Business Premises Registration</td><td>2024</td><td>35,000.00</td>", page);
+                var json = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString(rowdata));
+                Assert.Contains("<td>Business Premises Registration</td><td>2024</td><td>30,000.00</td>", Rendered(json, "MDAServiceDetails"));
+                json = site.GetPage("/OperationManager/UpdateServiceBillNewItem?rowdata=" + Uri.EscapeDataString("1@@300000"));
+                Assert.Contains("<td>Business Premises Registration</td><td>2024</td><td>35,000.00</td>", Rendered(json, "MDAServiceDetails"));
             }
         }
 
@@ -228,6 +248,26 @@ namespace WELVEBEX.Tests
                 Assert.Equal(1, Db.Scalar("SELECT \"SettlementStatusID\" FROM \"ServiceBills\" WHERE \"ServiceBillID\" = @s", P("s", serviceBill)));
                 Assert.Equal("1,000.00", Balance(site.GetPage("/OperationManager/AssessmentBillDetail/" + assessment)));
             }
+        }
+
+        [Fact]
+        public void SettlementsSentTogetherSpendTheWalletOnlyOnce()
+        {
+            int company = Company(50000);
+            var bills = new[] { Tuple.Create("AssessmentBillDetail", Assessment(company, 30000)), Tuple.Create("ServiceBillDetail", ServiceBill(company, Item("ITM001", 30000, 30000))),
+                Tuple.Create("AssessmentBillDetail", Assessment(company, 30000)) };
+            var sites = bills.Select(b => Site.Staff()).ToArray();
+            // each bill's page, with its hidden fields and token, opened in a staff session of its own
+            var forms = bills.Select((b, i) => Regex.Matches(sites[i].GetPage("/OperationManager/" + b.Item1 + "/" + b.Item2), "name=\"(\\w+)\" type=\"hidden\" value=\"([^\"]*)\"").Cast<Match>()
+                .Select(m => new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value))).ToList()).ToArray();
+            var posts = bills.Select((b, i) => System.Threading.Tasks.Task.Run(() => sites[i].Post("/OperationManager/" + b.Item1, forms[i]))).ToArray();
+            System.Threading.Tasks.Task.WaitAll(posts);
+            // one is saved; the others find the wallet spent
+            Assert.Equal(1, posts.Count(t => t.Result.StatusCode == HttpStatusCode.Redirect));
+            Assert.Equal(2, posts.Count(t => Site.Text(t.Result).Contains("Insufficent PoA balance")));
+            Assert.Equal(30000m, Db.Scalar("SELECT sum(\"Amount\") FROM \"MAP_PaymentAccount_Operation\" WHERE \"From_TaxPayerTypeID\" = 2 AND \"From_TaxPayerID\" = @c", P("c", company)));
+            foreach (var site in sites)
+                site.Dispose();
         }
 
         [Fact]
@@ -262,6 +302,9 @@ namespace WELVEBEX.Tests
                     Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
                     Assert.EndsWith("/Utility/AccessDenied", response.Headers.Location.OriginalString);
                 }
+                var gis = site.Post("/OperationManager/CallGISApi", new Dictionary<string, string> { { "PageNo", "3" } });
+                Assert.EndsWith("/Utility/AccessDenied", gis.Headers.Location.OriginalString);
+                Assert.Equal(0, Db.Count("SELECT count(*) FROM \"GISFileHolder\" WHERE \"PageNo\" = '3'"));
                 Assert.Contains("Access Denied", site.GetPage("/Utility/AccessDenied"));
             }
         }
