@@ -50,7 +50,7 @@ namespace WELVEBEX.Web.Controllers
             using (var scope = new System.Transactions.TransactionScope())
             {
                 mDecPOABalance = mObjPaymentAcountDAO.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
-                decimal? TotalAssessmentAmount = lstAssessmentrule.Sum(t => t.PendingAmount);
+                decimal? TotalAssessmentAmount = mDecTotalToSettleAmount;
                 if (TotalAssessmentAmount == 0 && TotalAssessmentAmount != null)
                 {
                     ViewBag.PoABalance = mDecPOABalance;

@@ -58,15 +58,19 @@ namespace WELVEBEX.Tests
             return Tuple.Create(refNo, baseAmount, amount);
         }
 
+        /// <summary>The hidden fields of a bill's settlement page, its anti-forgery token among them.</summary>
+        private static List<KeyValuePair<string, string>> HiddenFields(string page)
+        {
+            return Regex.Matches(page, "name=\"(\\w+)\" type=\"hidden\" value=\"([^\"]*)\"").Cast<Match>()
+                .Select(m => new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value))).ToList();
+        }
+
         /// <summary>Posts the bill's settlement form with the hidden fields of its page.</summary>
         private static Result Settle(Site site, string bill, long id)
         {
-            string url = "/OperationManager/" + bill + "/" + id;
-            var page = site.GetPage(url);
-            var fields = Regex.Matches(page, "name=\"(\\w+)\" type=\"hidden\" value=\"([^\"]*)\"").Cast<Match>().Where(m => m.Groups[1].Value != "__RequestVerificationToken")
-                .Select(m => new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value))).ToList();
+            var fields = HiddenFields(site.GetPage("/OperationManager/" + bill + "/" + id));
             fields.Add(new KeyValuePair<string, string>("Notes", "Settled by a test"));
-            var response = site.PostForm(url, "/OperationManager/" + bill, fields);
+            var response = site.Post("/OperationManager/" + bill, fields);
             return new Result { Status = response.StatusCode, Location = response.Headers.Location == null ? null : response.Headers.Location.OriginalString, Text = Site.Text(response) };
         }
 
@@ -258,8 +262,7 @@ namespace WELVEBEX.Tests
                 Tuple.Create("AssessmentBillDetail", Assessment(company, 30000)) };
             var sites = bills.Select(b => Site.Staff()).ToArray();
             // each bill's page, with its hidden fields and token, opened in a staff session of its own
-            var forms = bills.Select((b, i) => Regex.Matches(sites[i].GetPage("/OperationManager/" + b.Item1 + "/" + b.Item2), "name=\"(\\w+)\" type=\"hidden\" value=\"([^\"]*)\"").Cast<Match>()
-                .Select(m => new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value))).ToList()).ToArray();
+            var forms = bills.Select((b, i) => HiddenFields(sites[i].GetPage("/OperationManager/" + b.Item1 + "/" + b.Item2))).ToArray();
             var posts = bills.Select((b, i) => System.Threading.Tasks.Task.Run(() => sites[i].Post("/OperationManager/" + b.Item1, forms[i]))).ToArray();
             System.Threading.Tasks.Task.WaitAll(posts);
             // one is saved; the others find the wallet spent
