@@ -32,7 +32,7 @@ if [ "${FRESH:-0}" = "1" ]; then
 fi
 mkdir -p "$ROOT/src/App_Data/Mail"
 
-# GIS stand-in (once stubs/GisApi exists)
+# GIS stand-in
 if [ -f "$ROOT/stubs/GisApi/bin/GisApi.exe" ]; then
     pkill -f "$ROOT/stubs/GisApi/bin/GisApi.exe" 2>/dev/null || true
     nohup mono "$ROOT/stubs/GisApi/bin/GisApi.exe" > "$RUN/gisapi.log" 2>&1 &

@@ -205,7 +205,7 @@ JOIN (SELECT "BuildingRIN" rin, "BuildingID" id, 1 aty FROM "Buildings" UNION AL
       UNION ALL SELECT "BusinessRIN", "BusinessID", 3 FROM "Businesses" UNION ALL SELECT "LandRIN", "LandID", 4 FROM "Lands") a ON a.rin = v.arin;
 
 -- ============================================================================
--- Taxpayer panels, part 2: service bills, bill details and the bill PDF
+-- Taxpayer panels: service bills, bill details and the bill PDF
 -- ============================================================================
 
 -- MDA services open to one taxpayer type (MDA001/MDA002 above are open to every type), with a fixed and a percentage item each
