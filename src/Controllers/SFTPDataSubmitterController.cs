@@ -17,8 +17,8 @@ namespace WELVEBEX.Web.Controllers
         [HttpGet]
         public ActionResult List()
         {
-            SFTP_DataSubmitter oAPI = new SFTP_DataSubmitter { intStatus = 2 };
-            var lstModel = new BLSFTPDataSubmitter().BL_GetDataSubmitterList(oAPI);
+            SFTP_DataSubmitter oDataSubmitter = new SFTP_DataSubmitter { intStatus = 2 };
+            var lstModel = new BLSFTPDataSubmitter().BL_GetDataSubmitterList(oDataSubmitter);
 
             return View(lstModel);
         }
