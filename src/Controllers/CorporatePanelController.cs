@@ -143,8 +143,8 @@ namespace WELVEBEX.Web.Controllers
                 };
                 try
                 {
-                    BLCompany blbl = new BLCompany();
-                    FuncResponse<Company> objresult = blbl.BL_InsertUpdateCompany(mObjCompany, true);
+                    BLCompany mObjBLCompany = new BLCompany();
+                    FuncResponse<Company> objresult = mObjBLCompany.BL_InsertUpdateCompany(mObjCompany, true);
                     if (objresult.Success)
                     {
 
