@@ -1532,16 +1532,16 @@ namespace WELVEBEX.Web.Controllers
                         BLAssessmentItem mObjBLAssessmentItem = new BLAssessmentItem();
 
 
-                        usp_GetAssessmentList_Result mObjServiceBill = mObjBLAssessment.BL_GetAssessmentDetails(new Assessment() { AssessmentID = billid.GetValueOrDefault(), IntStatus = (int)EnumList.Track.Update });
-                        if (mObjServiceBill != null && mObjServiceBill.TaxPayerID == mObjCompany.CompanyID && mObjServiceBill.TaxPayerTypeID == (int)EnumList.TaxPayerType.Company)
+                        usp_GetAssessmentList_Result mObjAssessment = mObjBLAssessment.BL_GetAssessmentDetails(new Assessment() { AssessmentID = billid.GetValueOrDefault(), IntStatus = (int)EnumList.Track.Update });
+                        if (mObjAssessment != null && mObjAssessment.TaxPayerID == mObjCompany.CompanyID && mObjAssessment.TaxPayerTypeID == (int)EnumList.TaxPayerType.Company)
                         {
-                            IList<usp_GetAssessment_AssessmentRuleList_Result> mObjAssessmentRules = mObjBLAssessment.BL_GetAssessmentRules(mObjServiceBill.AssessmentID.GetValueOrDefault());
-                            IList<usp_GetAssessmentRuleItemList_Result> mObjAssessmentItems = mObjBLAssessment.BL_GetAssessmentRuleItem(mObjServiceBill.AssessmentID.GetValueOrDefault());
-                            IList<usp_GetAssessmentRuleBasedSettlement_Result> mObjAssessmentSettlement = mObjBLAssessment.BL_GetAssessmentRuleBasedSettlement(mObjServiceBill.AssessmentID.GetValueOrDefault());
-                            IList<usp_GetAssessmentAdjustmentList_Result> mObjAssessmentAdjustment = mObjBLAssessment.BL_GetAssessmentAdjustment(mObjServiceBill.AssessmentID.GetValueOrDefault());
-                            IList<usp_GetAssessmentLateChargeList_Result> mObjAssessmentLateCharge = mObjBLAssessment.BL_GetAssessmentLateCharge(mObjServiceBill.AssessmentID.GetValueOrDefault());
-                            IList<DropDownListResult> mObjSettlementMethod = mObjBLAssessment.BL_GetSettlementMethodAssessmentRuleBased(mObjServiceBill.AssessmentID.GetValueOrDefault());
-                            IList<usp_GetSettlementList_Result> mObjSettlementList = new BLSettlement().BL_GetSettlementList(new Settlement() { ServiceBillID = -1, AssessmentID = mObjServiceBill.AssessmentID.GetValueOrDefault() });
+                            IList<usp_GetAssessment_AssessmentRuleList_Result> mObjAssessmentRules = mObjBLAssessment.BL_GetAssessmentRules(mObjAssessment.AssessmentID.GetValueOrDefault());
+                            IList<usp_GetAssessmentRuleItemList_Result> mObjAssessmentItems = mObjBLAssessment.BL_GetAssessmentRuleItem(mObjAssessment.AssessmentID.GetValueOrDefault());
+                            IList<usp_GetAssessmentRuleBasedSettlement_Result> mObjAssessmentSettlement = mObjBLAssessment.BL_GetAssessmentRuleBasedSettlement(mObjAssessment.AssessmentID.GetValueOrDefault());
+                            IList<usp_GetAssessmentAdjustmentList_Result> mObjAssessmentAdjustment = mObjBLAssessment.BL_GetAssessmentAdjustment(mObjAssessment.AssessmentID.GetValueOrDefault());
+                            IList<usp_GetAssessmentLateChargeList_Result> mObjAssessmentLateCharge = mObjBLAssessment.BL_GetAssessmentLateCharge(mObjAssessment.AssessmentID.GetValueOrDefault());
+                            IList<DropDownListResult> mObjSettlementMethod = mObjBLAssessment.BL_GetSettlementMethodAssessmentRuleBased(mObjAssessment.AssessmentID.GetValueOrDefault());
+                            IList<usp_GetSettlementList_Result> mObjSettlementList = new BLSettlement().BL_GetSettlementList(new Settlement() { ServiceBillID = -1, AssessmentID = mObjAssessment.AssessmentID.GetValueOrDefault() });
                             ViewBag.SettlementMethodList = new SelectList(mObjSettlementMethod, "id", "text");
                             ViewBag.MAPAssessmentRules = mObjAssessmentRules;
                             ViewBag.AssessmentItems = mObjAssessmentItems;
@@ -1550,7 +1550,7 @@ namespace WELVEBEX.Web.Controllers
                             ViewBag.AdjustmentList = mObjAssessmentAdjustment;
                             ViewBag.LateChargeList = mObjAssessmentLateCharge;
 
-                            return View("AssessmentBillDetail", mObjServiceBill);
+                            return View("AssessmentBillDetail", mObjAssessment);
                         }
                         else
                         {
@@ -1634,13 +1634,13 @@ namespace WELVEBEX.Web.Controllers
 
                         BLAssessment mObjBLAssessment = new BLAssessment();
 
-                        usp_GetAssessmentList_Result mObjServiceBill = mObjBLAssessment.BL_GetAssessmentDetails(new Assessment() { AssessmentID = billid.GetValueOrDefault(), IntStatus = (int)EnumList.Track.Update });
-                        if (mObjServiceBill != null && mObjServiceBill.TaxPayerID == mObjCompany.CompanyID && mObjServiceBill.TaxPayerTypeID == (int)EnumList.TaxPayerType.Company)
+                        usp_GetAssessmentList_Result mObjAssessment = mObjBLAssessment.BL_GetAssessmentDetails(new Assessment() { AssessmentID = billid.GetValueOrDefault(), IntStatus = (int)EnumList.Track.Update });
+                        if (mObjAssessment != null && mObjAssessment.TaxPayerID == mObjCompany.CompanyID && mObjAssessment.TaxPayerTypeID == (int)EnumList.TaxPayerType.Company)
                         {
 
-                            IList<usp_GetAssessment_AssessmentRuleList_Result> mObjAssessmentRules = mObjBLAssessment.BL_GetAssessmentRules(mObjServiceBill.AssessmentID.GetValueOrDefault());
-                            IList<usp_GetAssessmentAdjustmentList_Result> mObjAssessmentAdjustment = mObjBLAssessment.BL_GetAssessmentAdjustment(mObjServiceBill.AssessmentID.GetValueOrDefault());
-                            IList<usp_GetAssessmentLateChargeList_Result> mObjAssessmentLateCharge = mObjBLAssessment.BL_GetAssessmentLateCharge(mObjServiceBill.AssessmentID.GetValueOrDefault());
+                            IList<usp_GetAssessment_AssessmentRuleList_Result> mObjAssessmentRules = mObjBLAssessment.BL_GetAssessmentRules(mObjAssessment.AssessmentID.GetValueOrDefault());
+                            IList<usp_GetAssessmentAdjustmentList_Result> mObjAssessmentAdjustment = mObjBLAssessment.BL_GetAssessmentAdjustment(mObjAssessment.AssessmentID.GetValueOrDefault());
+                            IList<usp_GetAssessmentLateChargeList_Result> mObjAssessmentLateCharge = mObjBLAssessment.BL_GetAssessmentLateCharge(mObjAssessment.AssessmentID.GetValueOrDefault());
                             int taxYear = DateTime.Now.Year;
                             string taxYear1 = taxYear.ToString();
 
@@ -1668,21 +1668,21 @@ namespace WELVEBEX.Web.Controllers
 
                             mObjReportParameter[0] = new ReportParameter("rptTaxYear", taxYear1);
                             mObjReportParameter[1] = new ReportParameter("rptBillType", "1");
-                            mObjReportParameter[2] = new ReportParameter("rptReferenceNumber", mObjServiceBill.AssessmentRefNo);
+                            mObjReportParameter[2] = new ReportParameter("rptReferenceNumber", mObjAssessment.AssessmentRefNo);
                             mObjReportParameter[3] = new ReportParameter("rptTaxPayerRIN", mObjCompany.CompanyRIN);
                             mObjReportParameter[4] = new ReportParameter("rptTaxPayerName", mObjCompany.CompanyName);
                             mObjReportParameter[5] = new ReportParameter("rptTaxPayerNumber", mObjCompany.MobileNumber1);
                             mObjReportParameter[6] = new ReportParameter("rptTaxPayerContactAddress", mObjCompany.ContactAddress);
                             mObjReportParameter[7] = new ReportParameter("rptBillSummary", sbServiceDesc.ToString());
-                            mObjReportParameter[8] = new ReportParameter("rptBillNotes", mObjServiceBill.AssessmentNotes);
-                            mObjReportParameter[9] = new ReportParameter("rptBillDate", CommUtil.GetFormatedFullDate(mObjServiceBill.AssessmentDate));
-                            mObjReportParameter[10] = new ReportParameter("rptBillStatus", mObjServiceBill.SettlementStatusName);
-                            mObjReportParameter[11] = new ReportParameter("rptBillAmount", CommUtil.GetFormatedCurrency(mObjServiceBill.AssessmentAmount));
-                            mObjReportParameter[12] = new ReportParameter("rptBillPaidAmount", CommUtil.GetFormatedCurrency(mObjServiceBill.SettlementAmount));
-                            mObjReportParameter[13] = new ReportParameter("rptBillAmountDue", CommUtil.GetFormatedCurrency(mObjServiceBill.AssessmentAmount - mObjServiceBill.SettlementAmount.GetValueOrDefault()));
-                            mObjReportParameter[14] = new ReportParameter("rptBillDueDate", CommUtil.GetFormatedFullDate(mObjServiceBill.SettlementDueDate));
+                            mObjReportParameter[8] = new ReportParameter("rptBillNotes", mObjAssessment.AssessmentNotes);
+                            mObjReportParameter[9] = new ReportParameter("rptBillDate", CommUtil.GetFormatedFullDate(mObjAssessment.AssessmentDate));
+                            mObjReportParameter[10] = new ReportParameter("rptBillStatus", mObjAssessment.SettlementStatusName);
+                            mObjReportParameter[11] = new ReportParameter("rptBillAmount", CommUtil.GetFormatedCurrency(mObjAssessment.AssessmentAmount));
+                            mObjReportParameter[12] = new ReportParameter("rptBillPaidAmount", CommUtil.GetFormatedCurrency(mObjAssessment.SettlementAmount));
+                            mObjReportParameter[13] = new ReportParameter("rptBillAmountDue", CommUtil.GetFormatedCurrency(mObjAssessment.AssessmentAmount - mObjAssessment.SettlementAmount.GetValueOrDefault()));
+                            mObjReportParameter[14] = new ReportParameter("rptBillDueDate", CommUtil.GetFormatedFullDate(mObjAssessment.SettlementDueDate));
 
-                            mObjReportParameter[15] = new ReportParameter("rptAgencyName", mObjServiceBill.ReportingAgencyName);
+                            mObjReportParameter[15] = new ReportParameter("rptAgencyName", mObjAssessment.ReportingAgencyName);
 
                             rpt.SetParameters(mObjReportParameter);
                             rpt.Refresh();
@@ -1698,7 +1698,7 @@ namespace WELVEBEX.Web.Controllers
 
                             #region Build and Save File in Traks
                             string folderpath = "/Bills/";
-                            string extension = DateTime.Now.ToString("ddMMyyyymmss_") + mObjServiceBill.AssessmentRefNo + ".pdf";
+                            string extension = DateTime.Now.ToString("ddMMyyyymmss_") + mObjAssessment.AssessmentRefNo + ".pdf";
                             string location = GlobalDefaultValues.DocumentLocation + folderpath + extension;
                             if (!Directory.Exists(GlobalDefaultValues.DocumentLocation + folderpath))
                             {
@@ -1708,7 +1708,7 @@ namespace WELVEBEX.Web.Controllers
                             System.IO.File.WriteAllBytes(location, rpt.Render("PDF"));
                             #endregion
 
-                            string mstrSubject = string.Format("Assessment Bill Generated : {0}", mObjServiceBill.AssessmentRefNo);
+                            string mstrSubject = string.Format("Assessment Bill Generated : {0}", mObjAssessment.AssessmentRefNo);
                             ArrayList arrAttachment = new ArrayList();
                             arrAttachment.Add(new Attachment(location));
                             EmailHandler.SendEmail(GlobalDefaultValues.BILL_NOTIFICATION_EMAIL, GlobalDefaultValues.BILL_NOTIFICATION_EMAIL, mstrSubject, false, "", arrAttachment);

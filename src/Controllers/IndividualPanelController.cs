@@ -1625,21 +1625,21 @@ namespace WELVEBEX.Web.Controllers
                         var sob_Assessment = new BLAssessment();
                         var sob_AssessmentItem = new BLAssessmentItem();
 
-                        var mObj_ServiceBill = sob_Assessment.BL_GetAssessmentDetails(new Assessment()
+                        var mObj_AssessmentBill = sob_Assessment.BL_GetAssessmentDetails(new Assessment()
                         {
                             AssessmentID = (long)(billid ?? 0),
                             IntStatus = (int)EnumList.SettingsSBID.GeneratedBill
                         });
 
-                        if (mObj_ServiceBill != null && mObj_ServiceBill.TaxPayerID == ind_ObjIndividual.IndividualID && mObj_ServiceBill.TaxPayerTypeID == (int)EnumList.TaxPayerType.Individual)
+                        if (mObj_AssessmentBill != null && mObj_AssessmentBill.TaxPayerID == ind_ObjIndividual.IndividualID && mObj_AssessmentBill.TaxPayerTypeID == (int)EnumList.TaxPayerType.Individual)
                         {
-                            var mLstMAPAssessmentRule = sob_Assessment.BL_GetAssessmentRules((mObj_ServiceBill.AssessmentID ?? 0));
-                            var mLstMAPAssessmentItem = sob_Assessment.BL_GetAssessmentRuleItem((mObj_ServiceBill.AssessmentID ?? 0));
-                            var mLstMAPAssessmentRuleSettlement = sob_Assessment.BL_GetAssessmentRuleBasedSettlement((mObj_ServiceBill.AssessmentID ?? 0));
-                            var mLstMAPAssessmentAdjustment = sob_Assessment.BL_GetAssessmentAdjustment((mObj_ServiceBill.AssessmentID ?? 0));
-                            var mLstMAPAssessmentLateCharge = sob_Assessment.BL_GetAssessmentLateCharge((mObj_ServiceBill.AssessmentID ?? 0));
-                            var mLstSettlementMethod = sob_Assessment.BL_GetSettlementMethodAssessmentRuleBased(mObj_ServiceBill.AssessmentID ?? 0);
-                            var lstSettlement = new BLSettlement().BL_GetSettlementList(new Settlement() { ServiceBillID = -1, AssessmentID = mObj_ServiceBill.AssessmentID ?? 0 });
+                            var mLstMAPAssessmentRule = sob_Assessment.BL_GetAssessmentRules((mObj_AssessmentBill.AssessmentID ?? 0));
+                            var mLstMAPAssessmentItem = sob_Assessment.BL_GetAssessmentRuleItem((mObj_AssessmentBill.AssessmentID ?? 0));
+                            var mLstMAPAssessmentRuleSettlement = sob_Assessment.BL_GetAssessmentRuleBasedSettlement((mObj_AssessmentBill.AssessmentID ?? 0));
+                            var mLstMAPAssessmentAdjustment = sob_Assessment.BL_GetAssessmentAdjustment((mObj_AssessmentBill.AssessmentID ?? 0));
+                            var mLstMAPAssessmentLateCharge = sob_Assessment.BL_GetAssessmentLateCharge((mObj_AssessmentBill.AssessmentID ?? 0));
+                            var mLstSettlementMethod = sob_Assessment.BL_GetSettlementMethodAssessmentRuleBased(mObj_AssessmentBill.AssessmentID ?? 0);
+                            var lstSettlement = new BLSettlement().BL_GetSettlementList(new Settlement() { ServiceBillID = -1, AssessmentID = mObj_AssessmentBill.AssessmentID ?? 0 });
 
                             ViewBag.SettlementMethodList = new SelectList(mLstSettlementMethod, "id", "text");
                             ViewBag.MAPAssessmentRules = mLstMAPAssessmentRule;
@@ -1649,7 +1649,7 @@ namespace WELVEBEX.Web.Controllers
                             ViewBag.AdjustmentList = mLstMAPAssessmentAdjustment;
                             ViewBag.LateChargeList = mLstMAPAssessmentLateCharge;
 
-                            return View("AssessmentBillDetail", mObj_ServiceBill);
+                            return View("AssessmentBillDetail", mObj_AssessmentBill);
                         }
                         else
                             return RedirectToAction("Dashboard", "IndividualPanel");
