@@ -1575,7 +1575,7 @@ namespace WELVEBEX.Web.Controllers
                             IList<usp_GetServiceBillItemList_Result> mObjMDAServiceItem = mObjBLServiceBill.BL_GetServiceBillItem(mObjServiceBill.ServiceBillID.GetValueOrDefault());
                             IList<usp_GetMDAServiceBasedSettlement_Result> mObjMAPServiceItemSettlement = mObjBLServiceBill.BL_GetMDAServiceBasedSettlement(mObjServiceBill.ServiceBillID.GetValueOrDefault());
                             IList<usp_GetServiceBillAdjustmentList_Result> mObjMAPServiceItemAdjustment = mObjBLServiceBill.BL_GetServiceBillAdjustment(mObjServiceBill.ServiceBillID.GetValueOrDefault());
-                            IList<usp_GetServiceBillLateChargeList_Result> mObjIISAdjustment = mObjBLServiceBill.BL_GetServiceBillLateCharge(mObjServiceBill.ServiceBillID.GetValueOrDefault());
+                            IList<usp_GetServiceBillLateChargeList_Result> mObjMAPServiceItemLateCharge = mObjBLServiceBill.BL_GetServiceBillLateCharge(mObjServiceBill.ServiceBillID.GetValueOrDefault());
 
 
                             IList<DropDownListResult> mObjSettlementMethod = mObjBLServiceBill.BL_GetSettlementMethodMDAServiceBased(mObjServiceBill.ServiceBillID.GetValueOrDefault());
@@ -1586,7 +1586,7 @@ namespace WELVEBEX.Web.Controllers
                             ViewBag.ServiceBillRuleSettlement = mObjMAPServiceItemSettlement;
                             ViewBag.SettlementList = mObjSettlementList;
                             ViewBag.AdjustmentList = mObjMAPServiceItemAdjustment;
-                            ViewBag.LateChargeList = mObjIISAdjustment;
+                            ViewBag.LateChargeList = mObjMAPServiceItemLateCharge;
 
                             return View("ServiceBillDetail", mObjServiceBill);
                         }
@@ -1735,7 +1735,7 @@ namespace WELVEBEX.Web.Controllers
                             #region Build Service Desc
                             IList<usp_GetServiceBill_MDAServiceList_Result> mObjMDAService = mObjBLServiceBill.BL_GetMDAServiceList(mObjServiceBill.ServiceBillID.GetValueOrDefault());
                             IList<usp_GetServiceBillAdjustmentList_Result> mObjMAPServiceItemAdjustment = mObjBLServiceBill.BL_GetServiceBillAdjustment(mObjServiceBill.ServiceBillID.GetValueOrDefault());
-                            IList<usp_GetServiceBillLateChargeList_Result> mObjIISAdjustment = mObjBLServiceBill.BL_GetServiceBillLateCharge(mObjServiceBill.ServiceBillID.GetValueOrDefault());
+                            IList<usp_GetServiceBillLateChargeList_Result> mObjMAPServiceItemLateCharge = mObjBLServiceBill.BL_GetServiceBillLateCharge(mObjServiceBill.ServiceBillID.GetValueOrDefault());
                             int taxYear = DateTime.Now.Year;
                             string taxYear1 = taxYear.ToString();
                             StringBuilder sbServiceDesc = new StringBuilder();
@@ -1784,7 +1784,7 @@ namespace WELVEBEX.Web.Controllers
 
 
                             ReportDataSource dsAdjustment = new ReportDataSource("dsAdjustment", mObjMAPServiceItemAdjustment);
-                            ReportDataSource dsLateCharge = new ReportDataSource("dsLateCharge", mObjIISAdjustment);
+                            ReportDataSource dsLateCharge = new ReportDataSource("dsLateCharge", mObjMAPServiceItemLateCharge);
                             rpt.DataSources.Add(dsAdjustment);
                             rpt.DataSources.Add(dsLateCharge);
                             rpt.Refresh();
