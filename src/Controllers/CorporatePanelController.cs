@@ -1698,8 +1698,8 @@ namespace WELVEBEX.Web.Controllers
 
                             #region Build and Save File in Traks
                             string folderpath = "/Bills/";
-                            string extension = DateTime.Now.ToString("ddMMyyyymmss_") + mObjAssessment.AssessmentRefNo + ".pdf";
-                            string location = GlobalDefaultValues.DocumentLocation + folderpath + extension;
+                            string filename = DateTime.Now.ToString("ddMMyyyymmss_") + mObjAssessment.AssessmentRefNo + ".pdf";
+                            string location = GlobalDefaultValues.DocumentLocation + folderpath + filename;
                             if (!Directory.Exists(GlobalDefaultValues.DocumentLocation + folderpath))
                             {
                                 Directory.CreateDirectory(GlobalDefaultValues.DocumentLocation + folderpath);
@@ -1790,8 +1790,8 @@ namespace WELVEBEX.Web.Controllers
                             rpt.Refresh();
 
                             string folderpath = "/Bills/";
-                            string extension = DateTime.Now.ToString("ddMMyyyymmss_") + mObjServiceBill.ServiceBillRefNo + ".pdf";
-                            string location = GlobalDefaultValues.DocumentLocation + folderpath + extension;
+                            string filename = DateTime.Now.ToString("ddMMyyyymmss_") + mObjServiceBill.ServiceBillRefNo + ".pdf";
+                            string location = GlobalDefaultValues.DocumentLocation + folderpath + filename;
                             if (!Directory.Exists(GlobalDefaultValues.DocumentLocation + folderpath))
                             {
                                 Directory.CreateDirectory(GlobalDefaultValues.DocumentLocation + folderpath);
