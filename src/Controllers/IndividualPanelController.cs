@@ -1214,7 +1214,7 @@ namespace WELVEBEX.Web.Controllers
                             if (GlobalDefaultValues.SendNotification)
                             {
                                 //SEND EMAIL & SMS
-                                var store = mObj_BLServiceBill.BL_GetServiceBillDetails(new ServiceBill()
+                                var serviceBillDetails = mObj_BLServiceBill.BL_GetServiceBillDetails(new ServiceBill()
                                 {
                                     ServiceBillID = mObj_FuncResponse.AdditionalData.ServiceBillID,
                                     IntStatus = (int)EnumList.Status.NotDeleted
@@ -1222,10 +1222,10 @@ namespace WELVEBEX.Web.Controllers
 
                                 var taxPayer = new BLIndividual().BL_GetIndividualDetails(new Individual() { IndividualID = pObjServiceBillModel.TaxPayerID, intStatus = (int)EnumList.Status.Active });
 
-                                var lstRulenames = mObj_BLServiceBill.BL_GetMDAServiceList(store.ServiceBillID.GetValueOrDefault());
+                                var lstRulenames = mObj_BLServiceBill.BL_GetMDAServiceList(serviceBillDetails.ServiceBillID.GetValueOrDefault());
                                 string ruleNames = String.Join(",", lstRulenames.Select(t => t.MDAServiceName).ToArray());
 
-                                if (taxPayer != null && store != null)
+                                if (taxPayer != null && serviceBillDetails != null)
                                 {
                                     EmailDetails mObjEmail = new EmailDetails()
                                     {
@@ -1236,8 +1236,8 @@ namespace WELVEBEX.Web.Controllers
                                         TaxPayerRIN = taxPayer.IndividualRIN,
                                         TaxPayerMobileNumber = taxPayer.MobileNumber1,
                                         TaxPayerEmail = taxPayer.EmailAddress1,
-                                        BillRefNo = store.ServiceBillRefNo,
-                                        BillAmount = CommUtil.GetFormatedCurrency(store.ServiceBillAmount),
+                                        BillRefNo = serviceBillDetails.ServiceBillRefNo,
+                                        BillAmount = CommUtil.GetFormatedCurrency(serviceBillDetails.ServiceBillAmount),
                                         BillTypeName = "Service Bill",
                                         LoggedInUserID = SessionManager.UserID,
                                         RuleNames = ruleNames
@@ -1541,18 +1541,18 @@ namespace WELVEBEX.Web.Controllers
                             if (GlobalDefaultValues.SendNotification)
                             {
                                 //SEND EMAIL & SMS
-                                var store = mObj_BLServiceBill.BL_GetServiceBillDetails(new ServiceBill()
+                                var serviceBillDetails = mObj_BLServiceBill.BL_GetServiceBillDetails(new ServiceBill()
                                 {
                                     ServiceBillID = mObj_FuncResponse.AdditionalData.ServiceBillID,
                                     IntStatus = (int)EnumList.Status.NotDeleted
                                 });
 
                                 var taxPayer = new BLIndividual().BL_GetIndividualDetails(new Individual() { IndividualID = pObjServiceBillModel.TaxPayerID, intStatus = (int)EnumList.Status.Active });
-                                var lstRulenames = mObj_BLServiceBill.BL_GetMDAServiceList(store.ServiceBillID.GetValueOrDefault());
+                                var lstRulenames = mObj_BLServiceBill.BL_GetMDAServiceList(serviceBillDetails.ServiceBillID.GetValueOrDefault());
 
                                 string ruleNames = String.Join(",", lstRulenames.Select(t => t.MDAServiceName).ToArray());
 
-                                if (taxPayer != null && store != null)
+                                if (taxPayer != null && serviceBillDetails != null)
                                 {
                                     EmailDetails mObjEmail = new EmailDetails()
                                     {
@@ -1563,8 +1563,8 @@ namespace WELVEBEX.Web.Controllers
                                         TaxPayerRIN = taxPayer.IndividualRIN,
                                         TaxPayerMobileNumber = taxPayer.MobileNumber1,
                                         TaxPayerEmail = taxPayer.EmailAddress1,
-                                        BillRefNo = store.ServiceBillRefNo,
-                                        BillAmount = CommUtil.GetFormatedCurrency(store.ServiceBillAmount),
+                                        BillRefNo = serviceBillDetails.ServiceBillRefNo,
+                                        BillAmount = CommUtil.GetFormatedCurrency(serviceBillDetails.ServiceBillAmount),
                                         BillTypeName = "Service Bill",
                                         LoggedInUserID = SessionManager.UserID,
                                         RuleNames = ruleNames
