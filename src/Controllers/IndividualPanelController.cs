@@ -1929,7 +1929,7 @@ namespace WELVEBEX.Web.Controllers
         {
             if (id > 0)
             {
-                var obj_Business = new Business() { BusinessID = (int)(id ?? 0), intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
+                var obj_Business = new Business() { BusinessID = id ?? 0, intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
                 var mObj_Business = new BLBusiness().BL_GetBusinessDetails(obj_Business);
 
                 if (mObj_Business != null)
@@ -1996,7 +1996,7 @@ namespace WELVEBEX.Web.Controllers
         {
             if (id > 0)
             {
-                var obj_Building = new Building() { BuildingID = (int)(id ?? 0), intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
+                var obj_Building = new Building() { BuildingID = id ?? 0, intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
                 var mObj_Building = new BLBuilding().BL_GetBuildingDetails(obj_Building);
 
                 if (mObj_Building != null)
@@ -2069,7 +2069,7 @@ namespace WELVEBEX.Web.Controllers
         {
             if (id > 0)
             {
-                var obj_Land = new Land() { LandID = (int)(id ?? 0), intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
+                var obj_Land = new Land() { LandID = id ?? 0, intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
                 var mObj_Land = new BLLand().BL_GetLandDetails(obj_Land);
 
                 if (mObj_Land != null)
@@ -2141,7 +2141,7 @@ namespace WELVEBEX.Web.Controllers
         {
             if (id > 0)
             {
-                var obj_Vehicle = new Vehicle() { VehicleID = (int)(id ?? 0), intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
+                var obj_Vehicle = new Vehicle() { VehicleID = id ?? 0, intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
                 var mObj_Vehicle = new BLVehicle().BL_GetVehicleDetails(obj_Vehicle);
 
                 if (mObj_Vehicle != null)
