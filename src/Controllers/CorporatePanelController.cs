@@ -413,14 +413,14 @@ namespace WELVEBEX.Web.Controllers
         [HttpPost]
         public ActionResult SearchLand(FormCollection pObjFormCollection)
         {
-            string mStrName = pObjFormCollection.Get("txtPlotNumber");
-            string mStrAddress = pObjFormCollection.Get("txtLandOccupier");
+            string mStrPlotNumber = pObjFormCollection.Get("txtPlotNumber");
+            string mStrLandOccupier = pObjFormCollection.Get("txtLandOccupier");
             string mStrRIN = pObjFormCollection.Get("txtRIN");
 
             Land mObjSearchModel = new Land();
             mObjSearchModel.LandRIN = mStrRIN;
-            mObjSearchModel.PlotNumber = mStrName;
-            mObjSearchModel.LandOccupier = mStrAddress;
+            mObjSearchModel.PlotNumber = mStrPlotNumber;
+            mObjSearchModel.LandOccupier = mStrLandOccupier;
             mObjSearchModel.intStatus = (int)EnumList.Status.Active;
 
             IList<usp_GetLandList_Result> mObjResult = new BLLand().BL_GetLandList(mObjSearchModel);
@@ -470,14 +470,14 @@ namespace WELVEBEX.Web.Controllers
         [HttpPost]
         public ActionResult SearchVehicle(FormCollection pObjFormCollection)
         {
-            string mStrName = pObjFormCollection.Get("txtRegNumber");
-            string mStrAddress = pObjFormCollection.Get("txtVehicleDescription");
+            string mStrRegNumber = pObjFormCollection.Get("txtRegNumber");
+            string mStrDescription = pObjFormCollection.Get("txtVehicleDescription");
             string mStrRIN = pObjFormCollection.Get("txtRIN");
 
             Vehicle mObjSearchModel = new Vehicle();
             mObjSearchModel.VehicleRIN = mStrRIN;
-            mObjSearchModel.VehicleRegNumber = mStrName;
-            mObjSearchModel.VehicleDescription = mStrAddress;
+            mObjSearchModel.VehicleRegNumber = mStrRegNumber;
+            mObjSearchModel.VehicleDescription = mStrDescription;
             mObjSearchModel.intStatus = (int)EnumList.Status.Active;
 
             IList<usp_GetVehicleList_Result> mObjResult = new BLVehicle().BL_GetVehicleList(mObjSearchModel);
