@@ -1776,11 +1776,11 @@ namespace WELVEBEX.Web.Controllers
                             localReport.SetParameters(rptparams);
                             localReport.Refresh();
 
-                            ReportDataSource data1 = new ReportDataSource("dsAdjustment", mLstMAPAssessmentAdjustment);
-                            ReportDataSource data2 = new ReportDataSource("dsLateCharge", mLstMAPAssessmentLateCharge);
+                            ReportDataSource dsAdjustment = new ReportDataSource("dsAdjustment", mLstMAPAssessmentAdjustment);
+                            ReportDataSource dsLateCharge = new ReportDataSource("dsLateCharge", mLstMAPAssessmentLateCharge);
 
-                            localReport.DataSources.Add(data1);
-                            localReport.DataSources.Add(data2);
+                            localReport.DataSources.Add(dsAdjustment);
+                            localReport.DataSources.Add(dsLateCharge);
                             localReport.Refresh();
 
                             string relpath = "/Bills/";
@@ -1868,11 +1868,11 @@ namespace WELVEBEX.Web.Controllers
                             localReport.SetParameters(rptparams);
                             localReport.Refresh();
 
-                            ReportDataSource data1 = new ReportDataSource("dsAdjustment", mLstMAPServiceBillAdjustment);
-                            ReportDataSource data2 = new ReportDataSource("dsLateCharge", mLstMAPServiceBillLateCharge);
+                            ReportDataSource dsAdjustment = new ReportDataSource("dsAdjustment", mLstMAPServiceBillAdjustment);
+                            ReportDataSource dsLateCharge = new ReportDataSource("dsLateCharge", mLstMAPServiceBillLateCharge);
 
-                            localReport.DataSources.Add(data1);
-                            localReport.DataSources.Add(data2);
+                            localReport.DataSources.Add(dsAdjustment);
+                            localReport.DataSources.Add(dsLateCharge);
                             localReport.Refresh();
 
                             string relpath = "/Bills/";
