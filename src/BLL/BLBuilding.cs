@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using WELVEBEX.BOL;
+using WELVEBEX.Common;
 using WELVEBEX.Models;
 
 namespace WELVEBEX.BLL
@@ -15,7 +16,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 return (from b in _db.Buildings
-                        where pObjBuilding.intStatus != 1 || b.Active == true
+                        where pObjBuilding.intStatus != (int)EnumList.Status.Active || b.Active == true
                         where pObjBuilding.BuildingID == 0 || b.BuildingID == pObjBuilding.BuildingID
                         where mStrRIN == "" || b.BuildingRIN.ToLower().Contains(mStrRIN)
                         where mStrName == "" || b.BuildingName.ToLower().Contains(mStrName)

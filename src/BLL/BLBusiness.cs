@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using WELVEBEX.BOL;
+using WELVEBEX.Common;
 using WELVEBEX.Models;
 
 namespace WELVEBEX.BLL
@@ -15,7 +16,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 return (from b in _db.Businesses
-                        where pObjBusiness.intStatus != 1 || b.Active == true
+                        where pObjBusiness.intStatus != (int)EnumList.Status.Active || b.Active == true
                         where pObjBusiness.BusinessID == 0 || b.BusinessID == pObjBusiness.BusinessID
                         where mStrRIN == "" || b.BusinessRIN.ToLower().Contains(mStrRIN)
                         where mStrName == "" || b.BusinessName.ToLower().Contains(mStrName)

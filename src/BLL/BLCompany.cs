@@ -15,7 +15,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 return (from c in _db.Companies
-                        where pObjCompany.intStatus != 1 || c.Active == true
+                        where pObjCompany.intStatus != (int)EnumList.Status.Active || c.Active == true
                         where pObjCompany.CompanyID == 0 || c.CompanyID == pObjCompany.CompanyID
                         from tof in _db.Tax_Offices.Where(t => t.TaxOfficeID == c.TaxOfficeID).DefaultIfEmpty()
                         from tpt in _db.TaxPayer_Types.Where(t => t.TaxPayerTypeID == c.TaxPayerTypeID).DefaultIfEmpty()

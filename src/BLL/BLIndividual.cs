@@ -15,7 +15,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 return (from i in _db.Individuals
-                        where pObjIndividual.intStatus != 1 || i.Active == true
+                        where pObjIndividual.intStatus != (int)EnumList.Status.Active || i.Active == true
                         where pObjIndividual.IndividualID == 0 || i.IndividualID == pObjIndividual.IndividualID
                         from g in _db.Gender.Where(t => t.GenderID == i.GenderID).DefaultIfEmpty()
                         from ti in _db.Title.Where(t => t.TitleID == i.TitleID).DefaultIfEmpty()

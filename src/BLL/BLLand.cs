@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using WELVEBEX.BOL;
+using WELVEBEX.Common;
 using WELVEBEX.Models;
 
 namespace WELVEBEX.BLL
@@ -15,7 +16,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 return (from l in _db.Lands
-                        where pObjLand.intStatus != 1 || l.Active == true
+                        where pObjLand.intStatus != (int)EnumList.Status.Active || l.Active == true
                         where pObjLand.LandID == 0 || l.LandID == pObjLand.LandID
                         where mStrRIN == "" || l.LandRIN.ToLower().Contains(mStrRIN)
                         where mStrPlot == "" || l.PlotNumber.ToLower().Contains(mStrPlot)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using WELVEBEX.BOL;
+using WELVEBEX.Common;
 using WELVEBEX.Models;
 
 namespace WELVEBEX.BLL
@@ -12,7 +13,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 var lstService = _db.MDA_Services
-                    .Where(t => pObjMDAService.IntStatus != 1 || t.Active == true)
+                    .Where(t => pObjMDAService.IntStatus != (int)EnumList.Status.Active || t.Active == true)
                     .Where(t => pObjMDAService.MDAServiceID == 0 || t.MDAServiceID == pObjMDAService.MDAServiceID)
                     .OrderBy(t => t.MDAServiceName).ToList();
                 var lstItem = _db.MDA_Service_Items.Where(t => t.Active == true).Select(t => new { t.MDAServiceID, t.MDAServiceItemID }).ToList();
@@ -44,7 +45,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 var lstServiceID = _db.MDA_Services.Where(t => t.TaxPayerTypeID == null || t.TaxPayerTypeID == pIntTaxPayerTypeID).Select(t => t.MDAServiceID).ToList();
-                return BL_GetMDAServiceList(new MDA_Services() { IntStatus = 1 }).Where(t => lstServiceID.Contains(t.MDAServiceID.GetValueOrDefault()) && !string.IsNullOrEmpty(t.MDAServiceItemIds)).ToList();
+                return BL_GetMDAServiceList(new MDA_Services() { IntStatus = (int)EnumList.Status.Active }).Where(t => lstServiceID.Contains(t.MDAServiceID.GetValueOrDefault()) && !string.IsNullOrEmpty(t.MDAServiceItemIds)).ToList();
             }
         }
 
@@ -80,7 +81,7 @@ namespace WELVEBEX.BLL
             {
                 return (from i in _db.MDA_Service_Items
                         where i.MDAServiceItemID == pObjMDAServiceItem.MDAServiceItemID
-                        where pObjMDAServiceItem.intStatus != 1 || i.Active == true
+                        where pObjMDAServiceItem.intStatus != (int)EnumList.Status.Active || i.Active == true
                         from c in _db.Computation.Where(t => t.ComputationID == i.ComputationID).DefaultIfEmpty()
                         select new usp_GetMDAServiceItemList_Result()
                         {

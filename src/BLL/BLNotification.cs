@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using WELVEBEX.BOL;
+using WELVEBEX.Common;
 using WELVEBEX.Models;
 
 namespace WELVEBEX.BLL
@@ -12,7 +13,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 return (from n in _db.Notifications
-                        where pObjNotification.IntStatus != 1 || n.Active == true
+                        where pObjNotification.IntStatus != (int)EnumList.Status.Active || n.Active == true
                         where n.TaxPayerID == pObjNotification.TaxPayerID && n.TaxPayerTypeID == pObjNotification.TaxPayerTypeID
                         from nm in _db.Notification_Method.Where(t => t.NotificationMethodID == n.NotificationMethodID).DefaultIfEmpty()
                         orderby n.NotificationDate descending

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using WELVEBEX.BOL;
+using WELVEBEX.Common;
 
 namespace WELVEBEX.BLL
 {
@@ -9,7 +10,7 @@ namespace WELVEBEX.BLL
         /// <summary>The taxpayer's bills dated in the year and month, with what is settled and what is due.</summary>
         public IList<usp_RPT_GetTaxPayerReport_Result> BL_GetTaxPayerReport(int pIntYear, int pIntMonth, int pIntTaxPayerTypeID, int pIntTaxPayerID)
         {
-            return new BLAssessment().BL_GetTaxPayerBill(pIntTaxPayerID, pIntTaxPayerTypeID, 1)
+            return new BLAssessment().BL_GetTaxPayerBill(pIntTaxPayerID, pIntTaxPayerTypeID, (int)EnumList.Status.Active)
                 .Where(t => t.BillDate.HasValue && t.BillDate.Value.Year == pIntYear && t.BillDate.Value.Month == pIntMonth)
                 .Select(t => new usp_RPT_GetTaxPayerReport_Result()
                 {

@@ -16,7 +16,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 var lstServiceBill = (from s in _db.ServiceBills
-                                      where pObjServiceBill.IntStatus != 1 || s.Active == true
+                                      where pObjServiceBill.IntStatus != (int)EnumList.Status.Active || s.Active == true
                                       where pObjServiceBill.ServiceBillID == 0 || s.ServiceBillID == pObjServiceBill.ServiceBillID
                                       where pObjServiceBill.TaxPayerID.GetValueOrDefault() == 0 || s.TaxPayerID == pObjServiceBill.TaxPayerID
                                       where pObjServiceBill.TaxPayerTypeID.GetValueOrDefault() == 0 || s.TaxPayerTypeID == pObjServiceBill.TaxPayerTypeID

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using WELVEBEX.BOL;
+using WELVEBEX.Common;
 using WELVEBEX.Models;
 
 namespace WELVEBEX.BLL
@@ -15,7 +16,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 return (from v in _db.Vehicles
-                        where pObjVehicle.intStatus != 1 || v.Active == true
+                        where pObjVehicle.intStatus != (int)EnumList.Status.Active || v.Active == true
                         where pObjVehicle.VehicleID == 0 || v.VehicleID == pObjVehicle.VehicleID
                         where mStrRIN == "" || v.VehicleRIN.ToLower().Contains(mStrRIN)
                         where mStrRegNumber == "" || v.VehicleRegNumber.ToLower().Contains(mStrRegNumber)
