@@ -1491,7 +1491,7 @@ namespace WELVEBEX.Web.Controllers
                                 }
                                 else if (mObjSBS.intTrack == EnumList.Track.Edit)
                                 {
-                                    /*UPDTA_START_MDAService*/
+                                    /*UPDATE_START_MDAService*/
                                     MAP_ServiceBill_MDAService mObj_MAPServiceBill_MDAService = new MAP_ServiceBill_MDAService()
                                     {
                                         SBSID = mObjSBS.TablePKID,
@@ -1528,7 +1528,7 @@ namespace WELVEBEX.Web.Controllers
                                         {
                                             throw mObj_FuncResponse_MDAServiceItem.Exception;
                                         }
-                                        /*UPDTA_END_MDAServiceItem*/
+                                        /*UPDATE_END_MDAServiceItem*/
                                     }
                                     else
                                     {
