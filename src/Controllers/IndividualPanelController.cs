@@ -1214,7 +1214,7 @@ namespace WELVEBEX.Web.Controllers
                             if (GlobalDefaultValues.SendNotification)
                             {
                                 //SEND EMAIL & SMS
-                                var store = mObj_BLServiceBill.BL_GetServiceBillDetails(new ServiceBill()
+                                var serviceBillDetails = mObj_BLServiceBill.BL_GetServiceBillDetails(new ServiceBill()
                                 {
                                     ServiceBillID = mObj_FuncResponse.AdditionalData.ServiceBillID,
                                     IntStatus = (int)EnumList.Status.NotDeleted
@@ -1222,10 +1222,10 @@ namespace WELVEBEX.Web.Controllers
 
                                 var taxPayer = new BLIndividual().BL_GetIndividualDetails(new Individual() { IndividualID = pObjServiceBillModel.TaxPayerID, intStatus = (int)EnumList.Status.Active });
 
-                                var lstRulenames = mObj_BLServiceBill.BL_GetMDAServiceList(store.ServiceBillID.GetValueOrDefault());
+                                var lstRulenames = mObj_BLServiceBill.BL_GetMDAServiceList(serviceBillDetails.ServiceBillID.GetValueOrDefault());
                                 string ruleNames = String.Join(",", lstRulenames.Select(t => t.MDAServiceName).ToArray());
 
-                                if (taxPayer != null && store != null)
+                                if (taxPayer != null && serviceBillDetails != null)
                                 {
                                     EmailDetails mObjEmail = new EmailDetails()
                                     {
@@ -1236,8 +1236,8 @@ namespace WELVEBEX.Web.Controllers
                                         TaxPayerRIN = taxPayer.IndividualRIN,
                                         TaxPayerMobileNumber = taxPayer.MobileNumber1,
                                         TaxPayerEmail = taxPayer.EmailAddress1,
-                                        BillRefNo = store.ServiceBillRefNo,
-                                        BillAmount = CommUtil.GetFormatedCurrency(store.ServiceBillAmount),
+                                        BillRefNo = serviceBillDetails.ServiceBillRefNo,
+                                        BillAmount = CommUtil.GetFormatedCurrency(serviceBillDetails.ServiceBillAmount),
                                         BillTypeName = "Service Bill",
                                         LoggedInUserID = SessionManager.UserID,
                                         RuleNames = ruleNames
@@ -1491,7 +1491,7 @@ namespace WELVEBEX.Web.Controllers
                                 }
                                 else if (mObjSBS.intTrack == EnumList.Track.Edit)
                                 {
-                                    /*UPDTA_START_MDAService*/
+                                    /*UPDATE_START_MDAService*/
                                     MAP_ServiceBill_MDAService mObj_MAPServiceBill_MDAService = new MAP_ServiceBill_MDAService()
                                     {
                                         SBSID = mObjSBS.TablePKID,
@@ -1528,7 +1528,7 @@ namespace WELVEBEX.Web.Controllers
                                         {
                                             throw mObj_FuncResponse_MDAServiceItem.Exception;
                                         }
-                                        /*UPDTA_END_MDAServiceItem*/
+                                        /*UPDATE_END_MDAServiceItem*/
                                     }
                                     else
                                     {
@@ -1541,18 +1541,18 @@ namespace WELVEBEX.Web.Controllers
                             if (GlobalDefaultValues.SendNotification)
                             {
                                 //SEND EMAIL & SMS
-                                var store = mObj_BLServiceBill.BL_GetServiceBillDetails(new ServiceBill()
+                                var serviceBillDetails = mObj_BLServiceBill.BL_GetServiceBillDetails(new ServiceBill()
                                 {
                                     ServiceBillID = mObj_FuncResponse.AdditionalData.ServiceBillID,
                                     IntStatus = (int)EnumList.Status.NotDeleted
                                 });
 
                                 var taxPayer = new BLIndividual().BL_GetIndividualDetails(new Individual() { IndividualID = pObjServiceBillModel.TaxPayerID, intStatus = (int)EnumList.Status.Active });
-                                var lstRulenames = mObj_BLServiceBill.BL_GetMDAServiceList(store.ServiceBillID.GetValueOrDefault());
+                                var lstRulenames = mObj_BLServiceBill.BL_GetMDAServiceList(serviceBillDetails.ServiceBillID.GetValueOrDefault());
 
                                 string ruleNames = String.Join(",", lstRulenames.Select(t => t.MDAServiceName).ToArray());
 
-                                if (taxPayer != null && store != null)
+                                if (taxPayer != null && serviceBillDetails != null)
                                 {
                                     EmailDetails mObjEmail = new EmailDetails()
                                     {
@@ -1563,8 +1563,8 @@ namespace WELVEBEX.Web.Controllers
                                         TaxPayerRIN = taxPayer.IndividualRIN,
                                         TaxPayerMobileNumber = taxPayer.MobileNumber1,
                                         TaxPayerEmail = taxPayer.EmailAddress1,
-                                        BillRefNo = store.ServiceBillRefNo,
-                                        BillAmount = CommUtil.GetFormatedCurrency(store.ServiceBillAmount),
+                                        BillRefNo = serviceBillDetails.ServiceBillRefNo,
+                                        BillAmount = CommUtil.GetFormatedCurrency(serviceBillDetails.ServiceBillAmount),
                                         BillTypeName = "Service Bill",
                                         LoggedInUserID = SessionManager.UserID,
                                         RuleNames = ruleNames
@@ -1625,21 +1625,21 @@ namespace WELVEBEX.Web.Controllers
                         var sob_Assessment = new BLAssessment();
                         var sob_AssessmentItem = new BLAssessmentItem();
 
-                        var mObj_ServiceBill = sob_Assessment.BL_GetAssessmentDetails(new Assessment()
+                        var mObj_AssessmentBill = sob_Assessment.BL_GetAssessmentDetails(new Assessment()
                         {
                             AssessmentID = (long)(billid ?? 0),
                             IntStatus = (int)EnumList.SettingsSBID.GeneratedBill
                         });
 
-                        if (mObj_ServiceBill != null && mObj_ServiceBill.TaxPayerID == ind_ObjIndividual.IndividualID && mObj_ServiceBill.TaxPayerTypeID == (int)EnumList.TaxPayerType.Individual)
+                        if (mObj_AssessmentBill != null && mObj_AssessmentBill.TaxPayerID == ind_ObjIndividual.IndividualID && mObj_AssessmentBill.TaxPayerTypeID == (int)EnumList.TaxPayerType.Individual)
                         {
-                            var mLstMAPAssessmentRule = sob_Assessment.BL_GetAssessmentRules((mObj_ServiceBill.AssessmentID ?? 0));
-                            var mLstMAPAssessmentItem = sob_Assessment.BL_GetAssessmentRuleItem((mObj_ServiceBill.AssessmentID ?? 0));
-                            var mLstMAPAssessmentRuleSettlement = sob_Assessment.BL_GetAssessmentRuleBasedSettlement((mObj_ServiceBill.AssessmentID ?? 0));
-                            var mLstMAPAssessmentAdjustment = sob_Assessment.BL_GetAssessmentAdjustment((mObj_ServiceBill.AssessmentID ?? 0));
-                            var mLstMAPAssessmentLateCharge = sob_Assessment.BL_GetAssessmentLateCharge((mObj_ServiceBill.AssessmentID ?? 0));
-                            var mLstSettlementMethod = sob_Assessment.BL_GetSettlementMethodAssessmentRuleBased(mObj_ServiceBill.AssessmentID ?? 0);
-                            var lstSettlement = new BLSettlement().BL_GetSettlementList(new Settlement() { ServiceBillID = -1, AssessmentID = mObj_ServiceBill.AssessmentID ?? 0 });
+                            var mLstMAPAssessmentRule = sob_Assessment.BL_GetAssessmentRules((mObj_AssessmentBill.AssessmentID ?? 0));
+                            var mLstMAPAssessmentItem = sob_Assessment.BL_GetAssessmentRuleItem((mObj_AssessmentBill.AssessmentID ?? 0));
+                            var mLstMAPAssessmentRuleSettlement = sob_Assessment.BL_GetAssessmentRuleBasedSettlement((mObj_AssessmentBill.AssessmentID ?? 0));
+                            var mLstMAPAssessmentAdjustment = sob_Assessment.BL_GetAssessmentAdjustment((mObj_AssessmentBill.AssessmentID ?? 0));
+                            var mLstMAPAssessmentLateCharge = sob_Assessment.BL_GetAssessmentLateCharge((mObj_AssessmentBill.AssessmentID ?? 0));
+                            var mLstSettlementMethod = sob_Assessment.BL_GetSettlementMethodAssessmentRuleBased(mObj_AssessmentBill.AssessmentID ?? 0);
+                            var lstSettlement = new BLSettlement().BL_GetSettlementList(new Settlement() { ServiceBillID = -1, AssessmentID = mObj_AssessmentBill.AssessmentID ?? 0 });
 
                             ViewBag.SettlementMethodList = new SelectList(mLstSettlementMethod, "id", "text");
                             ViewBag.MAPAssessmentRules = mLstMAPAssessmentRule;
@@ -1649,7 +1649,7 @@ namespace WELVEBEX.Web.Controllers
                             ViewBag.AdjustmentList = mLstMAPAssessmentAdjustment;
                             ViewBag.LateChargeList = mLstMAPAssessmentLateCharge;
 
-                            return View("AssessmentBillDetail", mObj_ServiceBill);
+                            return View("AssessmentBillDetail", mObj_AssessmentBill);
                         }
                         else
                             return RedirectToAction("Dashboard", "IndividualPanel");
@@ -1776,11 +1776,11 @@ namespace WELVEBEX.Web.Controllers
                             localReport.SetParameters(rptparams);
                             localReport.Refresh();
 
-                            ReportDataSource data1 = new ReportDataSource("dsAdjustment", mLstMAPAssessmentAdjustment);
-                            ReportDataSource data2 = new ReportDataSource("dsLateCharge", mLstMAPAssessmentLateCharge);
+                            ReportDataSource dsAdjustment = new ReportDataSource("dsAdjustment", mLstMAPAssessmentAdjustment);
+                            ReportDataSource dsLateCharge = new ReportDataSource("dsLateCharge", mLstMAPAssessmentLateCharge);
 
-                            localReport.DataSources.Add(data1);
-                            localReport.DataSources.Add(data2);
+                            localReport.DataSources.Add(dsAdjustment);
+                            localReport.DataSources.Add(dsLateCharge);
                             localReport.Refresh();
 
                             string relpath = "/Bills/";
@@ -1868,11 +1868,11 @@ namespace WELVEBEX.Web.Controllers
                             localReport.SetParameters(rptparams);
                             localReport.Refresh();
 
-                            ReportDataSource data1 = new ReportDataSource("dsAdjustment", mLstMAPServiceBillAdjustment);
-                            ReportDataSource data2 = new ReportDataSource("dsLateCharge", mLstMAPServiceBillLateCharge);
+                            ReportDataSource dsAdjustment = new ReportDataSource("dsAdjustment", mLstMAPServiceBillAdjustment);
+                            ReportDataSource dsLateCharge = new ReportDataSource("dsLateCharge", mLstMAPServiceBillLateCharge);
 
-                            localReport.DataSources.Add(data1);
-                            localReport.DataSources.Add(data2);
+                            localReport.DataSources.Add(dsAdjustment);
+                            localReport.DataSources.Add(dsLateCharge);
                             localReport.Refresh();
 
                             string relpath = "/Bills/";
@@ -1929,7 +1929,7 @@ namespace WELVEBEX.Web.Controllers
         {
             if (id > 0)
             {
-                var obj_Business = new Business() { BusinessID = (int)(id ?? 0), intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
+                var obj_Business = new Business() { BusinessID = id ?? 0, intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
                 var mObj_Business = new BLBusiness().BL_GetBusinessDetails(obj_Business);
 
                 if (mObj_Business != null)
@@ -1996,7 +1996,7 @@ namespace WELVEBEX.Web.Controllers
         {
             if (id > 0)
             {
-                var obj_Building = new Building() { BuildingID = (int)(id ?? 0), intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
+                var obj_Building = new Building() { BuildingID = id ?? 0, intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
                 var mObj_Building = new BLBuilding().BL_GetBuildingDetails(obj_Building);
 
                 if (mObj_Building != null)
@@ -2069,7 +2069,7 @@ namespace WELVEBEX.Web.Controllers
         {
             if (id > 0)
             {
-                var obj_Land = new Land() { LandID = (int)(id ?? 0), intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
+                var obj_Land = new Land() { LandID = id ?? 0, intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
                 var mObj_Land = new BLLand().BL_GetLandDetails(obj_Land);
 
                 if (mObj_Land != null)
@@ -2141,7 +2141,7 @@ namespace WELVEBEX.Web.Controllers
         {
             if (id > 0)
             {
-                var obj_Vehicle = new Vehicle() { VehicleID = (int)(id ?? 0), intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
+                var obj_Vehicle = new Vehicle() { VehicleID = id ?? 0, intStatus = (int)EnumList.SettingsSBID.CompleteRecord };
                 var mObj_Vehicle = new BLVehicle().BL_GetVehicleDetails(obj_Vehicle);
 
                 if (mObj_Vehicle != null)
