@@ -140,7 +140,7 @@ namespace WELVEBEX.Web.Controllers
 
 
                 output["success"] = true;
-                output["MDAServiceDetails"] = Common.CommUtil.RenderPartialToString("_BindMDAServiceForSerivceBill", null, ControllerContext, ViewData, null);
+                output["MDAServiceDetails"] = Common.CommUtil.RenderPartialToString("_BindMDAServiceForServiceBill", null, ControllerContext, ViewData, null);
 
                 SessionManager.lstMDAService = mObjServiceBillMDAService;
                 SessionManager.lstMDAServiceItem = mLstServiceItemList;
