@@ -14,7 +14,7 @@ namespace WELVEBEX.Web.Controllers
 {
     public partial class OperationManagerController : BaseController
     {
-    #region Asessmemt
+    #region Assessment
     public ActionResult UpdateAssessmentNewItem(string rowdata)
         {
             int userid = SessionManager.DataSubmitterID;
