@@ -7,7 +7,7 @@ namespace WELVEBEX.Common
     public static partial class SessionManager
     {
         /// <summary>The id of the bill being settled (set by AssessmentBillDetail and ServiceBillDetail).</summary>
-        public static int DataSubmitterID
+        public static int SettlementBillID
         {
             get { return Get("DataSubmitterID") as int? ?? 0; }
             set { Set("DataSubmitterID", value); }

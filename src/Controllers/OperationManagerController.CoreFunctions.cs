@@ -122,9 +122,9 @@ namespace WELVEBEX.Web.Controllers
                     }
                     SessionManager.lstAssessmentRule = mLstRule;
                     SessionManager.lstAssessmentItem = mLstItem;
-                    // The bill id is stored in DataSubmitterID, narrowed to int, so the settling
+                    // The bill id is stored in SettlementBillID, narrowed to int, so the settling
                     // step knows which bill the session lists belong to.
-                    SessionManager.DataSubmitterID = Convert.ToInt32(id);
+                    SessionManager.SettlementBillID = Convert.ToInt32(id);
                     ViewBag.AssessmentRuleList = _assessmentRuleList;
                     ViewBag.lstAssessmentItem = _assessmentItemRuleList;
 

@@ -136,7 +136,7 @@ namespace WELVEBEX.Web.Controllers
                     SessionManager.lstMDAServiceSettlement = sbMDAServiceSettlement;
                     // At this point id is known to be positive, so the conversion always yields
                     // the bill id.
-                    SessionManager.DataSubmitterID = Convert.ToInt32(id);
+                    SessionManager.SettlementBillID = Convert.ToInt32(id);
                     // Every line built here is marked Existing, so nothing is filtered out yet.
                     // The Deleted filter keeps this list the same as the one later steps see.
                     ViewBag.MDAServiceList = SessionManager.lstMDAService.Where(t => t.intTrack != EnumList.Track.Deleted).ToList();

@@ -36,7 +36,7 @@ namespace WELVEBEX.Web.Controllers
 
 
                 BLServiceBill mObjBLServiceBill = new BLServiceBill();
-                int DataSubmitterID = SessionManager.DataSubmitterID;
+                int DataSubmitterID = SessionManager.SettlementBillID;
 
 
                 var MObjServiceBillDetail = mObjBLServiceBill.BL_GetServiceBillDetails(new BOL.ServiceBill
@@ -155,7 +155,7 @@ namespace WELVEBEX.Web.Controllers
 
                 #region update po
 
-                int DataSubmitterID = SessionManager.DataSubmitterID;
+                int DataSubmitterID = SessionManager.SettlementBillID;
 
 
                 if (DataSubmitterID > 0)

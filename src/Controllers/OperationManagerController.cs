@@ -17,7 +17,7 @@ namespace WELVEBEX.Web.Controllers
     #region Assessment
     public ActionResult UpdateAssessmentNewItem(string rowdata)
         {
-            int userid = SessionManager.DataSubmitterID;
+            int userid = SessionManager.SettlementBillID;
             if (rowdata != null && !rowdata.Contains("@@"))
             {
                 ViewBag.AssessmentRuleList = SessionManager.lstAssessmentRule.Where(t => t.intTrack != EnumList.Track.Delete).ToList();
