@@ -36,12 +36,12 @@ namespace WELVEBEX.Web.Controllers
 
 
                 BLServiceBill mObjBLServiceBill = new BLServiceBill();
-                int DataSubmitterID = SessionManager.SettlementBillID;
+                int serviceBillId = SessionManager.SettlementBillID;
 
 
                 var MObjServiceBillDetail = mObjBLServiceBill.BL_GetServiceBillDetails(new BOL.ServiceBill
                 {
-                    ServiceBillID = DataSubmitterID,
+                    ServiceBillID = serviceBillId,
                     IntStatus = 2
                 });
                 if (MObjServiceBillDetail == null)
@@ -155,17 +155,17 @@ namespace WELVEBEX.Web.Controllers
 
                 #region update po
 
-                int DataSubmitterID = SessionManager.SettlementBillID;
+                int serviceBillId = SessionManager.SettlementBillID;
 
 
-                if (DataSubmitterID > 0)
+                if (serviceBillId > 0)
                 {
                     BLMDAService mObjBLMDAService = new BLMDAService();
                     BLMDAServiceItem mObjBLMDAServiceItem = new BLMDAServiceItem();
                     BLServiceBill mObjBLServiceBill = new BLServiceBill();
                     var MObjServiceBillDetail = mObjBLServiceBill.BL_GetServiceBillDetails(new BOL.ServiceBill
                     {
-                        ServiceBillID = DataSubmitterID,
+                        ServiceBillID = serviceBillId,
                         IntStatus = 2
                     });
 

@@ -17,7 +17,7 @@ namespace WELVEBEX.Web.Controllers
     #region Assessment
     public ActionResult UpdateAssessmentNewItem(string rowdata)
         {
-            int userid = SessionManager.SettlementBillID;
+            int assessmentId = SessionManager.SettlementBillID;
             if (rowdata != null && !rowdata.Contains("@@"))
             {
                 ViewBag.AssessmentRuleList = SessionManager.lstAssessmentRule.Where(t => t.intTrack != EnumList.Track.Delete).ToList();
@@ -26,7 +26,7 @@ namespace WELVEBEX.Web.Controllers
                 var posList = (IList<NewPoASettlementViewModel>)ViewBag.POS;
                 var assessmentItems = SessionManager.lstAssessmentItem ?? new List<Assessment_AssessmentItem>();
                 BLAssessment blassessment = new BLAssessment();
-                var getAssessmentById = blassessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = userid, IntStatus = (int)EnumList.ActiveStatus.Active });
+                var getAssessmentById = blassessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = assessmentId, IntStatus = (int)EnumList.ActiveStatus.Active });
                 if (getAssessmentById == null)
                 {
                     return RedirectToAction("PoASettlement", "OperationManager");
@@ -81,11 +81,11 @@ namespace WELVEBEX.Web.Controllers
                         dictResult["AssessmentRuleDetails"] = CommUtil.RenderPartialToString("_BindAssessmentRuleForAssessment", null, this.ControllerContext, this.ViewData, null);
                         var ruleSum = getList.Sum(t => t.AssessmentRuleAmount);
                         var itemSum = assessmentItems.Sum(t => t.TaxBaseAmount);
-                        if (userid > 0)
+                        if (assessmentId > 0)
                         {
                             BLAssessment dalAssessment = new BLAssessment();
                             BLAssessmentItem dalAssessmentItem = new BLAssessmentItem();
-                            var getAssessmentById = dalAssessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = userid, IntStatus = (int)EnumList.ActiveStatus.Active });
+                            var getAssessmentById = dalAssessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = assessmentId, IntStatus = (int)EnumList.ActiveStatus.Active });
                             var AssessmentWalletItem = new List<NewPoASettlementViewModel>();
                             if (getAssessmentById != null)
                             {
@@ -95,7 +95,7 @@ namespace WELVEBEX.Web.Controllers
                                   AssessmentID = getAssessmentById.AssessmentID.GetValueOrDefault(), TaxPayerID = getAssessmentById.TaxPayerID.GetValueOrDefault(), TaxPayerTypeID = getAssessmentById.TaxPayerTypeID.GetValueOrDefault(), TaxPayerName = getAssessmentById.TaxPayerName, TaxPayerTypeName = getAssessmentById.TaxPayerTypeName,
                                   TaxPayerRIN = getAssessmentById.TaxPayerRIN, BillDate = getAssessmentById.AssessmentDate, DueDate = getAssessmentById.SettlementDueDate, BillRefNo = getAssessmentById.AssessmentRefNo, StatusName = getAssessmentById.SettlementStatusName,
                                   BillNotes = getAssessmentById.AssessmentNotes, BillAmount = getAssessmentById.AssessmentAmount,  AmountToPay = ruleSum, TotalPaid = getAssessmentById.SettlementAmount,
-                                    HolderId = userid
+                                    HolderId = assessmentId
                                 };
                                 AssessmentWalletItem.Add(assessmentData);
                                 ViewBag.PoABalance = walletBalance;
