@@ -49,8 +49,8 @@ namespace WELVEBEX.Web.Controllers
                 var dictResult = new Dictionary<string, object>();
                 var assessmentItems = SessionManager.lstAssessmentItem ?? new List<Assessment_AssessmentItem>();
                 var assessmentRules = SessionManager.lstAssessmentRule ?? new List<Assessment_AssessmentRule>();
-                Assessment_AssessmentRule objUpdateMDAService = new Assessment_AssessmentRule();
-                Assessment_AssessmentItem objUpdateMDAServiceItem = new Assessment_AssessmentItem();
+                Assessment_AssessmentRule objUpdateAssessmentRule = new Assessment_AssessmentRule();
+                Assessment_AssessmentItem objUpdateAssessmentItem = new Assessment_AssessmentItem();
                 if (!string.IsNullOrWhiteSpace(rowdata))
                 {
                     var dataArray = rowdata.Split(new string[] { "~~" }, StringSplitOptions.RemoveEmptyEntries);
@@ -58,18 +58,18 @@ namespace WELVEBEX.Web.Controllers
                     {
                         foreach (var item in dataArray)
                         {
-                            var serviceItemData = item.Split(new string[] { "@@" }, StringSplitOptions.RemoveEmptyEntries);
-                            if (serviceItemData.Length == 2)
+                            var itemData = item.Split(new string[] { "@@" }, StringSplitOptions.RemoveEmptyEntries);
+                            if (itemData.Length == 2)
                             {
-                                objUpdateMDAServiceItem = assessmentItems.Where(t => t.RowID == TrynParse.parseInt(serviceItemData[0])).FirstOrDefault();
-                                if (objUpdateMDAServiceItem != null)
+                                objUpdateAssessmentItem = assessmentItems.Where(t => t.RowID == TrynParse.parseInt(itemData[0])).FirstOrDefault();
+                                if (objUpdateAssessmentItem != null)
                                 {
-                                    decimal itemServiceAmt = TrynParse.parseDecimal(serviceItemData[1].ToString());
-                                    objUpdateMDAServiceItem.TaxBaseAmount = itemServiceAmt;
-                                    objUpdateMDAServiceItem.intTrack = objUpdateMDAServiceItem.TablePKID > 0 ?EnumList.Track.Update: EnumList.Track.New;
-                                    objUpdateMDAService = assessmentRules.Where(t => t.RowID == objUpdateMDAServiceItem.AssessmentRule_RowID).FirstOrDefault();
-                                    objUpdateMDAService.AssessmentRuleAmount = assessmentItems.Where(t => t.AssessmentRule_RowID == objUpdateMDAService.RowID).Sum(t => t.TaxBaseAmount);
-                                    objUpdateMDAService.intTrack = objUpdateMDAService.TablePKID > 0 ?EnumList.Track.Update: EnumList.Track.New;
+                                    decimal taxBaseAmt = TrynParse.parseDecimal(itemData[1].ToString());
+                                    objUpdateAssessmentItem.TaxBaseAmount = taxBaseAmt;
+                                    objUpdateAssessmentItem.intTrack = objUpdateAssessmentItem.TablePKID > 0 ?EnumList.Track.Update: EnumList.Track.New;
+                                    objUpdateAssessmentRule = assessmentRules.Where(t => t.RowID == objUpdateAssessmentItem.AssessmentRule_RowID).FirstOrDefault();
+                                    objUpdateAssessmentRule.AssessmentRuleAmount = assessmentItems.Where(t => t.AssessmentRule_RowID == objUpdateAssessmentRule.RowID).Sum(t => t.TaxBaseAmount);
+                                    objUpdateAssessmentRule.intTrack = objUpdateAssessmentRule.TablePKID > 0 ?EnumList.Track.Update: EnumList.Track.New;
                                 }
                             }
                         }
