@@ -83,9 +83,9 @@ namespace WELVEBEX.Web.Controllers
                         var itemSum = assessmentItems.Sum(t => t.TaxBaseAmount);
                         if (assessmentId > 0)
                         {
-                            BLAssessment dalAssessment = new BLAssessment();
-                            BLAssessmentItem dalAssessmentItem = new BLAssessmentItem();
-                            var getAssessmentById = dalAssessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = assessmentId, IntStatus = (int)EnumList.ActiveStatus.Active });
+                            BLAssessment blAssessment = new BLAssessment();
+                            BLAssessmentItem blAssessmentItem = new BLAssessmentItem();
+                            var getAssessmentById = blAssessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = assessmentId, IntStatus = (int)EnumList.ActiveStatus.Active });
                             var AssessmentWalletItem = new List<NewPoASettlementViewModel>();
                             if (getAssessmentById != null)
                             {
@@ -102,9 +102,9 @@ namespace WELVEBEX.Web.Controllers
                                 
                                 IList<Assessment_AssessmentRule> lstRule = new List<Assessment_AssessmentRule>();
                                 IList<Assessment_AssessmentItem> lstItem = new List<Assessment_AssessmentItem>();
-                                var getAssessment_AssessmentRules = dalAssessment.BL_GetAssessmentRules(getAssessmentById.AssessmentID.GetValueOrDefault());
-                                var getAssessment_AssessmentRuleItems = dalAssessment.BL_GetAssessmentRuleItem(getAssessmentById.AssessmentID.GetValueOrDefault());
-                                var getAssessment_AssessmentRuleSettlements = dalAssessment.BL_GetAssessmentRuleBasedSettlement(getAssessmentById.AssessmentID.GetValueOrDefault());
+                                var getAssessment_AssessmentRules = blAssessment.BL_GetAssessmentRules(getAssessmentById.AssessmentID.GetValueOrDefault());
+                                var getAssessment_AssessmentRuleItems = blAssessment.BL_GetAssessmentRuleItem(getAssessmentById.AssessmentID.GetValueOrDefault());
+                                var getAssessment_AssessmentRuleSettlements = blAssessment.BL_GetAssessmentRuleBasedSettlement(getAssessmentById.AssessmentID.GetValueOrDefault());
                                 if (getAssessment_AssessmentRules != null)
                                 {
                                     foreach (var r in getAssessment_AssessmentRules)
