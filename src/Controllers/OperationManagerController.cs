@@ -64,7 +64,7 @@ namespace WELVEBEX.Web.Controllers
                                 objUpdateAssessmentItem = assessmentItems.Where(t => t.RowID == TrynParse.parseInt(itemData[0])).FirstOrDefault();
                                 if (objUpdateAssessmentItem != null)
                                 {
-                                    decimal taxBaseAmt = TrynParse.parseDecimal(itemData[1].ToString());
+                                    decimal taxBaseAmt = TrynParse.parseDecimal(itemData[1]);
                                     objUpdateAssessmentItem.TaxBaseAmount = taxBaseAmt;
                                     objUpdateAssessmentItem.intTrack = objUpdateAssessmentItem.TablePKID > 0 ?EnumList.Track.Update: EnumList.Track.New;
                                     objUpdateAssessmentRule = assessmentRules.Where(t => t.RowID == objUpdateAssessmentItem.AssessmentRule_RowID).FirstOrDefault();
