@@ -28,8 +28,8 @@ namespace WELVEBEX.Web.Controllers
         [HttpPost]
         public ActionResult AssessmentBillDetail(PoASettlementViewModel pObjSettlementModel)
         {
-            BLPaymentAccount mObjPaymentAcountDAO = new BLPaymentAccount();
-            decimal mDecPOABalance = mObjPaymentAcountDAO.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
+            BLPaymentAccount mObjBLPaymentAccount = new BLPaymentAccount();
+            decimal mDecPOABalance = mObjBLPaymentAccount.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
             IList<usp_GetAssessmentRuleItemList_Result> lstAssessmentrule = SessionManager.lstAssessmentItems ?? new List<usp_GetAssessmentRuleItemList_Result>();
             IList<usp_GetAssessment_AssessmentRuleList_Result> lstAssessmentrulewise = SessionManager.lstAssessmentRules ?? new List<usp_GetAssessment_AssessmentRuleList_Result>();
             decimal? mDecTotalToSettleAmount = lstAssessmentrule.Sum(t => t.PendingAmount);
@@ -49,7 +49,7 @@ namespace WELVEBEX.Web.Controllers
             lock (mObjWalletLock)
             using (var scope = new System.Transactions.TransactionScope())
             {
-                mDecPOABalance = mObjPaymentAcountDAO.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
+                mDecPOABalance = mObjBLPaymentAccount.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
                 decimal? TotalAssessmentAmount = mDecTotalToSettleAmount;
                 if (TotalAssessmentAmount == 0 && TotalAssessmentAmount != null)
                 {
@@ -79,7 +79,7 @@ namespace WELVEBEX.Web.Controllers
 
 
 
-                BLSettlement mObjSettlementDAO = new BLSettlement();
+                BLSettlement mObjBLSettlement = new BLSettlement();
 
                 WELVEBEX.BOL.Settlement mObjSettlement = new WELVEBEX.BOL.Settlement
                 {
@@ -96,7 +96,7 @@ namespace WELVEBEX.Web.Controllers
                 var AmtPaid = mObjSettlement.SettlementAmount;
                 try
                 {
-                    FuncResponse<BOL.Settlement> mBLStatus = mObjSettlementDAO.BL_InsertUpdateSettlement(mObjSettlement);
+                    FuncResponse<BOL.Settlement> mBLStatus = mObjBLSettlement.BL_InsertUpdateSettlement(mObjSettlement);
                     if (mBLStatus.Success)
                     {
                         if (mBLStatus.AdditionalData != null && GlobalDefaultValues.SendNotification == true)
@@ -132,7 +132,7 @@ namespace WELVEBEX.Web.Controllers
                                 CreatedDate = CommUtil.GetCurrentDateTime()
                             };
 
-                            FuncResponse mBLValue = mObjSettlementDAO.BL_InsertSettlementItem(mObadsInfo);
+                            FuncResponse mBLValue = mObjBLSettlement.BL_InsertSettlementItem(mObadsInfo);
                             if (mBLValue.Success)
                             {
                                 IQueryable<MAP_Settlement_SettlementItem> SettlementItems = _db.MAP_Settlement_SettlementItem.Where(o => o.AAIID == mObjAIDetail.AAIID);
