@@ -122,7 +122,7 @@ namespace WELVEBEX.Web.Controllers
                         {
                             if (mObjAIDetail.TotalAmount != mObjAIDetail.SettlementAmount && mObjAIDetail.PendingAmount > 0)
                             {
-                            var mObadsInfo = new MAP_Settlement_SettlementItem
+                            var mObjSettlementItem = new MAP_Settlement_SettlementItem
                             {
                                 SettlementID = mBLStatus.AdditionalData.SettlementID,
                                 SettlementAmount = mObjAIDetail.PendingAmount,
@@ -132,7 +132,7 @@ namespace WELVEBEX.Web.Controllers
                                 CreatedDate = CommUtil.GetCurrentDateTime()
                             };
 
-                            FuncResponse mBLValue = mObjBLSettlement.BL_InsertSettlementItem(mObadsInfo);
+                            FuncResponse mBLValue = mObjBLSettlement.BL_InsertSettlementItem(mObjSettlementItem);
                             if (mBLValue.Success)
                             {
                                 IQueryable<MAP_Settlement_SettlementItem> SettlementItems = _db.MAP_Settlement_SettlementItem.Where(o => o.AAIID == mObjAIDetail.AAIID);
