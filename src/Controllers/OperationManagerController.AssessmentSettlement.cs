@@ -85,7 +85,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     SettlementDate = CommUtil.GetCurrentDateTime(),
                     SettlementAmount = mDecTotalToSettleAmount,
-                    SettlementMethodID = 7, //Wallet
+                    SettlementMethodID = (int)EnumList.SettlementMethod.PoA, //Wallet
                     SettlementNotes = pObjSettlementModel.Notes,
                     AssessmentID = pObjSettlementModel.AssessmentID,
                     TransactionRefNo = "WELVEBEX-" + CommUtil.GenerateUniqueNumber(6),
@@ -149,11 +149,11 @@ namespace WELVEBEX.Web.Controllers
                                 };
                                 if (mObjItemData.TaxAmount == SettlementItems.Sum(o => o.SettlementAmount) || mObjItemData.TaxAmount < SettlementItems.Sum(o => o.SettlementAmount))
                                 {
-                                    mCloneObjAI_DAO.PaymentStatusID = 3;
+                                    mCloneObjAI_DAO.PaymentStatusID = (int)EnumList.PaymentStatus.Paid;
                                 }
                                 else if (mObjItemData.TaxAmount > SettlementItems.Sum(o => o.SettlementAmount))
                                 {
-                                    mCloneObjAI_DAO.PaymentStatusID = 2;
+                                    mCloneObjAI_DAO.PaymentStatusID = (int)EnumList.PaymentStatus.PartPayment;
                                 }
                                 if (mCloneObjAI_DAO.PaymentStatusID != null)
                                 {
@@ -196,11 +196,11 @@ namespace WELVEBEX.Web.Controllers
 
                         MAP_PaymentAccount_Operation mObjPOA = new MAP_PaymentAccount_Operation
                         {
-                            OperationTypeID = 3,//Settlement
+                            OperationTypeID = (int)EnumList.PAOperationType.Settlement,//Settlement
                             OperationDate = CommUtil.GetCurrentDateTime(),
                             From_TaxPayerTypeID = pObjSettlementModel.TaxPayerTypeID,
                             From_TaxPayerID = pObjSettlementModel.TaxPayerID,
-                            To_BillTypeID = 1,
+                            To_BillTypeID = (int)EnumList.BillType.Assessment,
                             To_BillID = (int)pObjSettlementModel.AssessmentID,
                             Amount = mObjSettlement.SettlementAmount,
                             Active = true,
@@ -216,7 +216,7 @@ namespace WELVEBEX.Web.Controllers
                         BOL.Audit_Log mAudit_LogDAO = new BOL.Audit_Log()
                         {
                             LogDate = CommUtil.GetCurrentDateTime(),
-                            ASLID = 9, //PoA Settlement
+                            ASLID = (int)EnumList.AuditOperationType.PoASettlement, //PoA Settlement
                             Comment = String.Format("PoA Settlement with transaction ref no. {0} and Amount {1}", mObjSettlement.TransactionRefNo, mObjSettlement.SettlementAmount),
                             IPAddress = CommUtil.GetIPAddress(),
                             StaffID = SessionManager.UserID
