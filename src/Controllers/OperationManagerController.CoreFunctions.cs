@@ -43,10 +43,10 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
 
-                BLAssessment _blAssessmnt = new BLAssessment();
-                BLAssessmentItem _blAssessmntItem = new BLAssessmentItem();
+                BLAssessment _blAssessment = new BLAssessment();
+                BLAssessmentItem _blAssessmentItem = new BLAssessmentItem();
 
-                var assessment = _blAssessmnt.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = Convert.ToInt64(id), IntStatus = Convert.ToInt32(GeneralStatus.Active) });
+                var assessment = _blAssessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = Convert.ToInt64(id), IntStatus = Convert.ToInt32(GeneralStatus.Active) });
 
                 if (assessment != null)
                 {
@@ -92,9 +92,9 @@ namespace WELVEBEX.Web.Controllers
 
 
 
-                    var _assessmentRuleList = _blAssessmnt.BL_GetAssessmentRules(assessment.AssessmentID.GetValueOrDefault());
-                    var _assessmentItemRuleList = _blAssessmnt.BL_GetAssessmentRuleItem(assessment.AssessmentID.GetValueOrDefault());
-                    var _assessmentRuleBasedSettlement = _blAssessmnt.BL_GetAssessmentRuleBasedSettlement(assessment.AssessmentID.GetValueOrDefault());
+                    var _assessmentRuleList = _blAssessment.BL_GetAssessmentRules(assessment.AssessmentID.GetValueOrDefault());
+                    var _assessmentItemRuleList = _blAssessment.BL_GetAssessmentRuleItem(assessment.AssessmentID.GetValueOrDefault());
+                    var _assessmentRuleBasedSettlement = _blAssessment.BL_GetAssessmentRuleBasedSettlement(assessment.AssessmentID.GetValueOrDefault());
 
                     // The rules, items and rule settlements are kept in session so the settling
                     // step can use the same lists the user saw here. Opening another bill
