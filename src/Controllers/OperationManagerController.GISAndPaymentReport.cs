@@ -74,7 +74,7 @@ namespace WELVEBEX.Web.Controllers
             }
 
             ViewBag.gisFile = fileObject;
-            ViewBag.kk = PageNo;
+            ViewBag.PageNo = PageNo;
 
             return View("GISSearchParameter");
 
