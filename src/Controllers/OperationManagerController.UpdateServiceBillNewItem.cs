@@ -96,9 +96,9 @@ namespace WELVEBEX.Web.Controllers
 
                 var output = new Dictionary<string, dynamic>();
 
-                string[] mAssessmentParamArray = (rowdata ?? string.Empty).Split(new[] { "~~" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] mServiceItemParamArray = (rowdata ?? string.Empty).Split(new[] { "~~" }, StringSplitOptions.RemoveEmptyEntries);
 
-                foreach (string data in mAssessmentParamArray)
+                foreach (string data in mServiceItemParamArray)
                 {
                     string[] strServiceItemData = data.Split(new[] { "@@" }, StringSplitOptions.RemoveEmptyEntries);
 
