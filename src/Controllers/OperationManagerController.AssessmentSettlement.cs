@@ -30,9 +30,9 @@ namespace WELVEBEX.Web.Controllers
         {
             BLPaymentAccount mObjBLPaymentAccount = new BLPaymentAccount();
             decimal mDecPOABalance = mObjBLPaymentAccount.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
-            IList<usp_GetAssessmentRuleItemList_Result> lstAssessmentrule = SessionManager.lstAssessmentItems ?? new List<usp_GetAssessmentRuleItemList_Result>();
+            IList<usp_GetAssessmentRuleItemList_Result> lstAssessmentRuleItem = SessionManager.lstAssessmentItems ?? new List<usp_GetAssessmentRuleItemList_Result>();
             IList<usp_GetAssessment_AssessmentRuleList_Result> lstAssessmentrulewise = SessionManager.lstAssessmentRules ?? new List<usp_GetAssessment_AssessmentRuleList_Result>();
-            decimal? mDecTotalToSettleAmount = lstAssessmentrule.Sum(t => t.PendingAmount);
+            decimal? mDecTotalToSettleAmount = lstAssessmentRuleItem.Sum(t => t.PendingAmount);
 
 
             if (!ModelState.IsValid)
@@ -118,7 +118,7 @@ namespace WELVEBEX.Web.Controllers
                             }
                         }
                         BLAssessment mObjBLAssessment = new BLAssessment();
-                        foreach (var mObjAIDetail in lstAssessmentrule)
+                        foreach (var mObjAIDetail in lstAssessmentRuleItem)
                         {
                             if (mObjAIDetail.TotalAmount != mObjAIDetail.SettlementAmount && mObjAIDetail.PendingAmount > 0)
                             {
@@ -180,11 +180,11 @@ namespace WELVEBEX.Web.Controllers
                             ModifiedBy = SessionManager.UserID,
                             AssessmentAmount = AssessmentAmount
                         };
-                        if (lstAssessmentrule.Sum(t => t.TotalAmount) == (AmtPaid + lstAssessmentrule.Sum(t => t.SettlementAmount)))
+                        if (lstAssessmentRuleItem.Sum(t => t.TotalAmount) == (AmtPaid + lstAssessmentRuleItem.Sum(t => t.SettlementAmount)))
                         {
                             mObjAssessment.SettlementStatusID = (int)EnumList.AssessmentSettlementStatus.FullPaid;
                         }
-                        else if (AmtPaid + lstAssessmentrule.Sum(t => t.SettlementAmount) < lstAssessmentrule.Sum(t => t.TotalAmount))
+                        else if (AmtPaid + lstAssessmentRuleItem.Sum(t => t.SettlementAmount) < lstAssessmentRuleItem.Sum(t => t.TotalAmount))
                         {
                             mObjAssessment.SettlementStatusID = (int)EnumList.AssessmentSettlementStatus.PendingPartialSettlement;
                         }
