@@ -50,8 +50,7 @@ namespace WELVEBEX.Web.Controllers
             using (var scope = new System.Transactions.TransactionScope())
             {
                 mDecPOABalance = mObjBLPaymentAccount.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
-                decimal? TotalAssessmentAmount = mDecTotalToSettleAmount;
-                if (TotalAssessmentAmount == 0 && TotalAssessmentAmount != null)
+                if (mDecTotalToSettleAmount == 0 && mDecTotalToSettleAmount != null)
                 {
                     ViewBag.PoABalance = mDecPOABalance;
                     ViewBag.AssessmentRuleList = SessionManager.lstAssessmentRule
