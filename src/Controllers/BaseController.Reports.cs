@@ -10,8 +10,8 @@ namespace WELVEBEX.Web.Controllers
     public partial class BaseController
     {
         /// <summary>
-        /// Writes the given columns of the rows to an .xlsx mObjSheet named after the action. The columns in
-        /// pStrArrNumberColumns get a number format and, with pBlnTotalRow, a total mIntRow under the data.
+        /// Writes the given columns of the rows to an .xlsx sheet named after the action. The columns in
+        /// pStrArrNumberColumns get a number format and, with pBlnTotalRow, a total row under the data.
         /// </summary>
         public FileResult ExportToExcel<T>(IList<T> plstData, RouteData pObjRouteData, string[] pStrArrColumns, bool pBlnTotalRow = false, string[] pStrArrNumberColumns = null)
         {
