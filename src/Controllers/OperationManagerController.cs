@@ -14,10 +14,10 @@ namespace WELVEBEX.Web.Controllers
 {
     public partial class OperationManagerController : BaseController
     {
-    #region Asessmemt
+    #region Assessment
     public ActionResult UpdateAssessmentNewItem(string rowdata)
         {
-            int userid = SessionManager.DataSubmitterID;
+            int assessmentId = SessionManager.SettlementBillID;
             if (rowdata != null && !rowdata.Contains("@@"))
             {
                 ViewBag.AssessmentRuleList = SessionManager.lstAssessmentRule.Where(t => t.intTrack != EnumList.Track.Delete).ToList();
@@ -26,7 +26,7 @@ namespace WELVEBEX.Web.Controllers
                 var posList = (IList<NewPoASettlementViewModel>)ViewBag.POS;
                 var assessmentItems = SessionManager.lstAssessmentItem ?? new List<Assessment_AssessmentItem>();
                 BLAssessment blassessment = new BLAssessment();
-                var getAssessmentById = blassessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = userid, IntStatus = (int)EnumList.ActiveStatus.Active });
+                var getAssessmentById = blassessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = assessmentId, IntStatus = (int)EnumList.ActiveStatus.Active });
                 if (getAssessmentById == null)
                 {
                     return RedirectToAction("PoASettlement", "OperationManager");
@@ -49,8 +49,8 @@ namespace WELVEBEX.Web.Controllers
                 var dictResult = new Dictionary<string, object>();
                 var assessmentItems = SessionManager.lstAssessmentItem ?? new List<Assessment_AssessmentItem>();
                 var assessmentRules = SessionManager.lstAssessmentRule ?? new List<Assessment_AssessmentRule>();
-                Assessment_AssessmentRule objUpdateMDAService = new Assessment_AssessmentRule();
-                Assessment_AssessmentItem objUpdateMDAServiceItem = new Assessment_AssessmentItem();
+                Assessment_AssessmentRule objUpdateAssessmentRule = new Assessment_AssessmentRule();
+                Assessment_AssessmentItem objUpdateAssessmentItem = new Assessment_AssessmentItem();
                 if (!string.IsNullOrWhiteSpace(rowdata))
                 {
                     var dataArray = rowdata.Split(new string[] { "~~" }, StringSplitOptions.RemoveEmptyEntries);
@@ -58,18 +58,18 @@ namespace WELVEBEX.Web.Controllers
                     {
                         foreach (var item in dataArray)
                         {
-                            var serviceItemData = item.Split(new string[] { "@@" }, StringSplitOptions.RemoveEmptyEntries);
-                            if (serviceItemData.Length == 2)
+                            var itemData = item.Split(new string[] { "@@" }, StringSplitOptions.RemoveEmptyEntries);
+                            if (itemData.Length == 2)
                             {
-                                objUpdateMDAServiceItem = assessmentItems.Where(t => t.RowID == TrynParse.parseInt(serviceItemData[0])).FirstOrDefault();
-                                if (objUpdateMDAServiceItem != null)
+                                objUpdateAssessmentItem = assessmentItems.Where(t => t.RowID == TrynParse.parseInt(itemData[0])).FirstOrDefault();
+                                if (objUpdateAssessmentItem != null)
                                 {
-                                    decimal itemServiceAmt = TrynParse.parseDecimal(serviceItemData[1].ToString());
-                                    objUpdateMDAServiceItem.TaxBaseAmount = itemServiceAmt;
-                                    objUpdateMDAServiceItem.intTrack = objUpdateMDAServiceItem.TablePKID > 0 ?EnumList.Track.Update: EnumList.Track.New;
-                                    objUpdateMDAService = assessmentRules.Where(t => t.RowID == objUpdateMDAServiceItem.AssessmentRule_RowID).FirstOrDefault();
-                                    objUpdateMDAService.AssessmentRuleAmount = assessmentItems.Where(t => t.AssessmentRule_RowID == objUpdateMDAService.RowID).Sum(t => t.TaxBaseAmount);
-                                    objUpdateMDAService.intTrack = objUpdateMDAService.TablePKID > 0 ?EnumList.Track.Update: EnumList.Track.New;
+                                    decimal taxBaseAmt = TrynParse.parseDecimal(itemData[1]);
+                                    objUpdateAssessmentItem.TaxBaseAmount = taxBaseAmt;
+                                    objUpdateAssessmentItem.intTrack = objUpdateAssessmentItem.TablePKID > 0 ?EnumList.Track.Update: EnumList.Track.New;
+                                    objUpdateAssessmentRule = assessmentRules.Where(t => t.RowID == objUpdateAssessmentItem.AssessmentRule_RowID).FirstOrDefault();
+                                    objUpdateAssessmentRule.AssessmentRuleAmount = assessmentItems.Where(t => t.AssessmentRule_RowID == objUpdateAssessmentRule.RowID).Sum(t => t.TaxBaseAmount);
+                                    objUpdateAssessmentRule.intTrack = objUpdateAssessmentRule.TablePKID > 0 ?EnumList.Track.Update: EnumList.Track.New;
                                 }
                             }
                         }
@@ -81,11 +81,11 @@ namespace WELVEBEX.Web.Controllers
                         dictResult["AssessmentRuleDetails"] = CommUtil.RenderPartialToString("_BindAssessmentRuleForAssessment", null, this.ControllerContext, this.ViewData, null);
                         var ruleSum = getList.Sum(t => t.AssessmentRuleAmount);
                         var itemSum = assessmentItems.Sum(t => t.TaxBaseAmount);
-                        if (userid > 0)
+                        if (assessmentId > 0)
                         {
-                            BLAssessment dalAssessment = new BLAssessment();
-                            BLAssessmentItem dalAssessmentItem = new BLAssessmentItem();
-                            var getAssessmentById = dalAssessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = userid, IntStatus = (int)EnumList.ActiveStatus.Active });
+                            BLAssessment blAssessment = new BLAssessment();
+                            BLAssessmentItem blAssessmentItem = new BLAssessmentItem();
+                            var getAssessmentById = blAssessment.BL_GetAssessmentDetails(new BOL.Assessment { AssessmentID = assessmentId, IntStatus = (int)EnumList.ActiveStatus.Active });
                             var AssessmentWalletItem = new List<NewPoASettlementViewModel>();
                             if (getAssessmentById != null)
                             {
@@ -95,16 +95,16 @@ namespace WELVEBEX.Web.Controllers
                                   AssessmentID = getAssessmentById.AssessmentID.GetValueOrDefault(), TaxPayerID = getAssessmentById.TaxPayerID.GetValueOrDefault(), TaxPayerTypeID = getAssessmentById.TaxPayerTypeID.GetValueOrDefault(), TaxPayerName = getAssessmentById.TaxPayerName, TaxPayerTypeName = getAssessmentById.TaxPayerTypeName,
                                   TaxPayerRIN = getAssessmentById.TaxPayerRIN, BillDate = getAssessmentById.AssessmentDate, DueDate = getAssessmentById.SettlementDueDate, BillRefNo = getAssessmentById.AssessmentRefNo, StatusName = getAssessmentById.SettlementStatusName,
                                   BillNotes = getAssessmentById.AssessmentNotes, BillAmount = getAssessmentById.AssessmentAmount,  AmountToPay = ruleSum, TotalPaid = getAssessmentById.SettlementAmount,
-                                    HolderId = userid
+                                    HolderId = assessmentId
                                 };
                                 AssessmentWalletItem.Add(assessmentData);
                                 ViewBag.PoABalance = walletBalance;
                                 
                                 IList<Assessment_AssessmentRule> lstRule = new List<Assessment_AssessmentRule>();
                                 IList<Assessment_AssessmentItem> lstItem = new List<Assessment_AssessmentItem>();
-                                var getAssessment_AssessmentRules = dalAssessment.BL_GetAssessmentRules(getAssessmentById.AssessmentID.GetValueOrDefault());
-                                var getAssessment_AssessmentRuleItems = dalAssessment.BL_GetAssessmentRuleItem(getAssessmentById.AssessmentID.GetValueOrDefault());
-                                var getAssessment_AssessmentRuleSettlements = dalAssessment.BL_GetAssessmentRuleBasedSettlement(getAssessmentById.AssessmentID.GetValueOrDefault());
+                                var getAssessment_AssessmentRules = blAssessment.BL_GetAssessmentRules(getAssessmentById.AssessmentID.GetValueOrDefault());
+                                var getAssessment_AssessmentRuleItems = blAssessment.BL_GetAssessmentRuleItem(getAssessmentById.AssessmentID.GetValueOrDefault());
+                                var getAssessment_AssessmentRuleSettlements = blAssessment.BL_GetAssessmentRuleBasedSettlement(getAssessmentById.AssessmentID.GetValueOrDefault());
                                 if (getAssessment_AssessmentRules != null)
                                 {
                                     foreach (var r in getAssessment_AssessmentRules)

@@ -36,12 +36,12 @@ namespace WELVEBEX.Web.Controllers
 
 
                 BLServiceBill mObjBLServiceBill = new BLServiceBill();
-                int DataSubmitterID = SessionManager.DataSubmitterID;
+                int serviceBillId = SessionManager.SettlementBillID;
 
 
                 var MObjServiceBillDetail = mObjBLServiceBill.BL_GetServiceBillDetails(new BOL.ServiceBill
                 {
-                    ServiceBillID = DataSubmitterID,
+                    ServiceBillID = serviceBillId,
                     IntStatus = 2
                 });
                 if (MObjServiceBillDetail == null)
@@ -96,9 +96,9 @@ namespace WELVEBEX.Web.Controllers
 
                 var output = new Dictionary<string, dynamic>();
 
-                string[] mAssessmentParamArray = (rowdata ?? string.Empty).Split(new[] { "~~" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] mServiceItemParamArray = (rowdata ?? string.Empty).Split(new[] { "~~" }, StringSplitOptions.RemoveEmptyEntries);
 
-                foreach (string data in mAssessmentParamArray)
+                foreach (string data in mServiceItemParamArray)
                 {
                     string[] strServiceItemData = data.Split(new[] { "@@" }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -140,7 +140,7 @@ namespace WELVEBEX.Web.Controllers
 
 
                 output["success"] = true;
-                output["MDAServiceDetails"] = Common.CommUtil.RenderPartialToString("_BindMDAServiceForSerivceBill", null, ControllerContext, ViewData, null);
+                output["MDAServiceDetails"] = Common.CommUtil.RenderPartialToString("_BindMDAServiceForServiceBill", null, ControllerContext, ViewData, null);
 
                 SessionManager.lstMDAService = mObjServiceBillMDAService;
                 SessionManager.lstMDAServiceItem = mLstServiceItemList;
@@ -155,17 +155,17 @@ namespace WELVEBEX.Web.Controllers
 
                 #region update po
 
-                int DataSubmitterID = SessionManager.DataSubmitterID;
+                int serviceBillId = SessionManager.SettlementBillID;
 
 
-                if (DataSubmitterID > 0)
+                if (serviceBillId > 0)
                 {
                     BLMDAService mObjBLMDAService = new BLMDAService();
                     BLMDAServiceItem mObjBLMDAServiceItem = new BLMDAServiceItem();
                     BLServiceBill mObjBLServiceBill = new BLServiceBill();
                     var MObjServiceBillDetail = mObjBLServiceBill.BL_GetServiceBillDetails(new BOL.ServiceBill
                     {
-                        ServiceBillID = DataSubmitterID,
+                        ServiceBillID = serviceBillId,
                         IntStatus = 2
                     });
 

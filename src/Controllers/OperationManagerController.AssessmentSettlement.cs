@@ -28,11 +28,11 @@ namespace WELVEBEX.Web.Controllers
         [HttpPost]
         public ActionResult AssessmentBillDetail(PoASettlementViewModel pObjSettlementModel)
         {
-            BLPaymentAccount mObjPaymentAcountDAO = new BLPaymentAccount();
-            decimal mDecPOABalance = mObjPaymentAcountDAO.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
-            IList<usp_GetAssessmentRuleItemList_Result> lstAssessmentrule = SessionManager.lstAssessmentItems ?? new List<usp_GetAssessmentRuleItemList_Result>();
+            BLPaymentAccount mObjBLPaymentAccount = new BLPaymentAccount();
+            decimal mDecPOABalance = mObjBLPaymentAccount.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
+            IList<usp_GetAssessmentRuleItemList_Result> lstAssessmentRuleItem = SessionManager.lstAssessmentItems ?? new List<usp_GetAssessmentRuleItemList_Result>();
             IList<usp_GetAssessment_AssessmentRuleList_Result> lstAssessmentrulewise = SessionManager.lstAssessmentRules ?? new List<usp_GetAssessment_AssessmentRuleList_Result>();
-            decimal? mDecTotalToSettleAmount = lstAssessmentrule.Sum(t => t.PendingAmount);
+            decimal? mDecTotalToSettleAmount = lstAssessmentRuleItem.Sum(t => t.PendingAmount);
 
 
             if (!ModelState.IsValid)
@@ -49,9 +49,8 @@ namespace WELVEBEX.Web.Controllers
             lock (mObjWalletLock)
             using (var scope = new System.Transactions.TransactionScope())
             {
-                mDecPOABalance = mObjPaymentAcountDAO.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
-                decimal? TotalAssessmentAmount = mDecTotalToSettleAmount;
-                if (TotalAssessmentAmount == 0 && TotalAssessmentAmount != null)
+                mDecPOABalance = mObjBLPaymentAccount.BL_GetWalletBalance(pObjSettlementModel.TaxPayerTypeID.GetValueOrDefault(), pObjSettlementModel.TaxPayerID);
+                if (mDecTotalToSettleAmount == 0 && mDecTotalToSettleAmount != null)
                 {
                     ViewBag.PoABalance = mDecPOABalance;
                     ViewBag.AssessmentRuleList = SessionManager.lstAssessmentRule
@@ -79,13 +78,13 @@ namespace WELVEBEX.Web.Controllers
 
 
 
-                BLSettlement mObjSettlementDAO = new BLSettlement();
+                BLSettlement mObjBLSettlement = new BLSettlement();
 
                 WELVEBEX.BOL.Settlement mObjSettlement = new WELVEBEX.BOL.Settlement
                 {
                     SettlementDate = CommUtil.GetCurrentDateTime(),
                     SettlementAmount = mDecTotalToSettleAmount,
-                    SettlementMethodID = 7, //Wallet
+                    SettlementMethodID = (int)EnumList.SettlementMethod.PoA, //Wallet
                     SettlementNotes = pObjSettlementModel.Notes,
                     AssessmentID = pObjSettlementModel.AssessmentID,
                     TransactionRefNo = "WELVEBEX-" + CommUtil.GenerateUniqueNumber(6),
@@ -96,7 +95,7 @@ namespace WELVEBEX.Web.Controllers
                 var AmtPaid = mObjSettlement.SettlementAmount;
                 try
                 {
-                    FuncResponse<BOL.Settlement> mBLStatus = mObjSettlementDAO.BL_InsertUpdateSettlement(mObjSettlement);
+                    FuncResponse<BOL.Settlement> mBLStatus = mObjBLSettlement.BL_InsertUpdateSettlement(mObjSettlement);
                     if (mBLStatus.Success)
                     {
                         if (mBLStatus.AdditionalData != null && GlobalDefaultValues.SendNotification == true)
@@ -118,11 +117,11 @@ namespace WELVEBEX.Web.Controllers
                             }
                         }
                         BLAssessment mObjBLAssessment = new BLAssessment();
-                        foreach (var mObjAIDetail in lstAssessmentrule)
+                        foreach (var mObjAIDetail in lstAssessmentRuleItem)
                         {
                             if (mObjAIDetail.TotalAmount != mObjAIDetail.SettlementAmount && mObjAIDetail.PendingAmount > 0)
                             {
-                            var mObadsInfo = new MAP_Settlement_SettlementItem
+                            var mObjSettlementItem = new MAP_Settlement_SettlementItem
                             {
                                 SettlementID = mBLStatus.AdditionalData.SettlementID,
                                 SettlementAmount = mObjAIDetail.PendingAmount,
@@ -132,7 +131,7 @@ namespace WELVEBEX.Web.Controllers
                                 CreatedDate = CommUtil.GetCurrentDateTime()
                             };
 
-                            FuncResponse mBLValue = mObjSettlementDAO.BL_InsertSettlementItem(mObadsInfo);
+                            FuncResponse mBLValue = mObjBLSettlement.BL_InsertSettlementItem(mObjSettlementItem);
                             if (mBLValue.Success)
                             {
                                 IQueryable<MAP_Settlement_SettlementItem> SettlementItems = _db.MAP_Settlement_SettlementItem.Where(o => o.AAIID == mObjAIDetail.AAIID);
@@ -149,11 +148,11 @@ namespace WELVEBEX.Web.Controllers
                                 };
                                 if (mObjItemData.TaxAmount == SettlementItems.Sum(o => o.SettlementAmount) || mObjItemData.TaxAmount < SettlementItems.Sum(o => o.SettlementAmount))
                                 {
-                                    mCloneObjAI_DAO.PaymentStatusID = 3;
+                                    mCloneObjAI_DAO.PaymentStatusID = (int)EnumList.PaymentStatus.Paid;
                                 }
                                 else if (mObjItemData.TaxAmount > SettlementItems.Sum(o => o.SettlementAmount))
                                 {
-                                    mCloneObjAI_DAO.PaymentStatusID = 2;
+                                    mCloneObjAI_DAO.PaymentStatusID = (int)EnumList.PaymentStatus.PartPayment;
                                 }
                                 if (mCloneObjAI_DAO.PaymentStatusID != null)
                                 {
@@ -180,11 +179,11 @@ namespace WELVEBEX.Web.Controllers
                             ModifiedBy = SessionManager.UserID,
                             AssessmentAmount = AssessmentAmount
                         };
-                        if (lstAssessmentrule.Sum(t => t.TotalAmount) == (AmtPaid + lstAssessmentrule.Sum(t => t.SettlementAmount)))
+                        if (lstAssessmentRuleItem.Sum(t => t.TotalAmount) == (AmtPaid + lstAssessmentRuleItem.Sum(t => t.SettlementAmount)))
                         {
                             mObjAssessment.SettlementStatusID = (int)EnumList.AssessmentSettlementStatus.FullPaid;
                         }
-                        else if (AmtPaid + lstAssessmentrule.Sum(t => t.SettlementAmount) < lstAssessmentrule.Sum(t => t.TotalAmount))
+                        else if (AmtPaid + lstAssessmentRuleItem.Sum(t => t.SettlementAmount) < lstAssessmentRuleItem.Sum(t => t.TotalAmount))
                         {
                             mObjAssessment.SettlementStatusID = (int)EnumList.AssessmentSettlementStatus.PendingPartialSettlement;
                         }
@@ -196,11 +195,11 @@ namespace WELVEBEX.Web.Controllers
 
                         MAP_PaymentAccount_Operation mObjPOA = new MAP_PaymentAccount_Operation
                         {
-                            OperationTypeID = 3,//Settlement
+                            OperationTypeID = (int)EnumList.PAOperationType.Settlement,//Settlement
                             OperationDate = CommUtil.GetCurrentDateTime(),
                             From_TaxPayerTypeID = pObjSettlementModel.TaxPayerTypeID,
                             From_TaxPayerID = pObjSettlementModel.TaxPayerID,
-                            To_BillTypeID = 1,
+                            To_BillTypeID = (int)EnumList.BillType.Assessment,
                             To_BillID = (int)pObjSettlementModel.AssessmentID,
                             Amount = mObjSettlement.SettlementAmount,
                             Active = true,
@@ -216,7 +215,7 @@ namespace WELVEBEX.Web.Controllers
                         BOL.Audit_Log mAudit_LogDAO = new BOL.Audit_Log()
                         {
                             LogDate = CommUtil.GetCurrentDateTime(),
-                            ASLID = 9, //PoA Settlement
+                            ASLID = (int)EnumList.AuditOperationType.PoASettlement, //PoA Settlement
                             Comment = String.Format("PoA Settlement with transaction ref no. {0} and Amount {1}", mObjSettlement.TransactionRefNo, mObjSettlement.SettlementAmount),
                             IPAddress = CommUtil.GetIPAddress(),
                             StaffID = SessionManager.UserID
