@@ -27,10 +27,10 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                // Despite its name, this is the row offset ("start"), not a page size. With start
+                // This is the row offset ("start"), not a page size. With start
                 // 20 and length 10, the Skip and Take below return rows 21 to 30 of the sorted,
                 // filtered list.
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 // The Take below returns exactly this many rows, so a length of 0 gives an empty
                 // page even when records exist.
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
@@ -67,7 +67,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = AssetData.Count;
 
                 //Apply pagination
-                AssetData = AssetData.Skip(pageSize).Take(length).ToList();
+                AssetData = AssetData.Skip(startRec).Take(length).ToList();
 
                 // The draw counter is echoed back so the grid can match this reply to its request
                 // and ignore replies to older requests.
@@ -153,7 +153,7 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
 
                 // This description text picks the lotto agent category, so it must match the
@@ -181,7 +181,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = TaxPayerData.Count;
 
                 //Apply pagination
-                TaxPayerData = TaxPayerData.Skip(pageSize).Take(length).ToList();
+                TaxPayerData = TaxPayerData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
@@ -209,7 +209,7 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                 int profileid = TrynParse.parseInt(Request.QueryString["id"]);
                 // The taxpayer rows are fetched for one profile only, selected by the id in the
@@ -237,7 +237,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = TaxPayerData.Count;
 
                 //Apply pagination
-                TaxPayerData = TaxPayerData.Skip(pageSize).Take(length).ToList();
+                TaxPayerData = TaxPayerData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
@@ -265,7 +265,7 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                 int profileid = TrynParse.parseInt(Request.QueryString["id"]);
 
@@ -291,7 +291,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = AssetData.Count;
 
                 //Apply pagination
-                AssetData = AssetData.Skip(pageSize).Take(length).ToList();
+                AssetData = AssetData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
@@ -361,7 +361,7 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
 
                 // This description text picks the lottery agent category. The rest of the method
@@ -387,7 +387,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = TaxPayerData.Count;
 
                 //Apply pagination
-                TaxPayerData = TaxPayerData.Skip(pageSize).Take(length).ToList();
+                TaxPayerData = TaxPayerData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
@@ -415,7 +415,7 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                 int profileid = TrynParse.parseInt(Request.QueryString["id"]);
                 // The rows are filtered to the profile named by the query-string id. If that id
@@ -440,7 +440,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = TaxPayerData.Count;
 
                 //Apply pagination
-                TaxPayerData = TaxPayerData.Skip(pageSize).Take(length).ToList();
+                TaxPayerData = TaxPayerData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
@@ -468,7 +468,7 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                 int profileid = TrynParse.parseInt(Request.QueryString["id"]);
 
@@ -493,7 +493,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = AssetData.Count;
 
                 //Apply pagination
-                AssetData = AssetData.Skip(pageSize).Take(length).ToList();
+                AssetData = AssetData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
