@@ -192,11 +192,11 @@ namespace WELVEBEX.Web.Controllers
                 int mIntPageLength = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                
                 // The id from the query string is used as the profile id for the taxpayer lookup.
-                int mIntClusterID = TrynParse.parseInt(Request.QueryString["id"]);
+                int mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
               
 
-                var result = new WELVEBEX.BLL.BLProfile().BL_GetProfileTaxPayerData(new BOL.Profile() { ProfileID = mIntClusterID });
+                var result = new WELVEBEX.BLL.BLProfile().BL_GetProfileTaxPayerData(new BOL.Profile() { ProfileID = mIntProfileID });
                 int totalrows = result.Count();
                 if (!string.IsNullOrEmpty(mStrSearchFilter) &&
                         !string.IsNullOrWhiteSpace(mStrSearchFilter))
@@ -242,9 +242,9 @@ namespace WELVEBEX.Web.Controllers
                 int mIntPageLength = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                 // The query-string id is passed as ProfileID, so this returns the assets attached
                 // to that profile.
-                int mIntAssetID = TrynParse.parseInt(Request.QueryString["id"]);
+                int mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
-                var result = new WELVEBEX.BLL.BLProfile().BL_GetProfileAssetData(new BOL.Profile() { ProfileID = mIntAssetID });
+                var result = new WELVEBEX.BLL.BLProfile().BL_GetProfileAssetData(new BOL.Profile() { ProfileID = mIntProfileID });
                 int totalrows = result.Count();
                 if (!string.IsNullOrEmpty(mStrSearchFilter) &&
                         !string.IsNullOrWhiteSpace(mStrSearchFilter))
@@ -383,11 +383,11 @@ namespace WELVEBEX.Web.Controllers
                 int mIntPageLength = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                
                 // The query-string id is the profile whose taxpayers are listed.
-                int mIntClusterID = TrynParse.parseInt(Request.QueryString["id"]);
+                int mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
               
 
-                var result = new WELVEBEX.BLL.BLProfile().BL_GetProfileTaxPayerData(new BOL.Profile() { ProfileID = mIntClusterID });
+                var result = new WELVEBEX.BLL.BLProfile().BL_GetProfileTaxPayerData(new BOL.Profile() { ProfileID = mIntProfileID });
                 int totalrows = result.Count();
                 if (!string.IsNullOrEmpty(mStrSearchFilter) &&
                         !string.IsNullOrWhiteSpace(mStrSearchFilter))
@@ -432,9 +432,9 @@ namespace WELVEBEX.Web.Controllers
                 int mIntStart = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int mIntPageLength = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                 // The query-string id is the profile whose assets are listed.
-                int mIntAssetID = TrynParse.parseInt(Request.QueryString["id"]);
+                int mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
-                var result = new WELVEBEX.BLL.BLProfile().BL_GetProfileAssetData(new BOL.Profile() { ProfileID = mIntAssetID });
+                var result = new WELVEBEX.BLL.BLProfile().BL_GetProfileAssetData(new BOL.Profile() { ProfileID = mIntProfileID });
                 int totalrows = result.Count();
                 if (!string.IsNullOrEmpty(mStrSearchFilter) &&
                         !string.IsNullOrWhiteSpace(mStrSearchFilter))
