@@ -41,11 +41,11 @@ namespace WELVEBEX.Web.Controllers
                 // The profile id comes from the query string while the table parameters come from
                 // the posted form, so the client must send both. A value that TrynParse cannot
                 // read becomes the profile id it returns for bad input.
-                var strMode = TrynParse.parseInt(Request.QueryString["id"]);
+                var mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
                 var objprofile = new Profile
                 {
-                    ProfileID = strMode
+                    ProfileID = mIntProfileID
                 };
 
                 var mBlProfile = new BLProfile();
@@ -118,11 +118,11 @@ namespace WELVEBEX.Web.Controllers
                 int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int pageSize = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
 
-                var strMode = TrynParse.parseInt(Request.QueryString["id"]);
+                var mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
                 var objprofile = new Profile
                 {
-                    ProfileID = strMode
+                    ProfileID = mIntProfileID
                 };
 
                 var mBlProfile = new BLProfile();
@@ -317,11 +317,11 @@ namespace WELVEBEX.Web.Controllers
 
                 // The selected guest house comes from the query-string id. Failing that, the
                 // request falls back to whatever id TrynParse returns for bad input.
-                var strMode = TrynParse.parseInt(Request.QueryString["id"]);
+                var mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
                 var objprofile = new Profile
                 {
-                    ProfileID = strMode
+                    ProfileID = mIntProfileID
                 };
 
                 var mBlProfile = new BLProfile();
@@ -376,11 +376,11 @@ namespace WELVEBEX.Web.Controllers
                 int pageSize = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
 
                 // The assets are loaded for the profile named by the query-string id.
-                var strMode = TrynParse.parseInt(Request.QueryString["id"]);
+                var mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
                 var objprofile = new Profile
                 {
-                    ProfileID = strMode
+                    ProfileID = mIntProfileID
                 };
 
                 var mBlProfile = new BLProfile();
@@ -566,11 +566,11 @@ namespace WELVEBEX.Web.Controllers
                 int pageSize = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
 
                 // The hotel's taxpayers are loaded for the profile named by the query-string id.
-                var strMode = TrynParse.parseInt(Request.QueryString["id"]);
+                var mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
                 var objprofile = new Profile
                 {
-                    ProfileID = strMode
+                    ProfileID = mIntProfileID
                 };
 
                 var mBlProfile = new BLProfile();
