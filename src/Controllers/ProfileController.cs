@@ -240,20 +240,20 @@ namespace WELVEBEX.Web.Controllers
                 // As with taxpayers, the profile id comes from the query string.
                 int l_int_ProfileId = TrynParse.parseInt(Request.QueryString["id"]);
 
-                var l_obj_TaxPayerList = new BLProfile().BL_GetProfileAssetData(new Profile()
+                var l_obj_AssetList = new BLProfile().BL_GetProfileAssetData(new Profile()
                 {
                     ProfileID = l_int_ProfileId
                 });
 
-                // The variable holds asset rows despite its name. recordsTotal counts all assets
+                // recordsTotal counts all assets
                 // in the profile, before any search.
-                l_obj_list["recordsTotal"] = l_obj_TaxPayerList.Count;
+                l_obj_list["recordsTotal"] = l_obj_AssetList.Count;
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // Asset rows are searched by type, name, RIN and taxpayer count, all compared
                     // in lowercase.
-                    l_obj_TaxPayerList = l_obj_TaxPayerList.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    l_obj_AssetList = l_obj_AssetList.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
@@ -261,11 +261,11 @@ namespace WELVEBEX.Web.Controllers
 
                 // Asset rows are sorted by their own sort routine before the count and the page
                 // are taken.
-                l_obj_TaxPayerList = ProfileAssetData_SortByColumnWithOrder(mStrOrderColumn, mStrOrderDirection, l_obj_TaxPayerList);
-                l_obj_list["recordsFiltered"] = l_obj_TaxPayerList.Count;
+                l_obj_AssetList = ProfileAssetData_SortByColumnWithOrder(mStrOrderColumn, mStrOrderDirection, l_obj_AssetList);
+                l_obj_list["recordsFiltered"] = l_obj_AssetList.Count;
                 // The page is taken from the sorted, filtered list. For example, start=0 and
                 // length=25 returns the first 25 matching assets.
-                l_obj_list["data"] = l_obj_TaxPayerList.Skip(mIntStart).Take(mIntLength).ToList();
+                l_obj_list["data"] = l_obj_AssetList.Skip(mIntStart).Take(mIntLength).ToList();
                 l_obj_list["draw"] = TrynParse.parseInt(mStrDraw);
             }
             catch (Exception l_exception)
@@ -461,24 +461,24 @@ namespace WELVEBEX.Web.Controllers
 
                 // The asset rows come from the same call as the multiple-employee asset grid,
                 // keyed only by profile id.
-                var l_obj_TaxPayerList = new BLProfile().BL_GetProfileAssetData(new Profile()
+                var l_obj_AssetList = new BLProfile().BL_GetProfileAssetData(new Profile()
                 {
                     ProfileID = l_int_ProfileId
                 });
 
-                l_obj_list["recordsTotal"] = l_obj_TaxPayerList.Count;
+                l_obj_list["recordsTotal"] = l_obj_AssetList.Count;
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    l_obj_TaxPayerList = l_obj_TaxPayerList.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    l_obj_AssetList = l_obj_AssetList.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
-                l_obj_TaxPayerList = ProfileAssetData_SortByColumnWithOrder(mStrOrderColumn, mStrOrderDirection, l_obj_TaxPayerList);
-                l_obj_list["recordsFiltered"] = l_obj_TaxPayerList.Count;
-                l_obj_list["data"] = l_obj_TaxPayerList.Skip(mIntStart).Take(mIntLength).ToList();
+                l_obj_AssetList = ProfileAssetData_SortByColumnWithOrder(mStrOrderColumn, mStrOrderDirection, l_obj_AssetList);
+                l_obj_list["recordsFiltered"] = l_obj_AssetList.Count;
+                l_obj_list["data"] = l_obj_AssetList.Skip(mIntStart).Take(mIntLength).ToList();
                 l_obj_list["draw"] = TrynParse.parseInt(mStrDraw);
             }
             catch (Exception l_exception)
