@@ -106,7 +106,7 @@ namespace WELVEBEX.Web.Controllers
                 // value.
                 ViewBag.ProfileID = id;
 
-                var mDalProfile = new BLProfile().BL_GetProfileDetails(new Profile
+                var mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile
                 {
                     ProfileID = id.GetValueOrDefault(),
                     IntStatus = 2
@@ -114,7 +114,7 @@ namespace WELVEBEX.Web.Controllers
 
                 // An unknown profile, or one that fails the status-2 lookup, sends the user back
                 // to the list instead of showing an empty page.
-                return mDalProfile != null ? View(mDalProfile) : (ActionResult)RedirectToAction("CTCM");
+                return mObjProfile != null ? View(mObjProfile) : (ActionResult)RedirectToAction("CTCM");
             }
             return RedirectToAction("CTCM");
         }
@@ -129,14 +129,14 @@ namespace WELVEBEX.Web.Controllers
             {
                 ViewBag.ProfileID = id;
 
-                var mDalProfile = new BLProfile().BL_GetProfileDetails(new Profile
+                var mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile
                 {
                     ProfileID = id.GetValueOrDefault(),
                     IntStatus = 2
                 });
 
                 // If the profile is not found, the user returns to the CTCM list.
-                return mDalProfile != null ? View(mDalProfile) : (ActionResult)RedirectToAction("CTCM");
+                return mObjProfile != null ? View(mObjProfile) : (ActionResult)RedirectToAction("CTCM");
             }
             return RedirectToAction("CTCM");
         }
@@ -333,13 +333,13 @@ namespace WELVEBEX.Web.Controllers
             {
                 ViewBag.ProfileID = id;
 
-                var mDalProfile = new BLProfile().BL_GetProfileDetails(new Profile
+                var mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile
                 {
                     ProfileID = id.GetValueOrDefault(),
                     IntStatus = 2
                 });
 
-                return mDalProfile != null ? View(mDalProfile) : (ActionResult)RedirectToAction("CTCODT");
+                return mObjProfile != null ? View(mObjProfile) : (ActionResult)RedirectToAction("CTCODT");
             }
             return RedirectToAction("CTCODT");
         }
@@ -353,13 +353,13 @@ namespace WELVEBEX.Web.Controllers
             {
                 ViewBag.ProfileID = id;
 
-                var mDalProfile = new BLProfile().BL_GetProfileDetails(new Profile
+                var mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile
                 {
                     ProfileID = id.GetValueOrDefault(),
                     IntStatus = 2
                 });
 
-                return mDalProfile != null ? View(mDalProfile) : (ActionResult)RedirectToAction("CTCODT");
+                return mObjProfile != null ? View(mObjProfile) : (ActionResult)RedirectToAction("CTCODT");
             }
             return RedirectToAction("CTCODT");
         }
@@ -615,7 +615,7 @@ namespace WELVEBEX.Web.Controllers
             {
                 ViewBag.ProfileID = id;
 
-                var mDalProfile = new BLProfile().BL_GetProfileDetails(new Profile
+                var mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile
                 {
                     ProfileID = id.GetValueOrDefault(),
                     IntStatus = 2
@@ -623,7 +623,7 @@ namespace WELVEBEX.Web.Controllers
 
                 // If the lookup returns null, the user is redirected rather than shown an empty
                 // view.
-                return mDalProfile != null ? View(mDalProfile) : (ActionResult)RedirectToAction("LUC");
+                return mObjProfile != null ? View(mObjProfile) : (ActionResult)RedirectToAction("LUC");
             }
             return RedirectToAction("LUC");
         }
