@@ -28,7 +28,6 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                BLProfile obj = new BLProfile();
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
@@ -247,7 +246,6 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                BLProfile obj = new BLProfile();
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
@@ -279,7 +277,6 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                BLProfile obj = new BLProfile();
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
@@ -475,7 +472,6 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                BLProfile obj = new BLProfile();
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
@@ -505,7 +501,6 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                BLProfile obj = new BLProfile();
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
