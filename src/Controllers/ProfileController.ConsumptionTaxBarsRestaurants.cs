@@ -84,7 +84,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null field does not match.
-                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
                 // Sorting must come before Skip/Take so each page is a slice of the sorted list
@@ -149,7 +149,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null field does not match.
-                    data = data.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    data = data.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
@@ -206,7 +206,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // TaxPayerCount is searched as its text with null read as 0, so a search for
                     // "0" also matches assets with no count.
-                    data = data.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    data = data.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
@@ -329,7 +329,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // Same search rule as the bars list: case-insensitive substring match on
                     // reference number, description or taxpayer count.
-                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
                 data = ProfileData_SortByColumnWithOrder(sortColumn, sortColumnDir, data);
@@ -378,7 +378,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    data = data.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    data = data.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
@@ -433,7 +433,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    data = data.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    data = data.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
@@ -550,7 +550,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
                 data = ProfileData_SortByColumnWithOrder(sortColumn, sortColumnDir, data);

@@ -54,7 +54,7 @@ namespace WELVEBEX.Web.Controllers
                     // A null TaxPayerCount is read as 0 here, so a search for "0" also matches
                     // assets with no count. For example, a null count becomes "0", which contains
                     // "0".
-                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
                     ).ToList();
                 }
@@ -168,7 +168,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // A row whose TaxPayerCount is null is never matched on its count. Reference
                     // number and description are matched case-insensitively through ToLower.
-                    TaxPayerData = TaxPayerData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    TaxPayerData = TaxPayerData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                     ).ToList();
                 }
@@ -223,7 +223,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // ContactAddress is checked for null before matching, so taxpayers without an
                     // address are still kept when another field matches.
-                    TaxPayerData = TaxPayerData.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    TaxPayerData = TaxPayerData.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
                          || (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))
                     ).ToList();
@@ -280,7 +280,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // As in the lotto asset search, a null TaxPayerCount is compared as "0".
-                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
                     ).ToList();
                 }
@@ -376,7 +376,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // A null TaxPayerCount never matches a search. The other fields are compared
                     // case-insensitively.
-                    TaxPayerData = TaxPayerData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    TaxPayerData = TaxPayerData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                     ).ToList();
                 }
@@ -428,7 +428,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // Each field is tested for null before matching.
-                    TaxPayerData = TaxPayerData.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    TaxPayerData = TaxPayerData.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
                          || (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))
                     ).ToList();
@@ -482,7 +482,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // A null TaxPayerCount is searched as "0", the same as in the other asset
                     // feeds.
-                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
                     ).ToList();
                 }

@@ -50,7 +50,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // The match is a case-insensitive substring test on any listed field. A row
                     // with a null field can still match on its other fields.
-                    mProfileList = mProfileList.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    mProfileList = mProfileList.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
                 // Sorting takes the column index and direction exactly as the client sent them. It
                 // runs after filtering, so only matching rows are ordered.
@@ -101,7 +101,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // A null TaxPayerCount is searched as "0", so a search for "0" also matches
                     // assets with no count.
-                    mProfileList = mProfileList.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount).GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())).ToList();
+                    mProfileList = mProfileList.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount).GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())).ToList();
                 }
                 mProfileList = ProfileAssetData_SortByColumnWithOrder(sortColumn, sortColumnDirection, mProfileList);
                 var totalRecords = mProfileList.Count;
@@ -200,7 +200,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // Unlike the asset lists, a null TaxPayerCount is excluded from matching here,
                     // so a search for "0" never matches a profile whose count is missing.
-                    mProfileList = mProfileList.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    mProfileList = mProfileList.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
                 mProfileList = ProfileData_SortByColumnWithOrder(sortColumn, sortColumnDirection, mProfileList);
                 var totalRecords = mProfileList.Count;
@@ -235,7 +235,7 @@ namespace WELVEBEX.Web.Controllers
                 var TotalData = mProfileList.Count;
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mProfileList = mProfileList.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    mProfileList = mProfileList.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
                 mProfileList = ProfileTaxPayerData_SortByColumnWithOrder(sortColumn, sortColumnDirection, mProfileList);
                 var totalRecords = mProfileList.Count;
@@ -270,7 +270,7 @@ namespace WELVEBEX.Web.Controllers
                 var TotalData = mProfileList.Count;
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mProfileList = mProfileList.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount).GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())).ToList();
+                    mProfileList = mProfileList.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount).GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())).ToList();
                 }
                 mProfileList = ProfileAssetData_SortByColumnWithOrder(sortColumn, sortColumnDirection, mProfileList);
                 var totalRecords = mProfileList.Count;
@@ -358,7 +358,7 @@ namespace WELVEBEX.Web.Controllers
                 var TotalData = mProfileList.Count;
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mProfileList = mProfileList.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    mProfileList = mProfileList.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
                 mProfileList = ProfileData_SortByColumnWithOrder(sortColumn, sortColumnDirection, mProfileList);
                 var totalRecords = mProfileList.Count;
@@ -393,7 +393,7 @@ namespace WELVEBEX.Web.Controllers
                 var TotalData = mProfileList.Count;
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mProfileList = mProfileList.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    mProfileList = mProfileList.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
                 mProfileList = ProfileTaxPayerData_SortByColumnWithOrder(sortColumn, sortColumnDirection, mProfileList);
                 var totalRecords = mProfileList.Count;

@@ -92,7 +92,7 @@ namespace WELVEBEX.Web.Controllers
                     // The match is a case-insensitive substring test on both sides, so "com"
                     // matches "Commercial". A null ProfileDescription does not match.
                     lstProfile = lstProfile.Where(p =>
-                            (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount != null) && (p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                             ).ToList();
@@ -170,7 +170,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // A null field does not match.
                     lstProfile = lstProfile.Where(p =>
-                            (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
@@ -236,7 +236,7 @@ namespace WELVEBEX.Web.Controllers
                     // TaxPayerCount.GetValueOrDefault turns a missing count into 0, so a search
                     // for "0" also matches assets with no count.
                     lstProfile = lstProfile.Where(p =>
-                            (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
@@ -373,7 +373,7 @@ namespace WELVEBEX.Web.Controllers
                     // A null TaxPayerCount is skipped, so profiles without a count match only on
                     // reference number or description.
                     lstProfile = lstProfile.Where(p =>
-                            (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount != null) && (p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                             ).ToList();
@@ -437,7 +437,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     lstProfile = lstProfile.Where(p =>
-                            (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
@@ -500,7 +500,7 @@ namespace WELVEBEX.Web.Controllers
                     // The filter fields and their order match the commercial residential asset
                     // filter, so both categories search alike.
                     lstProfile = lstProfile.Where(p =>
-                            (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
@@ -632,7 +632,7 @@ namespace WELVEBEX.Web.Controllers
                     // The search is applied after the total is counted, so recordsTotal stays
                     // fixed while the user types.
                     lstProfile = lstProfile.Where(p =>
-                            (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                            (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                             (p.TaxPayerCount != null) && (p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                             ).ToList();

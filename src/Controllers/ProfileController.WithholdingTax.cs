@@ -41,7 +41,7 @@ namespace WELVEBEX.Web.Controllers
                     // Each search is a case-insensitive substring match across several columns. A
                     // null TaxPayerCount is searched as "0", so typing "0" also finds assets with
                     // no count.
-                    result = result.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    result = result.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                        (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || ((p.TaxPayerCount ?? 0).ToString().ToLower().Contains(mStrSearchFilter.ToLower()))                      
@@ -153,7 +153,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // A profile whose TaxPayerCount is null never matches on that column here. The
                     // asset search works differently and treats null as 0.
-                    result = result.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    result = result.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                        (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || ((p.TaxPayerCount != null) && (p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower())))
                         ).ToList<WELVEBEX.BOL.usp_GetProfileData_Result>();
@@ -203,7 +203,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // && binds tighter than ||, so a null ContactAddress drops only the address
                     // test. The other columns are still matched.
-                    result = result.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    result = result.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                        (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
@@ -250,7 +250,7 @@ namespace WELVEBEX.Web.Controllers
                         !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null TaxPayerCount is searched as "0", the same as in GetDAMEBOAssetData.
-                    result = result.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    result = result.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                        (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || ((p.TaxPayerCount ?? 0).ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
@@ -346,7 +346,7 @@ namespace WELVEBEX.Web.Controllers
                         !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null TaxPayerCount never matches the search, the same as in GetWTCData.
-                    result = result.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    result = result.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                        (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || ((p.TaxPayerCount != null) && (p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower())))
                         ).ToList<WELVEBEX.BOL.usp_GetProfileData_Result>();
@@ -394,7 +394,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // && binds tighter than ||, so only the address test is skipped when
                     // ContactAddress is null.
-                    result = result.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    result = result.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                        (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
@@ -440,7 +440,7 @@ namespace WELVEBEX.Web.Controllers
                         !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null TaxPayerCount is searched as "0".
-                    result = result.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    result = result.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                        (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                        || ((p.TaxPayerCount ?? 0).ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
