@@ -27,10 +27,10 @@ namespace WELVEBEX.Web.Controllers
                 // The view reads ProfileID from ViewBag to build its data-request URLs.
                 ViewBag.ProfileID = id;
                 // IntStatus = 2 is sent with every profile-details lookup in this controller.
-                usp_GetProfileList_Result Profile = new BLProfile().BL_GetProfileDetails(new Profile { ProfileID = (int)id, IntStatus = 2 });
-                if (Profile != null)
+                usp_GetProfileList_Result mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile { ProfileID = (int)id, IntStatus = 2 });
+                if (mObjProfile != null)
                 {
-                    return View(Profile);
+                    return View(mObjProfile);
                 }
                 else
                 {
@@ -217,10 +217,10 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                usp_GetProfileList_Result Profile = new BLProfile().BL_GetProfileDetails(new Profile { ProfileID = (int)id, IntStatus = 2 });
-                if (Profile != null)
+                usp_GetProfileList_Result mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile { ProfileID = (int)id, IntStatus = 2 });
+                if (mObjProfile != null)
                 {
-                    return View(Profile);
+                    return View(mObjProfile);
                 }
                 else
                 {
@@ -240,10 +240,10 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                usp_GetProfileList_Result Profile = new BLProfile().BL_GetProfileDetails(new Profile { ProfileID = (int)id, IntStatus = 2 });
-                if (Profile != null)
+                usp_GetProfileList_Result mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile { ProfileID = (int)id, IntStatus = 2 });
+                if (mObjProfile != null)
                 {
-                    return View(Profile);
+                    return View(mObjProfile);
                 }
                 else
                 {
@@ -422,10 +422,10 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                usp_GetProfileList_Result Profile = new BLProfile().BL_GetProfileDetails(new Profile { ProfileID = (int)id, IntStatus = 2 });
-                if (Profile != null)
+                usp_GetProfileList_Result mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile { ProfileID = (int)id, IntStatus = 2 });
+                if (mObjProfile != null)
                 {
-                    return View(Profile);
+                    return View(mObjProfile);
                 }
                 else
                 {
@@ -445,10 +445,10 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                usp_GetProfileList_Result Profile = new BLProfile().BL_GetProfileDetails(new Profile { ProfileID = (int)id, IntStatus = 2 });
-                if (Profile != null)
+                usp_GetProfileList_Result mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile { ProfileID = (int)id, IntStatus = 2 });
+                if (mObjProfile != null)
                 {
-                    return View(Profile);
+                    return View(mObjProfile);
                 }
                 else
                 {
