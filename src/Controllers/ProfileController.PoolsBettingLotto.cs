@@ -158,35 +158,35 @@ namespace WELVEBEX.Web.Controllers
 
                 // This description text picks the lotto agent category, so it must match the
                 // stored profile description exactly.
-                IList<usp_GetProfileData_Result> TaxPayerData = new BLProfile().BL_GetProfileData(new Profile() 
+                IList<usp_GetProfileData_Result> ProfileData = new BLProfile().BL_GetProfileData(new Profile() 
                 { ProfileDescription = "Pools Betting - Lotto Agents", IntSearchType = 2});
 
                 //total number of rows count   
-                int TotalRecords = TaxPayerData.Count;
+                int TotalRecords = ProfileData.Count;
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A row whose TaxPayerCount is null is never matched on its count. Reference
                     // number and description are matched case-insensitively through ToLower.
-                    TaxPayerData = TaxPayerData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    ProfileData = ProfileData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                     ).ToList();
                 }
 
                 // Sorting comes after filtering and before the filtered count and paging, so
                 // recordsFiltered counts every matching row, not just one page.
-                TaxPayerData = ProfileData_SortByColumnWithOrder(mStrsortColumn, mStrsortColumnDirection, TaxPayerData);
+                ProfileData = ProfileData_SortByColumnWithOrder(mStrsortColumn, mStrsortColumnDirection, ProfileData);
 
                 //Filter result count
-                int recFilter = TaxPayerData.Count;
+                int recFilter = ProfileData.Count;
 
                 //Apply pagination
-                TaxPayerData = TaxPayerData.Skip(startRec).Take(length).ToList();
+                ProfileData = ProfileData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
                 mObjDictionary.Add("recordsFiltered", recFilter);
-                mObjDictionary.Add("data", TaxPayerData);
+                mObjDictionary.Add("data", ProfileData);
             }
             catch (Exception ex)
             {
@@ -366,33 +366,33 @@ namespace WELVEBEX.Web.Controllers
 
                 // This description text picks the lottery agent category. The rest of the method
                 // follows GetPBLTAData.
-                IList<usp_GetProfileData_Result> TaxPayerData = new BLProfile().BL_GetProfileData(new Profile() 
+                IList<usp_GetProfileData_Result> ProfileData = new BLProfile().BL_GetProfileData(new Profile() 
                 { ProfileDescription = "Pools Betting - Lottery Agents", IntSearchType = 2});
 
                 //total number of rows count   
-                int TotalRecords = TaxPayerData.Count;
+                int TotalRecords = ProfileData.Count;
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null TaxPayerCount never matches a search. The other fields are compared
                     // case-insensitively.
-                    TaxPayerData = TaxPayerData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    ProfileData = ProfileData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                     ).ToList();
                 }
 
-                TaxPayerData = ProfileData_SortByColumnWithOrder(mStrsortColumn, mStrsortColumnDirection, TaxPayerData);
+                ProfileData = ProfileData_SortByColumnWithOrder(mStrsortColumn, mStrsortColumnDirection, ProfileData);
 
                 //Filter result count
-                int recFilter = TaxPayerData.Count;
+                int recFilter = ProfileData.Count;
 
                 //Apply pagination
-                TaxPayerData = TaxPayerData.Skip(startRec).Take(length).ToList();
+                ProfileData = ProfileData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
                 mObjDictionary.Add("recordsFiltered", recFilter);
-                mObjDictionary.Add("data", TaxPayerData);
+                mObjDictionary.Add("data", ProfileData);
             }
             catch (Exception ex)
             {
