@@ -196,12 +196,12 @@ namespace WELVEBEX.Web.Controllers
                     IntStatus = 2
                 };
                 var mBlProfile = new BLProfile();
-                var CProfileList = mBlProfile.BL_GetProfileDetails(objprofile);
+                var mObjProfile = mBlProfile.BL_GetProfileDetails(objprofile);
                 // A profile that the business layer does not return sends the user back to the
                 // guest-house list instead of showing an empty page.
-                if (CProfileList != null)
+                if (mObjProfile != null)
                 {
-                    return View(CProfileList);
+                    return View(mObjProfile);
                 }
             }
             // Any invalid or unknown profile ends here, at the guest-house list.
@@ -226,10 +226,10 @@ namespace WELVEBEX.Web.Controllers
                     IntStatus = 2
                 };
                 var mBlProfile = new BLProfile();
-                var CProfileList = mBlProfile.BL_GetProfileDetails(objprofile);
-                if (CProfileList != null)
+                var mObjProfile = mBlProfile.BL_GetProfileDetails(objprofile);
+                if (mObjProfile != null)
                 {
-                    return View(CProfileList);
+                    return View(mObjProfile);
                 }
             }
             return RedirectToAction("CTCGH");
@@ -451,12 +451,12 @@ namespace WELVEBEX.Web.Controllers
                     IntStatus = 2
                 };
                 var mBlProfile = new BLProfile();
-                var CProfileList = mBlProfile.BL_GetProfileDetails(objprofile);
+                var mObjProfile = mBlProfile.BL_GetProfileDetails(objprofile);
                 // A hotel that the business layer does not return sends the user back to the hotel
                 // list.
-                if (CProfileList != null)
+                if (mObjProfile != null)
                 {
-                    return View(CProfileList);
+                    return View(mObjProfile);
                 }
             }
             return RedirectToAction("CTCH");
@@ -482,10 +482,10 @@ namespace WELVEBEX.Web.Controllers
                     IntStatus = 2
                 };
                 var mBlProfile = new BLProfile();
-                var CProfileList = mBlProfile.BL_GetProfileDetails(objprofile);
-                if (CProfileList != null)
+                var mObjProfile = mBlProfile.BL_GetProfileDetails(objprofile);
+                if (mObjProfile != null)
                 {
-                    return View(CProfileList);
+                    return View(mObjProfile);
                 }
             }
             return RedirectToAction("CTCH");
