@@ -72,7 +72,7 @@ namespace WELVEBEX.Web.Controllers
                 RetVal = ProfileAssetData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
                 // This is counted after filtering and before paging. The grid uses it to work out
                 // the page count, so it must not be moved below the Skip/Take.
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 // Example: start=20 and length=10 return rows 21 to 30. A start past the end gives
                 // an empty page, not an error.
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
@@ -83,7 +83,7 @@ namespace WELVEBEX.Web.Controllers
                 // arrive out of order.
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -194,14 +194,14 @@ namespace WELVEBEX.Web.Controllers
                 #endregion
 
                 RetVal = ProfileData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -252,14 +252,14 @@ namespace WELVEBEX.Web.Controllers
                 // The sort step uses the taxpayer column mapping. It must run before the filtered
                 // count and the paging.
                 RetVal = ProfileTaxPayerData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -304,14 +304,14 @@ namespace WELVEBEX.Web.Controllers
                 #endregion
 
                 RetVal = ProfileAssetData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -408,14 +408,14 @@ namespace WELVEBEX.Web.Controllers
                 #endregion
 
                 RetVal = ProfileData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -462,14 +462,14 @@ namespace WELVEBEX.Web.Controllers
                 #endregion
 
                 RetVal = ProfileTaxPayerData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -515,14 +515,14 @@ namespace WELVEBEX.Web.Controllers
                 #endregion
 
                 RetVal = ProfileAssetData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
