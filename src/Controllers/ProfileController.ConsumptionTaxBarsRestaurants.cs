@@ -33,11 +33,11 @@ namespace WELVEBEX.Web.Controllers
                 ObjProfile.ProfileID = (int)id;
                 ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;           
 
-                usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
+                usp_GetProfileList_Result profileDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
-                if (profileAssessmentDetails != null)
+                if (profileDetails != null)
                 {
-                    return View(profileAssessmentDetails);
+                    return View(profileDetails);
                 }   
                else
                 {
@@ -253,13 +253,13 @@ namespace WELVEBEX.Web.Controllers
                 // queries; the header data for the view comes from this call.
                 ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
-                usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
+                usp_GetProfileList_Result profileDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
                 // A null result means the id matched no profile, and the user is sent back to the
                 // list rather than shown an empty page.
-                if (profileAssessmentDetails != null)
+                if (profileDetails != null)
                 {
-                    return View(profileAssessmentDetails);
+                    return View(profileDetails);
                 }
                 else
                 {
@@ -282,11 +282,11 @@ namespace WELVEBEX.Web.Controllers
                 ObjProfile.ProfileID = (int)id;
                 ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
-                usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
+                usp_GetProfileList_Result profileDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
-                if (profileAssessmentDetails != null)
+                if (profileDetails != null)
                 {
-                    return View(profileAssessmentDetails);
+                    return View(profileDetails);
                 }
                 else
                 {
@@ -477,11 +477,11 @@ namespace WELVEBEX.Web.Controllers
                 ObjProfile.ProfileID = (int)id;
                 ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
-                usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
+                usp_GetProfileList_Result profileDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
-                if (profileAssessmentDetails != null)
+                if (profileDetails != null)
                 {
-                    return View(profileAssessmentDetails);
+                    return View(profileDetails);
                 }
                 else
                 {
@@ -506,11 +506,11 @@ namespace WELVEBEX.Web.Controllers
                 ObjProfile.ProfileID = (int)id;
                 ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
-                usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
+                usp_GetProfileList_Result profileDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
-                if (profileAssessmentDetails != null)
+                if (profileDetails != null)
                 {
-                    return View(profileAssessmentDetails);
+                    return View(profileDetails);
                 }
                 else
                 {
