@@ -17,7 +17,7 @@ namespace WELVEBEX.Web.Controllers
         #region Profile
 
         #region Consumption Tax Collection
-        #region Guest House
+        #region Event Centres
 
         /// <summary>
         /// List Taxpayers
@@ -160,7 +160,7 @@ namespace WELVEBEX.Web.Controllers
             return Json(json, JsonRequestBehavior.AllowGet);
         }
 
-        #endregion Guest House
+        #endregion Event Centres
 
         #region Guest Houses
 
