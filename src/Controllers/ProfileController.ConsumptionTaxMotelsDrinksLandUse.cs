@@ -53,7 +53,7 @@ namespace WELVEBEX.Web.Controllers
                     // Matching is a case-insensitive substring test on each column. A null
                     // TaxPayerCount becomes 0 here, so searching "0" also returns assets with no
                     // count.
-                    mLstProfileData = mLstProfileData.Where(p => ((p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mLstProfileData = mLstProfileData.Where(p => ((p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                  (p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())))).ToList();
@@ -106,7 +106,7 @@ namespace WELVEBEX.Web.Controllers
                 // value.
                 ViewBag.ProfileID = id;
 
-                var mDalProfile = new BLProfile().BL_GetProfileDetails(new Profile
+                var mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile
                 {
                     ProfileID = id.GetValueOrDefault(),
                     IntStatus = 2
@@ -114,7 +114,7 @@ namespace WELVEBEX.Web.Controllers
 
                 // An unknown profile, or one that fails the status-2 lookup, sends the user back
                 // to the list instead of showing an empty page.
-                return mDalProfile != null ? View(mDalProfile) : (ActionResult)RedirectToAction("CTCM");
+                return mObjProfile != null ? View(mObjProfile) : (ActionResult)RedirectToAction("CTCM");
             }
             return RedirectToAction("CTCM");
         }
@@ -129,14 +129,14 @@ namespace WELVEBEX.Web.Controllers
             {
                 ViewBag.ProfileID = id;
 
-                var mDalProfile = new BLProfile().BL_GetProfileDetails(new Profile
+                var mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile
                 {
                     ProfileID = id.GetValueOrDefault(),
                     IntStatus = 2
                 });
 
                 // If the profile is not found, the user returns to the CTCM list.
-                return mDalProfile != null ? View(mDalProfile) : (ActionResult)RedirectToAction("CTCM");
+                return mObjProfile != null ? View(mObjProfile) : (ActionResult)RedirectToAction("CTCM");
             }
             return RedirectToAction("CTCM");
         }
@@ -173,7 +173,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // Profiles with no TaxPayerCount are skipped for the count test rather than
                     // read as 0, unlike the asset search.
-                    mLstProfileData = mLstProfileData.Where(p => ((p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mLstProfileData = mLstProfileData.Where(p => ((p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                 (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower())))).ToList();
                 }
@@ -229,7 +229,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // Each column is null-checked because it may be absent.
-                    mLstProfileData = mLstProfileData.Where(p => ((p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mLstProfileData = mLstProfileData.Where(p => ((p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
@@ -288,7 +288,7 @@ namespace WELVEBEX.Web.Controllers
                 //* Search Filter
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mLstProfileData = mLstProfileData.Where(p => ((p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mLstProfileData = mLstProfileData.Where(p => ((p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                  (p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())))).ToList();
@@ -333,13 +333,13 @@ namespace WELVEBEX.Web.Controllers
             {
                 ViewBag.ProfileID = id;
 
-                var mDalProfile = new BLProfile().BL_GetProfileDetails(new Profile
+                var mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile
                 {
                     ProfileID = id.GetValueOrDefault(),
                     IntStatus = 2
                 });
 
-                return mDalProfile != null ? View(mDalProfile) : (ActionResult)RedirectToAction("CTCODT");
+                return mObjProfile != null ? View(mObjProfile) : (ActionResult)RedirectToAction("CTCODT");
             }
             return RedirectToAction("CTCODT");
         }
@@ -353,13 +353,13 @@ namespace WELVEBEX.Web.Controllers
             {
                 ViewBag.ProfileID = id;
 
-                var mDalProfile = new BLProfile().BL_GetProfileDetails(new Profile
+                var mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile
                 {
                     ProfileID = id.GetValueOrDefault(),
                     IntStatus = 2
                 });
 
-                return mDalProfile != null ? View(mDalProfile) : (ActionResult)RedirectToAction("CTCODT");
+                return mObjProfile != null ? View(mObjProfile) : (ActionResult)RedirectToAction("CTCODT");
             }
             return RedirectToAction("CTCODT");
         }
@@ -394,7 +394,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null TaxPayerCount never matches the search here.
-                    mLstProfileData = mLstProfileData.Where(p => ((p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mLstProfileData = mLstProfileData.Where(p => ((p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                 (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower())))).ToList();
                 }
@@ -451,7 +451,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // Every field is null-guarded in this search.
-                    mLstProfileData = mLstProfileData.Where(p => ((p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mLstProfileData = mLstProfileData.Where(p => ((p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
@@ -510,7 +510,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null count is searched as "0".
-                    mLstProfileData = mLstProfileData.Where(p => ((p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mLstProfileData = mLstProfileData.Where(p => ((p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                  (p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())))).ToList();
@@ -578,7 +578,7 @@ namespace WELVEBEX.Web.Controllers
                 //* Search Filter
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mLstProfileData = mLstProfileData.Where(p => ((p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mLstProfileData = mLstProfileData.Where(p => ((p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                   (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                                                                 (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower())))).ToList();
                 }
@@ -615,7 +615,7 @@ namespace WELVEBEX.Web.Controllers
             {
                 ViewBag.ProfileID = id;
 
-                var mDalProfile = new BLProfile().BL_GetProfileDetails(new Profile
+                var mObjProfile = new BLProfile().BL_GetProfileDetails(new Profile
                 {
                     ProfileID = id.GetValueOrDefault(),
                     IntStatus = 2
@@ -623,7 +623,7 @@ namespace WELVEBEX.Web.Controllers
 
                 // If the lookup returns null, the user is redirected rather than shown an empty
                 // view.
-                return mDalProfile != null ? View(mDalProfile) : (ActionResult)RedirectToAction("LUC");
+                return mObjProfile != null ? View(mObjProfile) : (ActionResult)RedirectToAction("LUC");
             }
             return RedirectToAction("LUC");
         }

@@ -27,10 +27,10 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                // Despite its name, this is the row offset ("start"), not a page size. With start
+                // This is the row offset ("start"), not a page size. With start
                 // 20 and length 10, the Skip and Take below return rows 21 to 30 of the sorted,
                 // filtered list.
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 // The Take below returns exactly this many rows, so a length of 0 gives an empty
                 // page even when records exist.
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
@@ -54,7 +54,7 @@ namespace WELVEBEX.Web.Controllers
                     // A null TaxPayerCount is read as 0 here, so a search for "0" also matches
                     // assets with no count. For example, a null count becomes "0", which contains
                     // "0".
-                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
                     ).ToList();
                 }
@@ -67,7 +67,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = AssetData.Count;
 
                 //Apply pagination
-                AssetData = AssetData.Skip(pageSize).Take(length).ToList();
+                AssetData = AssetData.Skip(startRec).Take(length).ToList();
 
                 // The draw counter is echoed back so the grid can match this reply to its request
                 // and ignore replies to older requests.
@@ -153,40 +153,40 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
 
                 // This description text picks the lotto agent category, so it must match the
                 // stored profile description exactly.
-                IList<usp_GetProfileData_Result> TaxPayerData = new BLProfile().BL_GetProfileData(new Profile() 
+                IList<usp_GetProfileData_Result> ProfileData = new BLProfile().BL_GetProfileData(new Profile() 
                 { ProfileDescription = "Pools Betting - Lotto Agents", IntSearchType = 2});
 
                 //total number of rows count   
-                int TotalRecords = TaxPayerData.Count;
+                int TotalRecords = ProfileData.Count;
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A row whose TaxPayerCount is null is never matched on its count. Reference
                     // number and description are matched case-insensitively through ToLower.
-                    TaxPayerData = TaxPayerData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    ProfileData = ProfileData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                     ).ToList();
                 }
 
                 // Sorting comes after filtering and before the filtered count and paging, so
                 // recordsFiltered counts every matching row, not just one page.
-                TaxPayerData = ProfileData_SortByColumnWithOrder(mStrsortColumn, mStrsortColumnDirection, TaxPayerData);
+                ProfileData = ProfileData_SortByColumnWithOrder(mStrsortColumn, mStrsortColumnDirection, ProfileData);
 
                 //Filter result count
-                int recFilter = TaxPayerData.Count;
+                int recFilter = ProfileData.Count;
 
                 //Apply pagination
-                TaxPayerData = TaxPayerData.Skip(pageSize).Take(length).ToList();
+                ProfileData = ProfileData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
                 mObjDictionary.Add("recordsFiltered", recFilter);
-                mObjDictionary.Add("data", TaxPayerData);
+                mObjDictionary.Add("data", ProfileData);
             }
             catch (Exception ex)
             {
@@ -209,7 +209,7 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                 int profileid = TrynParse.parseInt(Request.QueryString["id"]);
                 // The taxpayer rows are fetched for one profile only, selected by the id in the
@@ -223,7 +223,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // ContactAddress is checked for null before matching, so taxpayers without an
                     // address are still kept when another field matches.
-                    TaxPayerData = TaxPayerData.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    TaxPayerData = TaxPayerData.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
                          || (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))
                     ).ToList();
@@ -237,7 +237,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = TaxPayerData.Count;
 
                 //Apply pagination
-                TaxPayerData = TaxPayerData.Skip(pageSize).Take(length).ToList();
+                TaxPayerData = TaxPayerData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
@@ -265,7 +265,7 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                 int profileid = TrynParse.parseInt(Request.QueryString["id"]);
 
@@ -280,7 +280,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // As in the lotto asset search, a null TaxPayerCount is compared as "0".
-                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
                     ).ToList();
                 }
@@ -291,7 +291,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = AssetData.Count;
 
                 //Apply pagination
-                AssetData = AssetData.Skip(pageSize).Take(length).ToList();
+                AssetData = AssetData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
@@ -361,38 +361,38 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
 
                 // This description text picks the lottery agent category. The rest of the method
                 // follows GetPBLTAData.
-                IList<usp_GetProfileData_Result> TaxPayerData = new BLProfile().BL_GetProfileData(new Profile() 
+                IList<usp_GetProfileData_Result> ProfileData = new BLProfile().BL_GetProfileData(new Profile() 
                 { ProfileDescription = "Pools Betting - Lottery Agents", IntSearchType = 2});
 
                 //total number of rows count   
-                int TotalRecords = TaxPayerData.Count;
+                int TotalRecords = ProfileData.Count;
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null TaxPayerCount never matches a search. The other fields are compared
                     // case-insensitively.
-                    TaxPayerData = TaxPayerData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    ProfileData = ProfileData.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                     ).ToList();
                 }
 
-                TaxPayerData = ProfileData_SortByColumnWithOrder(mStrsortColumn, mStrsortColumnDirection, TaxPayerData);
+                ProfileData = ProfileData_SortByColumnWithOrder(mStrsortColumn, mStrsortColumnDirection, ProfileData);
 
                 //Filter result count
-                int recFilter = TaxPayerData.Count;
+                int recFilter = ProfileData.Count;
 
                 //Apply pagination
-                TaxPayerData = TaxPayerData.Skip(pageSize).Take(length).ToList();
+                ProfileData = ProfileData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
                 mObjDictionary.Add("recordsFiltered", recFilter);
-                mObjDictionary.Add("data", TaxPayerData);
+                mObjDictionary.Add("data", ProfileData);
             }
             catch (Exception ex)
             {
@@ -415,7 +415,7 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                 int profileid = TrynParse.parseInt(Request.QueryString["id"]);
                 // The rows are filtered to the profile named by the query-string id. If that id
@@ -428,7 +428,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // Each field is tested for null before matching.
-                    TaxPayerData = TaxPayerData.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    TaxPayerData = TaxPayerData.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
                          || (p.ContactAddress != null && p.ContactAddress.ToLower().Contains(mStrSearchFilter.ToLower()))
                     ).ToList();
@@ -440,7 +440,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = TaxPayerData.Count;
 
                 //Apply pagination
-                TaxPayerData = TaxPayerData.Skip(pageSize).Take(length).ToList();
+                TaxPayerData = TaxPayerData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);
@@ -468,7 +468,7 @@ namespace WELVEBEX.Web.Controllers
                 string mStrGetDraw = Request.Form.GetValues("draw")[0];
                 string mStrsortColumn = Request.Form.GetValues("order[0][column]")[0];
                 string mStrsortColumnDirection = Request.Form.GetValues("order[0][dir]")[0];
-                int pageSize = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
+                int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int length = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
                 int profileid = TrynParse.parseInt(Request.QueryString["id"]);
 
@@ -482,7 +482,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // A null TaxPayerCount is searched as "0", the same as in the other asset
                     // feeds.
-                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    AssetData = AssetData.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                          (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
                     ).ToList();
                 }
@@ -493,7 +493,7 @@ namespace WELVEBEX.Web.Controllers
                 int recFilter = AssetData.Count;
 
                 //Apply pagination
-                AssetData = AssetData.Skip(pageSize).Take(length).ToList();
+                AssetData = AssetData.Skip(startRec).Take(length).ToList();
 
                 mObjDictionary.Add("draw", TrynParse.parseInt(mStrGetDraw));
                 mObjDictionary.Add("recordsTotal", TotalRecords);

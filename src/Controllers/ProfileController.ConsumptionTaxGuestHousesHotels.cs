@@ -17,7 +17,7 @@ namespace WELVEBEX.Web.Controllers
         #region Profile
 
         #region Consumption Tax Collection
-        #region Guest House
+        #region Event Centres
 
         /// <summary>
         /// List Taxpayers
@@ -41,11 +41,11 @@ namespace WELVEBEX.Web.Controllers
                 // The profile id comes from the query string while the table parameters come from
                 // the posted form, so the client must send both. A value that TrynParse cannot
                 // read becomes the profile id it returns for bad input.
-                var strMode = TrynParse.parseInt(Request.QueryString["id"]);
+                var mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
                 var objprofile = new Profile
                 {
-                    ProfileID = strMode
+                    ProfileID = mIntProfileID
                 };
 
                 var mBlProfile = new BLProfile();
@@ -62,7 +62,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // The match is a case-insensitive substring test on any of these fields. A
                     // null field does not match.
-                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
@@ -118,11 +118,11 @@ namespace WELVEBEX.Web.Controllers
                 int startRec = TrynParse.parseInt(Request.Form.GetValues("start")[0]);
                 int pageSize = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
 
-                var strMode = TrynParse.parseInt(Request.QueryString["id"]);
+                var mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
                 var objprofile = new Profile
                 {
-                    ProfileID = strMode
+                    ProfileID = mIntProfileID
                 };
 
                 var mBlProfile = new BLProfile();
@@ -136,7 +136,7 @@ namespace WELVEBEX.Web.Controllers
                     // A null TaxPayerCount is searched as 0, so the term "0" also matches assets
                     // whose count is missing. A null AssetName, AssetRIN or AssetTypeName does
                     // not match.
-                    mStrResult = mStrResult.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mStrResult = mStrResult.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
@@ -160,7 +160,7 @@ namespace WELVEBEX.Web.Controllers
             return Json(json, JsonRequestBehavior.AllowGet);
         }
 
-        #endregion Guest House
+        #endregion Event Centres
 
         #region Guest Houses
 
@@ -196,12 +196,12 @@ namespace WELVEBEX.Web.Controllers
                     IntStatus = 2
                 };
                 var mBlProfile = new BLProfile();
-                var CProfileList = mBlProfile.BL_GetProfileDetails(objprofile);
+                var mObjProfile = mBlProfile.BL_GetProfileDetails(objprofile);
                 // A profile that the business layer does not return sends the user back to the
                 // guest-house list instead of showing an empty page.
-                if (CProfileList != null)
+                if (mObjProfile != null)
                 {
-                    return View(CProfileList);
+                    return View(mObjProfile);
                 }
             }
             // Any invalid or unknown profile ends here, at the guest-house list.
@@ -226,10 +226,10 @@ namespace WELVEBEX.Web.Controllers
                     IntStatus = 2
                 };
                 var mBlProfile = new BLProfile();
-                var CProfileList = mBlProfile.BL_GetProfileDetails(objprofile);
-                if (CProfileList != null)
+                var mObjProfile = mBlProfile.BL_GetProfileDetails(objprofile);
+                if (mObjProfile != null)
                 {
-                    return View(CProfileList);
+                    return View(mObjProfile);
                 }
             }
             return RedirectToAction("CTCGH");
@@ -274,7 +274,7 @@ namespace WELVEBEX.Web.Controllers
                     // Unlike the asset search, a missing TaxPayerCount never matches here, because
                     // HasValue is tested first. A null ProfileReferenceNo or ProfileDescription
                     // does not match.
-                    mStrResult = mStrResult.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mStrResult = mStrResult.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                         ).ToList();
@@ -317,11 +317,11 @@ namespace WELVEBEX.Web.Controllers
 
                 // The selected guest house comes from the query-string id. Failing that, the
                 // request falls back to whatever id TrynParse returns for bad input.
-                var strMode = TrynParse.parseInt(Request.QueryString["id"]);
+                var mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
                 var objprofile = new Profile
                 {
-                    ProfileID = strMode
+                    ProfileID = mIntProfileID
                 };
 
                 var mBlProfile = new BLProfile();
@@ -333,7 +333,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||
@@ -376,11 +376,11 @@ namespace WELVEBEX.Web.Controllers
                 int pageSize = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
 
                 // The assets are loaded for the profile named by the query-string id.
-                var strMode = TrynParse.parseInt(Request.QueryString["id"]);
+                var mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
                 var objprofile = new Profile
                 {
-                    ProfileID = strMode
+                    ProfileID = mIntProfileID
                 };
 
                 var mBlProfile = new BLProfile();
@@ -392,7 +392,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mStrResult = mStrResult.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mStrResult = mStrResult.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
@@ -451,12 +451,12 @@ namespace WELVEBEX.Web.Controllers
                     IntStatus = 2
                 };
                 var mBlProfile = new BLProfile();
-                var CProfileList = mBlProfile.BL_GetProfileDetails(objprofile);
+                var mObjProfile = mBlProfile.BL_GetProfileDetails(objprofile);
                 // A hotel that the business layer does not return sends the user back to the hotel
                 // list.
-                if (CProfileList != null)
+                if (mObjProfile != null)
                 {
-                    return View(CProfileList);
+                    return View(mObjProfile);
                 }
             }
             return RedirectToAction("CTCH");
@@ -482,10 +482,10 @@ namespace WELVEBEX.Web.Controllers
                     IntStatus = 2
                 };
                 var mBlProfile = new BLProfile();
-                var CProfileList = mBlProfile.BL_GetProfileDetails(objprofile);
-                if (CProfileList != null)
+                var mObjProfile = mBlProfile.BL_GetProfileDetails(objprofile);
+                if (mObjProfile != null)
                 {
-                    return View(CProfileList);
+                    return View(mObjProfile);
                 }
             }
             return RedirectToAction("CTCH");
@@ -525,7 +525,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mStrResult = mStrResult.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mStrResult = mStrResult.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                         ).ToList();
@@ -566,11 +566,11 @@ namespace WELVEBEX.Web.Controllers
                 int pageSize = TrynParse.parseInt(Request.Form.GetValues("length")[0]);
 
                 // The hotel's taxpayers are loaded for the profile named by the query-string id.
-                var strMode = TrynParse.parseInt(Request.QueryString["id"]);
+                var mIntProfileID = TrynParse.parseInt(Request.QueryString["id"]);
 
                 var objprofile = new Profile
                 {
-                    ProfileID = strMode
+                    ProfileID = mIntProfileID
                 };
 
                 var mBlProfile = new BLProfile();
@@ -582,7 +582,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) ||
+                    mStrResult = mStrResult.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower())) ||
                         (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower())) ||

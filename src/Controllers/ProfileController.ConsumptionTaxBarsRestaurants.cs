@@ -28,17 +28,16 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                BLProfile obj = new BLProfile();
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
                 ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;           
 
-                usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
+                usp_GetProfileList_Result profileDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
-                if (profileAssessmentDetails != null)
+                if (profileDetails != null)
                 {
-                    return View(profileAssessmentDetails);
+                    return View(profileDetails);
                 }   
                else
                 {
@@ -85,7 +84,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null field does not match.
-                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
                 // Sorting must come before Skip/Take so each page is a slice of the sorted list
@@ -150,7 +149,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // A null field does not match.
-                    data = data.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    data = data.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
@@ -207,7 +206,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // TaxPayerCount is searched as its text with null read as 0, so a search for
                     // "0" also matches assets with no count.
-                    data = data.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    data = data.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
@@ -247,7 +246,6 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                BLProfile obj = new BLProfile();
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
@@ -255,13 +253,13 @@ namespace WELVEBEX.Web.Controllers
                 // queries; the header data for the view comes from this call.
                 ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
-                usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
+                usp_GetProfileList_Result profileDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
                 // A null result means the id matched no profile, and the user is sent back to the
                 // list rather than shown an empty page.
-                if (profileAssessmentDetails != null)
+                if (profileDetails != null)
                 {
-                    return View(profileAssessmentDetails);
+                    return View(profileDetails);
                 }
                 else
                 {
@@ -279,17 +277,16 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                BLProfile obj = new BLProfile();
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
                 ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
-                usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
+                usp_GetProfileList_Result profileDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
-                if (profileAssessmentDetails != null)
+                if (profileDetails != null)
                 {
-                    return View(profileAssessmentDetails);
+                    return View(profileDetails);
                 }
                 else
                 {
@@ -332,7 +329,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // Same search rule as the bars list: case-insensitive substring match on
                     // reference number, description or taxpayer count.
-                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
                 data = ProfileData_SortByColumnWithOrder(sortColumn, sortColumnDir, data);
@@ -381,7 +378,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    data = data.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    data = data.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
@@ -436,7 +433,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    data = data.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    data = data.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                             || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
@@ -475,17 +472,16 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                BLProfile obj = new BLProfile();
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
                 ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
-                usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
+                usp_GetProfileList_Result profileDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
-                if (profileAssessmentDetails != null)
+                if (profileDetails != null)
                 {
-                    return View(profileAssessmentDetails);
+                    return View(profileDetails);
                 }
                 else
                 {
@@ -505,17 +501,16 @@ namespace WELVEBEX.Web.Controllers
             if (id > 0)
             {
                 ViewBag.ProfileID = id;
-                BLProfile obj = new BLProfile();
 
                 BOL.Profile ObjProfile = new BOL.Profile();
                 ObjProfile.ProfileID = (int)id;
                 ObjProfile.IntStatus = (int)EnumList.StatusCheck.Pagination;
 
-                usp_GetProfileList_Result profileAssessmentDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
+                usp_GetProfileList_Result profileDetails = new BLProfile().BL_GetProfileDetails(ObjProfile);
 
-                if (profileAssessmentDetails != null)
+                if (profileDetails != null)
                 {
-                    return View(profileAssessmentDetails);
+                    return View(profileDetails);
                 }
                 else
                 {
@@ -555,7 +550,7 @@ namespace WELVEBEX.Web.Controllers
 
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
+                    data = data.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower())) || (p.TaxPayerCount != null && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))).ToList();
                 }
 
                 data = ProfileData_SortByColumnWithOrder(sortColumn, sortColumnDir, data);

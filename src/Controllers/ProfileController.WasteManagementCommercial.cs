@@ -59,7 +59,7 @@ namespace WELVEBEX.Web.Controllers
                     // The match is case-insensitive and a substring match on any of the four
                     // columns. A null TaxPayerCount is read as 0, so searching "0" also returns
                     // assets with no count.
-                    RetVal = RetVal.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    RetVal = RetVal.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
@@ -72,7 +72,7 @@ namespace WELVEBEX.Web.Controllers
                 RetVal = ProfileAssetData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
                 // This is counted after filtering and before paging. The grid uses it to work out
                 // the page count, so it must not be moved below the Skip/Take.
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 // Example: start=20 and length=10 return rows 21 to 30. A start past the end gives
                 // an empty page, not an error.
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
@@ -83,7 +83,7 @@ namespace WELVEBEX.Web.Controllers
                 // arrive out of order.
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -186,7 +186,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // A null TaxPayerCount is skipped here instead of being read as 0. Because of
                     // that, searching "0" does not match profiles that have no count.
-                    RetVal = RetVal.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    RetVal = RetVal.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                                      ).ToList();
@@ -194,14 +194,14 @@ namespace WELVEBEX.Web.Controllers
                 #endregion
 
                 RetVal = ProfileData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -240,7 +240,7 @@ namespace WELVEBEX.Web.Controllers
                 {
                     // Each field is checked for null before matching, so a null field simply does
                     // not match.
-                    RetVal = RetVal.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    RetVal = RetVal.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
@@ -252,14 +252,14 @@ namespace WELVEBEX.Web.Controllers
                 // The sort step uses the taxpayer column mapping. It must run before the filtered
                 // count and the paging.
                 RetVal = ProfileTaxPayerData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -295,7 +295,7 @@ namespace WELVEBEX.Web.Controllers
                 #region  filtering
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    RetVal = RetVal.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    RetVal = RetVal.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
@@ -304,14 +304,14 @@ namespace WELVEBEX.Web.Controllers
                 #endregion
 
                 RetVal = ProfileAssetData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -400,7 +400,7 @@ namespace WELVEBEX.Web.Controllers
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
                     // As in GetCWMData, a null TaxPayerCount is skipped rather than read as 0.
-                    RetVal = RetVal.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    RetVal = RetVal.Where(p => (p.ProfileReferenceNo != null && p.ProfileReferenceNo.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.ProfileDescription != null && p.ProfileDescription.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.TaxPayerCount.HasValue && p.TaxPayerCount.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
                                      ).ToList();
@@ -408,14 +408,14 @@ namespace WELVEBEX.Web.Controllers
                 #endregion
 
                 RetVal = ProfileData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -452,7 +452,7 @@ namespace WELVEBEX.Web.Controllers
                 #region  filtering
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    RetVal = RetVal.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    RetVal = RetVal.Where(p => (p.TaxPayerTypeName != null && p.TaxPayerTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.TaxPayerName != null && p.TaxPayerName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.TaxPayerRIN != null && p.TaxPayerRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.MobileNumber != null && p.MobileNumber.ToLower().Contains(mStrSearchFilter.ToLower()))
@@ -462,14 +462,14 @@ namespace WELVEBEX.Web.Controllers
                 #endregion
 
                 RetVal = ProfileTaxPayerData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
@@ -506,7 +506,7 @@ namespace WELVEBEX.Web.Controllers
                 #region  filtering
                 if (!string.IsNullOrEmpty(mStrSearchFilter) && !string.IsNullOrWhiteSpace(mStrSearchFilter))
                 {
-                    RetVal = RetVal.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToString().ToLower().Contains(mStrSearchFilter.ToLower()))
+                    RetVal = RetVal.Where(p => (p.AssetTypeName != null && p.AssetTypeName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.AssetName != null && p.AssetName.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || (p.AssetRIN != null && p.AssetRIN.ToLower().Contains(mStrSearchFilter.ToLower()))
                                      || p.TaxPayerCount.GetValueOrDefault().ToString().ToLower().Contains(mStrSearchFilter.ToLower())
@@ -515,14 +515,14 @@ namespace WELVEBEX.Web.Controllers
                 #endregion
 
                 RetVal = ProfileAssetData_SortByColumnWithOrder(mStrSortOrder, mStrSortColumnDir, RetVal);
-                var _totlafilterrecord = RetVal.Count; // Total number of record with filtering
+                var _totalfilterrecord = RetVal.Count; // Total number of record with filtering
                 RetVal = RetVal.Skip(startRec).Take(pageSize).ToList(); //List based on pagination
 
 
                 #endregion
                 serverSideVal["draw"] = TrynParse.parseInt(draw);
                 serverSideVal["recordsTotal"] = _totalrecord; // total count of all records
-                serverSideVal["recordsFiltered"] = _totlafilterrecord; // total count of all records with filtering
+                serverSideVal["recordsFiltered"] = _totalfilterrecord; // total count of all records with filtering
                 serverSideVal["data"] = RetVal; // return records of the current page
             }
             catch (Exception ex)
