@@ -14,7 +14,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 var lstAssessment = (from a in _db.Assessments
-                                     where pObjAssessment.IntStatus != 1 || a.Active == true
+                                     where pObjAssessment.IntStatus != (int)EnumList.Status.Active || a.Active == true
                                      where pObjAssessment.AssessmentID == 0 || a.AssessmentID == pObjAssessment.AssessmentID
                                      where pObjAssessment.TaxPayerID.GetValueOrDefault() == 0 || a.TaxPayerID == pObjAssessment.TaxPayerID
                                      where pObjAssessment.TaxPayerTypeID.GetValueOrDefault() == 0 || a.TaxPayerTypeID == pObjAssessment.TaxPayerTypeID

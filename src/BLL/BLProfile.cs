@@ -14,7 +14,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 string mStrDescription = pObjProfile.ProfileDescription ?? string.Empty;
-                var qryProfile = _db.Profiles.Where(t => pObjProfile.IntStatus != 1 || t.Active == true);
+                var qryProfile = _db.Profiles.Where(t => pObjProfile.IntStatus != (int)EnumList.Status.Active || t.Active == true);
 
                 // IntSearchType 1 lists the profiles whose description equals the text, LikeKeyword those whose description contains it
                 if (pObjProfile.IntSearchType == (int)EnumList.SearchType.LikeKeyword)
@@ -40,7 +40,7 @@ namespace WELVEBEX.BLL
         {
             using (var _db = new WELVEBEXEntities())
             {
-                return _db.Profiles.Where(t => t.ProfileID == pObjProfile.ProfileID && (pObjProfile.IntStatus != 1 || t.Active == true))
+                return _db.Profiles.Where(t => t.ProfileID == pObjProfile.ProfileID && (pObjProfile.IntStatus != (int)EnumList.Status.Active || t.Active == true))
                     .Select(t => new usp_GetProfileList_Result
                     {
                         ProfileID = t.ProfileID,

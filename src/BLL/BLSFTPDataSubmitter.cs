@@ -15,7 +15,7 @@ namespace WELVEBEX.BLL
             using (var _db = new WELVEBEXEntities())
             {
                 var lstSubmitter = _db.SFTP_DataSubmitter
-                    .Where(t => pObjDataSubmitter.intStatus != 1 || t.Active == true)
+                    .Where(t => pObjDataSubmitter.intStatus != (int)EnumList.Status.Active || t.Active == true)
                     .Where(t => pObjDataSubmitter.DataSubmitterID == 0 || t.DataSubmitterID == pObjDataSubmitter.DataSubmitterID)
                     .OrderBy(t => t.DataSubmitterID).ToList();
 

@@ -9,8 +9,8 @@ namespace WELVEBEX.Common
         /// <summary>The id of the bill being settled (set by AssessmentBillDetail and ServiceBillDetail).</summary>
         public static int SettlementBillID
         {
-            get { return Get("DataSubmitterID") as int? ?? 0; }
-            set { Set("DataSubmitterID", value); }
+            get { return Get("SettlementBillID") as int? ?? 0; }
+            set { Set("SettlementBillID", value); }
         }
 
         public static string ContactNumber
